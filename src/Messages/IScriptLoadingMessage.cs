@@ -1,0 +1,10 @@
+namespace LanraRa.Messages
+{
+    /// <summary>
+    /// Message whose Content holds script text being loaded.
+    /// </summary>
+    public interface IScriptLoadingMessage
+    {
+        string Content { get; set; }
+    }
+}

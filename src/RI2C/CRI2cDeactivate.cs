@@ -1,0 +1,127 @@
+namespace LanraRa.RI2C
+{
+    using System.Xml.Serialization;
+
+    using LanraRa.BusinessObjects;
+    using LanraRa.ScriptCommand.Bases;
+    using LanraRa.ScriptCommand.Interfaces;
+    using MPSDK;
+    using MPSDK.MPCom.Enumeration;
+    using MPSDK.Protocol;
+
+    /// <summary>
+    /// Deactivates I²C interface
+    /// </summary>
+    public class CRI2cDeactivate : CAbstractCommand
+    {
+        /// <summary>
+        /// Command short string identifier
+        /// </summary>
+        [XmlIgnore]
+        public override string DefaultName
+        {
+            get
+            {
+                return LanraRa.ScriptCommand.RI2C.CRI2cCommon.InterfaceName.Trim() + ":Deactivate";
+            }
+        }
+
+        /// <summary>
+        /// Command  general description
+        /// </summary>
+        [XmlIgnore]
+        public override string InParameter
+        {
+            get
+            {
+                return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// OutParameter is not used by the QuateRel commands
+        /// </summary>
+        [XmlIgnore]
+        public override string OutParameter
+        {
+            get
+            {
+                return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// MouseOver name on editor
+        /// </summary>
+        public override string ToolTipText
+        {
+            get
+            {
+                return "Deactivate I²C interface";
+            }
+        }
+
+        /// <summary>
+        /// Nodes to add in treeview
+        /// </summary>
+        public override string[] Arborescence
+        {
+            get
+            {
+                return this.m_arborescence;
+            }
+        }
+
+        /// <summary>
+        /// Long description
+        /// </summary>
+        public override string DescriptionText
+        {
+            get
+            {
+                return "Deactivate I²C communication.";
+            }
+        }
+
+        /// <summary>
+        /// Fennovel library arborescence
+        /// </summary>
+        private readonly string[] m_arborescence = { "I²C", "Deactivate" };
+
+        /// <summary>
+        /// Image Index
+        /// </summary>
+        [XmlIgnore]
+        public override int ImageIndex
+        {
+            get { return 2; }
+        }
+
+        /// <summary>
+        /// CloneWithSameArgs of the command to make a same command
+        /// </summary>
+        /// <returns>The cloned command</returns>
+        public override IScriptCommand CloneWithSameArgs()
+        {
+            var csc = new CRI2cDeactivate { Name = this.Name, ExpectedReturnCode = this.ExpectedReturnCode };
+
+            return csc;
+        }
+
+        /// <summary>
+        /// Execute the native command
+        /// </summary>
+        public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, LanraRa.ScriptCommand.Interfaces.INativeCommandParent parent)
+        {
+            base.ExecuteNative(coupler, args, parent);
+            IRI2c iri2c = (IRI2c)coupler.GetProtocolInterface(EProtocolInterface.ProtocolI2c);
+
+            // Deactivation comes first and the flush second, so data left over from the closed
+            // session is cleared; no finally block here, so the flush is skipped if Deactivate
+            // throws.
+            iri2c.Deactivate();
+
+            iri2c.Flush(EI2cFlushFlag.BothFlush);
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Xml.Serialization;
+using LanraRa.BusinessObjects;
+using LanraRa.ScriptCommand;
+using LanraRa.ScriptCommand.Bases;
+using LanraRa.ScriptCommand.Interfaces;
+using LanraRa.ScriptCommand.PropertyParameters;
+using LanraRa.Resources.Collections;
+using MPSDK;
+using MPSDK.Protocol;
+using MPSDK.Tools;
+
+namespace LanraRa.ScriptCommand.R7816
+{
+    /// <summary>
+    ///   This ScriptCommand sets R7816LlEtuWidth 
+    /// property
+    /// </summary>
+    public class CR7816LlEtuWidth : CAbstractCommand
+    {
+        #region Property
+        /// <summary>
+        /// The default of 372 clock cycles per etu is the one used before any speed change.
+        /// </summary>
+        private const int DEFAULT_ETU_WIDTH = 372; // 1 etu = 372 clock cycles
+        /// <summary>
+        /// The help text gives a range of 1 to 2047, but the editor's lower limit is 0 and its
+        /// upper limit is int.MaxValue.
+        /// </summary>
+        private const int MAXI_ETU = 2047; // 2047 clock cycles
+
+        int _etuWidth = DEFAULT_ETU_WIDTH;
+         [XmlElement]
+        public int EtuWidth
+        {
+            get { return _etuWidth; }
+
+            set
+            {
+                if (_etuWidth != value)
+                {
+                    _etuWidth = value;
+                    OnUserInterfaceDescriptionChanged(EventArgs.Empty);
+                }
+            }
+        }
+    
+        #region implementation of IScriptCommand
+
+        readonly string[] _arborescence = { "ISO7816", "Configure", "Etu Width" };
+
+        /// <summary>
+        ///   Gets the menu name for the script command.
+        /// </summary>
+        [XmlIgnore]
+        public override string DefaultName
+        { get { return "ISO7816" + ":Etu Width"; } }
+
+        /// <summary>
+        ///   Gets the command's In parameter (short string that
+        /// informs on configured parameters on the command).
+        /// </summary>
+        [XmlIgnore]
+        public override string InParameter
+        {
+            get
+            {
+                // The summary shows clock cycles, while the editor field is labelled in etu.
+                return _etuWidth.ToString("N0", CultureInfo.InvariantCulture) + CMeasureUnitValues.ClockCycles;
+            }
+        }
+
+        /// <summary>
+        ///   Gets the out parameter (returns a string that contains 
+        /// out parameter information).
+        /// </summary>
+        [XmlIgnore]
+        public override string OutParameter { get { return string.Empty; } }
+        #endregion
+
+        #endregion Property
+
+        /// <summary>
+        /// The same value is labelled in etu in the editor, but it is a count of clock cycles.
+        /// </summary>
+        public override IEnumerable<PropertyParameters.PropertyField> GetProperties()
+        {
+            return new List<PropertyField>()
+                       {
+                           
+                           new NumericUpDownField(
+                               "Etu Width",
+                               "Elementary Time Unit width in clock cycles. The value must be between 1 and 2047 clock count.",
+                               PropertyHelper<CR7816LlEtuWidth>.GetProperty(t => t.EtuWidth),
+                               FieldType.NumericUpDown, 0, int.MaxValue,
+                               this) { Unit = CMeasureUnitValues.Etu }
+                       };
+        }
+        /// <summary>
+        ///   Gets the tool tip text that describes the menu name.
+        /// </summary>
+        public override string ToolTipText { get { return "Set Etu width in clock cycles"; } }
+
+        /// <summary>
+        ///   Gets the help text that describes the command.
+        /// </summary>
+        public override string DescriptionText { get { return @"Set Etu width in clock cycles"; } }
+
+        /// <summary>
+        ///   Gets the arborescence.
+        /// </summary>
+        public override string[] Arborescence { get { return _arborescence; } }
+
+        /// <summary>
+        ///   Clones with same args.
+        /// </summary>
+        public override IScriptCommand CloneWithSameArgs()
+        {
+            var cloned = new CR7816LlEtuWidth { Name = Name, ExpectedReturnCode = ExpectedReturnCode, EtuWidth = _etuWidth };
+            return cloned;
+        }
+
+        /// <summary>
+        /// <p>Executes the command.</p>
+        /// </summary>
+        /// <param name="coupler">The Coupler.</param>
+        /// <param name="args">Current repetition context (all elements).</param>
+        /// <param name="parent"></param>
+        public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
+        {
+            base.ExecuteNative(coupler, args, parent);
+
+            var r7816 = (IR7816Ll)coupler.GetProtocolInterface(EProtocolInterface.R7816Ll);
+            // This sets the etu width used after the ATR. CR7816LlEtuWidthATR sets the width used
+            // while the ATR is received.
+            r7816.EtuWidth = _etuWidth;
+        }
+
+    }
+}

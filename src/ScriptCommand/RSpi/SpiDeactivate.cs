@@ -1,0 +1,115 @@
+#region Using Directives
+
+using MPModel.Attributes;
+using MPSDK;
+using MPSDK.Protocol;
+using LanraRa.Attributes;
+using LanraRa.BusinessObjects;
+using LanraRa.ScriptCommand.Bases;
+using LanraRa.ScriptCommand.Interfaces;
+using System.Xml.Serialization;
+#endregion
+
+namespace LanraRa.ScriptCommand.RSpi
+{
+    /// <summary>
+    /// Command that deactivates the SPI channel on the coupler.
+    /// </summary>
+    public class SpiDeactivate : CAbstractCommand
+    {
+        readonly string[] _arborescence = new []{"SPI", "Deactivate"};
+
+        [XmlIgnore]
+        public override string DefaultName
+        {
+            get
+            {
+                return "SPI".Trim() + ":Deactivate";
+            }
+        }
+
+        [XmlIgnore]
+        public override string InParameter
+        {
+            get
+            {
+                string strInParams = string.Empty;
+                
+                return strInParams;
+            }
+        }
+
+        [XmlIgnore]
+        public override string OutParameter
+        {
+            get
+            {
+                string strOutParams = string.Empty;
+                
+                return strOutParams;
+            }
+        }
+        public override bool Exists(ICoupler coupler)
+        {
+            if (null == coupler) return false;
+            MPSDK.Protocol.IRSpi protocolOjbect = coupler.GetProtocolInterface(EProtocolInterface.ProtocolSpi) as MPSDK.Protocol.IRSpi;
+            return protocolOjbect != null;
+        }
+
+        public override string ToolTipText
+        {
+            get
+            {
+                return "Deactivate SPI interface";
+            }
+        }
+
+        public override string DescriptionText
+        {
+            get
+            {
+                return "Close SPI communication";
+            }
+        }
+
+        public override string[] Arborescence
+        {
+            get
+            {
+                return _arborescence;
+            }
+        }
+
+        [XmlIgnore]
+        public override int ImageIndex
+        {
+            get
+            {
+                return 0x01;
+            }
+        }
+
+        /// <summary>
+        /// Copies only the name and the expected return code, because this command has no other
+        /// settings.
+        /// </summary>
+        public override IScriptCommand CloneWithSameArgs()
+        {
+            var command = new SpiDeactivate
+            {
+                ExpectedReturnCode = ExpectedReturnCode,
+                Name = Name
+            };
+            return command;
+        }
+        /// <summary>
+        /// A direct cast, so a coupler without SPI support throws here. Exists should be checked
+        /// first.
+        /// </summary>
+        public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
+        {
+            MPSDK.Protocol.IRSpi feliCaCoupler = (MPSDK.Protocol.IRSpi)coupler.GetProtocolInterface(EProtocolInterface.ProtocolSpi);
+            feliCaCoupler.Deactivate();
+        }
+    }
+}

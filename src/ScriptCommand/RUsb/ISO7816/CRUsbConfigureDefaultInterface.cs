@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using MPSDK;
+using MPSDK.Protocol;
+
+using LanraRa.BusinessObjects;
+using LanraRa.ScriptCommand.Bases;
+using LanraRa.ScriptCommand.Interfaces;
+using LanraRa.ScriptCommand.PropertyParameters;
+
+namespace LanraRa.ScriptCommand.RUsb.ISO7816
+{
+
+    /// <summary>
+    /// Command to configure the default USB Interface.
+    /// </summary>
+    public class CRUsbConfigureDefaultInterface : CAbstractCommand, IScriptCommand
+    {
+
+
+        private readonly string[] _arborescence = new string[] { "USB", "ISO7816-12", "Configure", "Interface" };
+
+        /// <summary>
+        /// Defaults to interface 0.
+        /// </summary>
+        [XmlElement]
+        private int _param;
+
+        #region Public Properties
+
+
+        public int Param 
+        {
+            get
+            {
+                return _param;
+            }
+            set
+            {
+                _param = value;
+                OnUserInterfaceDescriptionChanged(EventArgs.Empty);
+            }
+        }
+
+        #endregion
+
+        #region IConcreteCommand Members
+
+        [XmlIgnore]
+        public override string DefaultName
+        {
+            get
+            {
+                return "ISO7816-12:Interface";
+            }
+        }
+
+        [XmlIgnore()]
+        public override string InParameter
+        {
+            get 
+            {
+                return "USB Interface: " + Param;
+            }
+        }
+
+        [XmlIgnore()]
+        public override string OutParameter
+        {
+            get
+            {
+                return string.Empty;
+            }
+        }
+
+        #endregion
+
+
+        public override IEnumerable<PropertyField> GetProperties()
+        {
+            // Limited to 0..255 so the value fits one byte.
+            var lValue = new NumericUpDownField("Interface Number",
+                                                "Select the USB Interface to be activated during device enumeration",
+                                                PropertyHelper<CRUsbConfigureDefaultInterface>.GetProperty(t => t.Param), FieldType.NumericUpDown,
+                                                0, 255, this);
+
+            var lProperties = new List<PropertyField> { lValue };
+            
+            return lProperties;
+        }
+
+        #region IDescribable Members
+
+        public override string ToolTipText
+        {
+            get
+            {
+                return "USB Interface";
+            }
+        }
+
+        public override string DescriptionText
+        {
+            get
+            {
+                return "Select the USB Interface to be activated during device enumeration";
+            }
+        }
+
+        #endregion
+
+        #region IObservableItem Members
+
+        public override string[] Arborescence 
+        {
+            get
+            {
+                return _arborescence;
+            }
+            
+        }
+
+        #endregion
+
+
+
+        public override IScriptCommand CloneWithSameArgs()
+        {
+            CRUsbConfigureDefaultInterface lCommand = new CRUsbConfigureDefaultInterface
+                                           {
+                                               Name = Name,
+                                               ExpectedReturnCode = ExpectedReturnCode,
+                                               Param = _param
+                                           };
+            return lCommand;
+        }
+
+        public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
+        {
+            base.ExecuteNative(coupler, args, parent);
+
+            // Direct cast: a coupler without a USB interface fails here rather than being skipped.
+            IRUsb lUsbProtocol = (IRUsb)coupler.GetProtocolInterface(EProtocolInterface.Usb);
+
+            // Stored on the link and applied when the device next enumerates.
+            lUsbProtocol.DefaultInterface = (uint)_param;
+        }
+
+
+    }
+}

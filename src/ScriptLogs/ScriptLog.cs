@@ -1,0 +1,13 @@
+namespace LanraRa.ScriptLogs {
+  /// <summary>
+  /// One script log line with its id.
+  /// </summary>
+  public class ScriptLog
+  {
+    #region Attributes
+
+    public long Id;
+    public string Message;
+    #endregion //Attributes
+  }
+}
