@@ -190,5 +190,17 @@ namespace LanraRa
         /// Boolean to indicate if the log streaming is local or remote
         /// </summary>
         public static bool IsLogStreamingRemote { get; set; }
+
+        #region Host settings
+
+        // The host keeps these settings; they are read and written here through its context.
+
+        public static string ScriptDirectory
+        {
+            get { return MPModel.Resources.CPersistentContext.ScriptDirectory; }
+            set { MPModel.Resources.CPersistentContext.ScriptDirectory = value; }
+        }
+
+        #endregion Host settings
     }
 }

@@ -6,7 +6,6 @@ using MPModel.EventsArgs.Plugins;
 using MPModel.Interfaces.Plugins;
 using LanraRa.BusinessObjects;
 using LanraRa.Enums;
-using MPModel.Attributes.Plugins;
 using MPSDK;
 namespace LanraRa
 {

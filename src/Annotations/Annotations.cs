@@ -36,4 +36,13 @@ namespace LanraRa.Annotations
         /// <summary> Entity marked with attribute and all its members considered used </summary>
         WithMembers = Itself | Members
     }
+
+    /// <summary>
+    /// Marks a symbol that is used without a visible reference (by reflection, serialisation or
+    /// the host), so that it is not taken for dead code.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class UsedImplicitlyAttribute : Attribute
+    {
+    }
 }

@@ -1,8 +1,6 @@
 using System;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.Protocol.Sequencer.Contactless;
-using MPSDK.Protocol.Simulator.Contactless;
 using LanraRa.Properties;
 
 namespace LanraRa.BusinessObjects

@@ -16,7 +16,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.EventsArgs;
 using LanraRa.Messages;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.Tools;
 using MPSDK.Tools;
 using WPFControls.Charts.ViewModels;
 using LanraRa.Enums;
@@ -453,7 +452,7 @@ namespace LanraRa.Controllers
 
         private void EngineUpdateLogForced()
         {
-            _scriptModel.Engine.UpdateLog(force:true,engineLog:true);
+            _scriptModel.Engine.UpdateLog(true, true);
         }
         #endregion //Methods
 

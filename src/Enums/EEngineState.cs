@@ -8,6 +8,11 @@ namespace LanraRa.Enums
     {
         Busy,
         Idle,
-        NotReady
+        NotReady,
+        Running = Busy,
+        ENGINE_READY = Idle,
+        Initialized = Idle,
+        NO_COUPLER = NotReady,
+        NotInitialized = NotReady
     }
 }

@@ -1,4 +1,3 @@
-using MPModel.Common.Enums;
 using MPModel.Tools.Enums;
 using MPModel.Tools.Wpf;
 using System.Collections.Generic;

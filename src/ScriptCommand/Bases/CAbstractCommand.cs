@@ -11,7 +11,6 @@ using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.Enums;
-using LanraRa.ScriptCommand.Constants;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 
@@ -23,7 +22,7 @@ namespace LanraRa.ScriptCommand.Bases
     /// execution with contactless type selection and error reporting.
     /// </summary>
     [TypeConverter(typeof(CPropertySorter))]
-    public abstract class CAbstractCommand
+    public abstract class CAbstractCommand : IScriptCommand
     {
         #region Fields/Properties
 
@@ -307,7 +306,7 @@ namespace LanraRa.ScriptCommand.Bases
                 // A null coupler skips the capability check but still reaches
                 // GenerateNativeCommand, which dereferences it for non-comment commands.
                 if (coupler != null && !Exists(coupler))
-                    throw new NotSupportedException("Command " + Name + " not valid for the " + Name + " coupler ");
+                    throw new NotSupportedException("Command " + Name + " not valid for the " + coupler.Name + " coupler ");
 
                 GenerateNativeCommand(coupler, args, parent);
             }
@@ -702,7 +701,13 @@ namespace LanraRa.ScriptCommand.Bases
             CPersistentContext.NativeLastClTypeVar = EClCardType.PICOPASS.Name();
         }
 
-        public abstract bool Exists(ICoupler coupler);
+        /// <summary>
+        /// A command without a condition of its own runs on any connected coupler.
+        /// </summary>
+        public virtual bool Exists(ICoupler coupler)
+        {
+            return coupler != null;
+        }
 
         protected void AddResultMultipleLines(string response)
         {

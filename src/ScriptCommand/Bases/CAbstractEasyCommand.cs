@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.Settings;
 using MPSDK;
 using LanraRa.BusinessObjects;
 

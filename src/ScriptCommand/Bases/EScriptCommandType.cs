@@ -6,6 +6,7 @@ namespace LanraRa.ScriptCommand.Bases
     /// </summary>
     public enum EScriptCommandType
     {
+        None,
         ScriptContactCommand,
         ScriptContactLessCommand,
         ScriptContactLessTypeACommand,

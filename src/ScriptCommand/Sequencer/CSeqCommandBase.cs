@@ -1,10 +1,8 @@
 #region Using Directives
 
 using System.Xml.Serialization;
-using LanraRa.Bases;
 using LanraRa.BusinessObjects;
 using LanraRa.Enums;
-using LanraRa.Helpers;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;

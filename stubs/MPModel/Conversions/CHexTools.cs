@@ -1,0 +1,65 @@
+// Stand-in for the host's hexadecimal conversions (MPModel.Conversions.CHexTools). Hex text is
+// written in upper case, two digits a byte.
+using System;
+using System.Globalization;
+using System.Text;
+using MPModel.Enums;
+using MPModel.Exceptions;
+
+namespace MPModel.Conversions
+{
+    public static class CHexTools
+    {
+        public static string ByteToHex(byte value)
+        {
+            return value.ToString("X2", CultureInfo.InvariantCulture);
+        }
+
+        public static byte HexToByte(string hex)
+        {
+            return ParseByte(hex, 0);
+        }
+
+        public static string ConvertBytesToHexString(byte[] bytes)
+        {
+            return bytes == null ? string.Empty : ConvertBytesToHexString(bytes, 0, bytes.Length, string.Empty);
+        }
+
+        /// <summary>
+        /// The bytes from offset to offset + length, joined by the separator: "90-00".
+        /// </summary>
+        public static string ConvertBytesToHexString(byte[] bytes, int offset, int length, string separator)
+        {
+            var text = new StringBuilder();
+            for (int i = offset; i < offset + length; i++)
+            {
+                if (i > offset)
+                    text.Append(separator);
+                text.Append(ByteToHex(bytes[i]));
+            }
+            return text.ToString();
+        }
+
+        /// <summary>
+        /// Reads an even number of hex digits, in either case.
+        /// </summary>
+        public static byte[] ConvertHexStringToBytes(string hex)
+        {
+            if (hex == null || hex.Length % 2 != 0)
+                throw new CMPException(EErrorCode.WrongData, "CHexTools", "ConvertHexStringToBytes");
+            var bytes = new byte[hex.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+                bytes[i] = ParseByte(hex, 2 * i);
+            return bytes;
+        }
+
+        private static byte ParseByte(string hex, int index)
+        {
+            byte value;
+            if (hex == null || hex.Length < index + 2
+                || !byte.TryParse(hex.Substring(index, 2), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
+                throw new CMPException(EErrorCode.WrongData, "CHexTools", "HexToByte");
+            return value;
+        }
+    }
+}

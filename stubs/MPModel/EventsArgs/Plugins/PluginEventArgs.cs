@@ -1,0 +1,16 @@
+// Stand-in for the host's plug-in status event (MPModel.EventsArgs.Plugins.PluginEventArgs): the
+// status text a plug-in shows in the host, or a request the host sends to a plug-in.
+using System;
+
+namespace MPModel.EventsArgs.Plugins
+{
+    public class PluginEventArgs : EventArgs
+    {
+        public PluginEventArgs(string statusLabel)
+        {
+            StatusLabel = statusLabel;
+        }
+
+        public string StatusLabel { get; private set; }
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for the host's list of recent items (MPModel.Tools.HistoricalList<T>): the most
+// recent item first, at most Capacity items.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace MPModel.Tools
+{
+    public class HistoricalList<T> : IEnumerable<T>
+    {
+        private readonly List<T> _items = new List<T>();
+
+        public HistoricalList(int capacity)
+        {
+            Capacity = capacity;
+        }
+
+        public int Capacity { get; private set; }
+
+        /// <summary>
+        /// Puts the item first, removing an older occurrence and the items past the capacity.
+        /// </summary>
+        public void AddRecentItem(T item)
+        {
+            _items.Remove(item);
+            _items.Insert(0, item);
+            if (_items.Count > Capacity)
+                _items.RemoveRange(Capacity, _items.Count - Capacity);
+        }
+
+        public bool Remove(T item)
+        {
+            return _items.Remove(item);
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}

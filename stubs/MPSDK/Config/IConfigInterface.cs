@@ -1,0 +1,17 @@
+// Stand-in for a configuration group of the instrument (MPSDK.Config.IConfigInterface) and one of
+// its parameters (MPSDK.Config.CPhysicalParameter).
+namespace MPSDK.Config
+{
+    public interface IConfigInterface
+    {
+        CPhysicalParameter GetPhysicalParameter(EPhysicalParameter parameter);
+    }
+
+    public class CPhysicalParameter
+    {
+        /// <summary>
+        /// The value applied on the instrument.
+        /// </summary>
+        public int ActualValue { get; set; }
+    }
+}

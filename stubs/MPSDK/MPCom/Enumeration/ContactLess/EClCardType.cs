@@ -1,0 +1,34 @@
+// Stand-in for the SDK's contactless card types (MPSDK.MPCom.Enumeration.ContactLess.EClCardType).
+// The spellings of one type share its value.
+namespace MPSDK.MPCom.Enumeration.ContactLess
+{
+    public enum EClCardType
+    {
+        EnumClTypeUnknown = 0,
+        TYPE_A = 1,
+        TypeA = TYPE_A,
+        EnumClTypeA = TYPE_A,
+        TYPE_B = 2,
+        EnumClTypeB = TYPE_B,
+        MIFARE = 3,
+        EnumClTypeMifareStandard = MIFARE,
+        EnumClTypeMifareUltraligthOrMifareOrOfType2 = 4,
+        NFC = 5,
+        ISOPCDA = 6,
+        EnumClType15693 = ISOPCDA,
+        ISOPCDF = 7,
+        FELICA = 8,
+        PICOPASS = 9
+    }
+
+    public static class EClCardTypeExtensions
+    {
+        /// <summary>
+        /// The name under which the type is remembered as the last selected one.
+        /// </summary>
+        public static string Name(this EClCardType cardType)
+        {
+            return cardType.ToString();
+        }
+    }
+}

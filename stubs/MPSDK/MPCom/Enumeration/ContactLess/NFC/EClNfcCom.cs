@@ -1,0 +1,14 @@
+// Stand-in for the SDK's NFC communication settings
+// (MPSDK.MPCom.Enumeration.ContactLess.NFC.EClNfcComMode and EClNfcComType).
+namespace MPSDK.MPCom.Enumeration.ContactLess.NFC
+{
+    public enum EClNfcComMode
+    {
+        Target = 0
+    }
+
+    public enum EClNfcComType
+    {
+        Nfcip1Passive = 0
+    }
+}
