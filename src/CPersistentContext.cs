@@ -201,6 +201,23 @@ namespace LanraRa
             set { MPModel.Resources.CPersistentContext.ScriptDirectory = value; }
         }
 
+        public static string LibraryDirectory
+        {
+            get { return MPModel.Resources.CPersistentContext.LibraryDirectory; }
+        }
+
+        public static string LastAPDULibrary
+        {
+            get { return MPModel.Resources.CPersistentContext.LastAPDULibrary; }
+            set { MPModel.Resources.CPersistentContext.LastAPDULibrary = value; }
+        }
+
+        public static string LastHcpLibrary
+        {
+            get { return MPModel.Resources.CPersistentContext.LastHcpLibrary; }
+            set { MPModel.Resources.CPersistentContext.LastHcpLibrary = value; }
+        }
+
         #endregion Host settings
     }
 }

@@ -6,7 +6,6 @@ using Alphaleonis.Win32.Filesystem;
 using GalaSoft.MvvmLight.Command;
 using MPModel.Resources;
 using LanraRa.Libraries.ApduLibrary;
-using LanraRa.ScriptCommand.Sync;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.Views;
 

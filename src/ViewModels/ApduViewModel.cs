@@ -5,7 +5,6 @@ using System.Windows;
 using MPModel.Conversions;
 using LanraRa.Views;
 using LanraRa.EventsArgs;
-using LanraRa.Resources.Strings;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ViewModels.Interfaces;
 using GalaSoft.MvvmLight;

@@ -9,6 +9,7 @@ using LanraRa.ViewModels.Interfaces;
 using LanraRa.Views;
 using MPModel.Conversions;
 using MPSDK.SmartCard.P7816_3;
+using AtrByte = MPSDK.SmartCard.P7816_3.AtrByte;
 
 namespace LanraRa.ViewModels
 {

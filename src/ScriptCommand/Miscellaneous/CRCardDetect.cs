@@ -6,8 +6,6 @@ using System.Linq.Expressions;
 using System.Xml.Serialization;
 using MPModel.Enums;
 using MPModel.Exceptions;
-using MPModel.Extensions;
-using MPModel.Resources.MessageLocalization;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Alphaleonis.Win32.Filesystem;
 using MPModel.Enums;
 using MPModel.Exceptions;
-using MPModel.Resources.MessageLocalization;
 using LanraRa.BusinessObjects;
 using LanraRa.Controllers;
 using LanraRa.ScriptCommand.Bases;

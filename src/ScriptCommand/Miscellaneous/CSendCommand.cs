@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 using MPModel.Exceptions;
-using MPModel.Extensions;
-using MPModel.Helper;
-using MPModel.Resources.MessageLocalization;
 using LanraRa.ViewModels;
 using MPSDK;
 using LanraRa.ScriptCommand.Bases;

@@ -4,8 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
-using LanraRa.Helper;
-using LanraRa.Repositories.UserControls;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;

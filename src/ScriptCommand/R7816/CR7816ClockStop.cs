@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
-using LanraRa.Repositories.UserControls;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.PropertyParameters;

@@ -171,9 +171,9 @@ namespace LanraRa.ScriptCommand.R7816
         {
             base.ExecuteNative(coupler, args, parent);
 
-            // ExecuteNative reads only _WWT and never InfiniteTimeout. The value goes through
-            // CConvert.ToInfinity with UInt32.MaxValue as the second argument.
-            var infinity = CConvert.ToInfinity(_WWT, UInt32.MaxValue);
+            // UInt32.MaxValue stands for an infinite timeout, whether the check box is set or
+            // CConvert.ToInfinity maps _WWT to it.
+            var infinity = InfiniteTimeout ? UInt32.MaxValue : CConvert.ToInfinity(_WWT, UInt32.MaxValue);
             var ll = (IR7816Ll)coupler.GetProtocolInterface(EProtocolInterface.R7816Ll);
             ll.WorkWaitingTime = infinity;
         }

@@ -7,6 +7,7 @@ using MPModel.Conversions;
 using MPModel.Enums;
 using MPModel.Exceptions;
 using MPModel.Tools;
+using LanraRa.BusinessObjects;
 using LanraRa.Libraries.ApduLibrary;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;

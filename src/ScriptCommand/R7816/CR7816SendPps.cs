@@ -5,7 +5,6 @@ namespace LanraRa.ScriptCommand.R7816
 	using System;
 	using System.Collections.Generic;
 	using System.Xml.Serialization;
-	using MPModel.Common;
 	using MPModel.Conversions;
 	using LanraRa.BusinessObjects;
 	using LanraRa.Resources;

@@ -6,7 +6,6 @@ namespace LanraRa.ScriptCommand.R7816
 	using System.Collections.Generic;
 	using System.Text;
 	using System.Xml.Serialization;
-	using MPModel.Common;
 	using MPModel.Conversions;
 	using LanraRa.BusinessObjects;
 	using LanraRa.Resources;
@@ -210,7 +209,7 @@ namespace LanraRa.ScriptCommand.R7816
 											   MaxBytes, 
 											   this), 
 										   new NumericUpDownField(
-											   Strings_ScriptCommands_OvrFctParameterDestLabel.COMMAND_TIMEOUT, 
+											   COMMAND_TIMEOUT, 
 											   "Timeout in etu", 
 											   PropertyHelper<CR7816SendReceiveB>.GetProperty(t => t.SRTimeOut), 
 											   FieldType.NumericUpDown, 

@@ -5,7 +5,7 @@ namespace LanraRa.ScriptCommand.R7816
 	using System;
 	using System.Collections.Generic;
 	using System.Xml.Serialization;
-	using MPModel.Common;
+	using R7816Ll = MPSDK.Protocol.R7816Ll;
 	using LanraRa.BusinessObjects;
 	using LanraRa.Resources;
 	using LanraRa.ScriptCommand.Bases;

@@ -8,7 +8,6 @@ using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Annotations;
-using LanraRa.Utilities;
 
 using MPSDK;
 using MPSDK.Protocol;

@@ -19,5 +19,7 @@ namespace MPModel.Resources
         public static string LibraryDirectory { get; set; }
 
         public static string LastAPDULibrary { get; set; }
+
+        public static string LastHcpLibrary { get; set; }
     }
 }

@@ -1,32 +1,51 @@
 // Stand-in for the instrument (MPSDK.Coupler.CCoupler). No device is driven: the stand-in offers
-// the protocol layers it is created with, writes every call it receives into its journal, and
-// answers from what it was sent. The licence it grants is none until its creator says otherwise.
+// the protocol, scope and test interfaces it is created with, writes every call it receives into
+// its journal, and answers from what it was sent. Its model, number, daughter board and contact
+// states are set by whoever creates it.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using MPSDK.Config;
+using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
+using MPSDK.Scope;
+using MPSDK.SmartCard;
+using MPSDK.Test;
 
 namespace MPSDK.Coupler
 {
     public class CCoupler : ICoupler, IConfigInterface
     {
-        private readonly Dictionary<EProtocolInterface, object> _layers = new Dictionary<EProtocolInterface, object>();
+        private readonly Dictionary<Enum, object> _interfaces = new Dictionary<Enum, object>();
         private readonly Dictionary<EPhysicalParameter, CPhysicalParameter> _parameters = new Dictionary<EPhysicalParameter, CPhysicalParameter>();
         private readonly List<CCouplerCall> _journal = new List<CCouplerCall>();
 
         /// <summary>
-        /// An instrument of this name that offers these protocol layers.
+        /// An instrument of this model that offers these interfaces (EProtocolInterface,
+        /// EScopeInterface or ETestInterface values).
         /// </summary>
-        public CCoupler(string name, params EProtocolInterface[] protocols)
+        public CCoupler(string name, params Enum[] interfaces)
         {
             Name = name;
-            foreach (var protocol in protocols.Distinct())
-                _layers[protocol] = CreateLayer(protocol);
+            PinStateAvailable = new Dictionary<EPin, List<EPinState>>();
+            foreach (var offered in interfaces)
+                _interfaces[offered] = CreateInterface(offered);
         }
 
         public string Name { get; private set; }
 
+        public int CouplerNumber { get; set; }
+
         public bool IsVirtual { get; set; }
+
+        public CDaughterBoard DaughterBoard { get; set; }
+
+        public Dictionary<EPin, List<EPinState>> PinStateAvailable { get; set; }
+
+        /// <summary>
+        /// The answer to the last remote command.
+        /// </summary>
+        public string LastReceivedAnswer { get; private set; }
 
         /// <summary>
         /// Every call received, oldest first.
@@ -43,8 +62,17 @@ namespace MPSDK.Coupler
 
         public object GetProtocolInterface(EProtocolInterface protocolInterface)
         {
-            object layer;
-            return _layers.TryGetValue(protocolInterface, out layer) ? layer : null;
+            return GetInterface(protocolInterface);
+        }
+
+        public object GetScopeInterface(EScopeInterface scopeInterface)
+        {
+            return GetInterface(scopeInterface);
+        }
+
+        public object GetTestInterface(ETestInterface testInterface)
+        {
+            return GetInterface(testInterface);
         }
 
         public IConfigInterface GetConfigInterface(EConfigInterface configInterface)
@@ -58,6 +86,16 @@ namespace MPSDK.Coupler
             if (!_parameters.TryGetValue(parameter, out value))
                 _parameters[parameter] = value = new CPhysicalParameter();
             return value;
+        }
+
+        /// <summary>
+        /// The instrument accepts every command: its answer is error code 0 and the command.
+        /// </summary>
+        public string SendCommand(string command)
+        {
+            Record("SendCommand", command);
+            LastReceivedAnswer = "0 " + command;
+            return LastReceivedAnswer;
         }
 
         public void Abort()
@@ -76,16 +114,34 @@ namespace MPSDK.Coupler
                 _journal.Add(new CCouplerCall(member, arguments));
         }
 
-        private object CreateLayer(EProtocolInterface protocol)
+        private object GetInterface(Enum offered)
         {
-            switch (protocol)
+            object layer;
+            return _interfaces.TryGetValue(offered, out layer) ? layer : null;
+        }
+
+        private object CreateInterface(Enum offered)
+        {
+            switch (offered)
             {
+                case EProtocolInterface.R7816:
+                    return new CR7816(this);
+                case EProtocolInterface.R7816Ll:
+                    return new CR7816Ll(this);
                 case EProtocolInterface.R14443_TypeA:
                     return new CR14443_TypeA(this);
                 case EProtocolInterface.MISC:
                     return new CRMisc(this);
+                case EProtocolInterface.RCardDetect:
+                    return new CCardDetector(this);
+                case EProtocolInterface.PIN:
+                    return new CRAsynchronous(this);
+                case EScopeInterface.Spy:
+                    return new CSpy();
+                case ETestInterface.LoadModulationAmplitude:
+                    return new CLoadModulationAmplitudeTest(this);
                 default:
-                    return null;
+                    throw new NotSupportedException("The stand-in has no " + offered + " interface");
             }
         }
     }

@@ -33,5 +33,15 @@ namespace MPSDK.Protocol
         {
             _coupler.Record("SelectCardType", cardType);
         }
+
+        public void AdjustRxChannel()
+        {
+            _coupler.Record("AdjustRxChannel");
+        }
+
+        public void SetFieldStrength(int percent)
+        {
+            _coupler.Record("SetFieldStrength", percent);
+        }
     }
 }

@@ -1,6 +1,8 @@
 // Part of the instrument stand-in: its miscellaneous functions (MPSDK.Protocol.CRMisc).
+using System.Collections.Generic;
 using MPSDK.Coupler;
 using MPSDK.MPCom;
+using MPSDK.MPCom.Enumeration.ContactLess;
 
 namespace MPSDK.Protocol
 {
@@ -25,6 +27,31 @@ namespace MPSDK.Protocol
         public void IRQReset()
         {
             _coupler.Record("IRQReset");
+        }
+
+        /// <summary>
+        /// The contactless trigger outputs the instrument has; none until its creator gives some.
+        /// </summary>
+        public List<CClTriggerOutId> ListClTriggerOut { get; set; }
+
+        public void WriteOutput(int output, int state)
+        {
+            _coupler.Record("WriteOutput", output, state);
+        }
+
+        public void WriteOutput1Contactless(int triggerConfig, int value)
+        {
+            _coupler.Record("WriteOutput1Contactless", triggerConfig, value);
+        }
+
+        public void WriteOutput2Contactless(int triggerConfig, int value)
+        {
+            _coupler.Record("WriteOutput2Contactless", triggerConfig, value);
+        }
+
+        public void WriteOutput3Contactless(int triggerConfig, int value)
+        {
+            _coupler.Record("WriteOutput3Contactless", triggerConfig, value);
         }
     }
 }

@@ -6,5 +6,15 @@ namespace MPSDK.Protocol
     public interface IR14443
     {
         void SelectCardType(EClCardType cardType);
+
+        /// <summary>
+        /// Sets the level of the signal received on the separate Rx input.
+        /// </summary>
+        void AdjustRxChannel();
+
+        /// <summary>
+        /// Sets the RF field strength, in percent.
+        /// </summary>
+        void SetFieldStrength(int percent);
     }
 }

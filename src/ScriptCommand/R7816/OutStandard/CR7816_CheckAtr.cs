@@ -5,7 +5,6 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 	using System;
 	using System.Collections.Generic;
 	using System.Xml.Serialization;
-	using MPModel.Common;
 	using LanraRa.BusinessObjects;
 	using LanraRa.Resources;
 	using LanraRa.ScriptCommand.Bases;
@@ -177,7 +176,7 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 
 			var r7816 = coupler.GetProtocolInterface(EProtocolInterface.Interface_ISO7816) as IR7816;
 			// Param goes to the coupler unchanged as the ATR check flag; 0 turns analysis off.
-			r7816.ChangeProtocolParameters((uint)R7816.ERET_Parameters.ERET_PROTOCOL_T1_CHK_ATR, (uint)_param);
+			r7816.ChangeProtocolParameters((uint)MPSDK.Protocol.R7816.ERET_Parameters.ERET_PROTOCOL_T1_CHK_ATR, (uint)_param);
 		}
 	}
 }

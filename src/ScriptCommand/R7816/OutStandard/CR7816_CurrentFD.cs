@@ -6,7 +6,6 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Xml.Serialization;
-	using MPModel.Common;
 	using MPModel.Conversions;
 	using LanraRa.BusinessObjects;
 	using LanraRa.Resources;
@@ -266,8 +265,8 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 
 			var r7816 = coupler.GetProtocolInterface(EProtocolInterface.Interface_ISO7816) as IR7816;
 			r7816.ChangeProtocolParameters(
-				(uint)R7816.ERET_Parameters.ERET_PROTOCOL_T1_SET_FD, 
-				(uint)(Fi.Code << 4) + (uint)Di.Code);
+				(uint)MPSDK.Protocol.R7816.ERET_Parameters.ERET_PROTOCOL_T1_SET_FD, 
+				((uint)Fi.Code << 4) + (uint)Di.Code);
 		}
 	}
 }

@@ -5,7 +5,6 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 	using System;
 	using System.Collections.Generic;
 	using System.Xml.Serialization;
-	using MPModel.Common;
 	using LanraRa.BusinessObjects;
 	using LanraRa.Resources;
 	using LanraRa.ScriptCommand.Bases;
@@ -185,7 +184,7 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 
 			var r7816 = coupler.GetProtocolInterface(EProtocolInterface.Interface_ISO7816) as IR7816;
 			// Param is passed unchanged: 0 disables error signal handling, 1 enables it.
-			r7816.ChangeProtocolParameters((uint)R7816.ERET_Parameters.ERET_PROTOCOL_T1_ERROR_SIGNAL, (uint)m_param);
+			r7816.ChangeProtocolParameters((uint)MPSDK.Protocol.R7816.ERET_Parameters.ERET_PROTOCOL_T1_ERROR_SIGNAL, (uint)m_param);
 		}
 	}
 }

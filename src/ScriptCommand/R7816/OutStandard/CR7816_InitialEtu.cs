@@ -6,7 +6,6 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 	using System.Collections.Generic;
 	using System.Globalization;
 	using System.Xml.Serialization;
-	using MPModel.Common;
 	using LanraRa.BusinessObjects;
 	using LanraRa.Resources;
 	using LanraRa.Resources.Collections;
@@ -180,7 +179,7 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 			var r7816 = coupler.GetProtocolInterface(EProtocolInterface.Interface_ISO7816) as IR7816;
 			// The etu width in clock cycles goes to the device unchanged; 0 makes the device
 			// detect it from the TS byte of the ATR.
-			r7816.ChangeProtocolParameters((uint)R7816.ERET_Parameters.ERET_PROTOCOL_T1_INITIAL_ETU, (uint)m_param);
+			r7816.ChangeProtocolParameters((uint)MPSDK.Protocol.R7816.ERET_Parameters.ERET_PROTOCOL_T1_INITIAL_ETU, (uint)m_param);
 		}
 	}
 }

@@ -1,0 +1,9 @@
+// Stand-in for the SDK's identifiers of the instrument's acquisition functions
+// (MPSDK.Scope.EScopeInterface).
+namespace MPSDK.Scope
+{
+    public enum EScopeInterface
+    {
+        Spy = 1
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for the SDK's frame of bytes (MPSDK.SmartCard.CFrame).
+using System;
+using MPModel.Conversions;
+
+namespace MPSDK.SmartCard
+{
+    public class CFrame
+    {
+        private byte[] _data = new byte[0];
+
+        /// <summary>
+        /// The bytes of the frame.
+        /// </summary>
+        internal byte[] Data
+        {
+            get { return _data; }
+        }
+
+        /// <summary>
+        /// Copies length bytes of data at offset, growing the frame when needed.
+        /// </summary>
+        public void WriteData(int offset, byte[] data, int length)
+        {
+            if (offset + length > _data.Length)
+                Array.Resize(ref _data, offset + length);
+            Array.Copy(data, 0, _data, offset, length);
+        }
+
+        /// <summary>
+        /// The bytes as hex, joined by the separator: "3B-00".
+        /// </summary>
+        public string ToString(string separator)
+        {
+            return CHexTools.ConvertBytesToHexString(_data, 0, _data.Length, separator);
+        }
+
+        public override string ToString()
+        {
+            return ToString(string.Empty);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the SDK's string helpers (MPSDK.Tools.CStringTools).
+using System;
+
+namespace MPSDK.Tools
+{
+    public static class CStringTools
+    {
+        /// <summary>
+        /// True when both strings have the same length and each character of the pattern is a
+        /// joker or the character of the value at the same place.
+        /// </summary>
+        public static bool EqualsWithChar(this string pattern, string value, string jokers, bool ignoreCase = false)
+        {
+            if (pattern == null || value == null || pattern.Length != value.Length)
+                return false;
+            for (int i = 0; i < pattern.Length; i++)
+            {
+                if (jokers != null && jokers.IndexOf(pattern[i]) >= 0)
+                    continue;
+                if (string.Compare(pattern, i, value, i, 1, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) != 0)
+                    return false;
+            }
+            return true;
+        }
+    }
+}

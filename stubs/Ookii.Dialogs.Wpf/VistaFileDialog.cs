@@ -1,0 +1,70 @@
+// Stand-in for Ookii's file dialogs (Ookii.Dialogs.Wpf.VistaFileDialog, VistaOpenFileDialog and
+// VistaSaveFileDialog): they show WPF's open and save dialogs.
+using Microsoft.Win32;
+
+namespace Ookii.Dialogs.Wpf
+{
+    public abstract class VistaFileDialog
+    {
+        private readonly FileDialog _dialog;
+
+        protected VistaFileDialog(FileDialog dialog)
+        {
+            _dialog = dialog;
+        }
+
+        public string Title
+        {
+            get { return _dialog.Title; }
+            set { _dialog.Title = value; }
+        }
+
+        public string InitialDirectory
+        {
+            get { return _dialog.InitialDirectory; }
+            set { _dialog.InitialDirectory = value; }
+        }
+
+        public string Filter
+        {
+            get { return _dialog.Filter; }
+            set { _dialog.Filter = value; }
+        }
+
+        public string FileName
+        {
+            get { return _dialog.FileName; }
+            set { _dialog.FileName = value; }
+        }
+
+        public bool CheckFileExists
+        {
+            get { return _dialog.CheckFileExists; }
+            set { _dialog.CheckFileExists = value; }
+        }
+
+        /// <summary>
+        /// True when the user chose a file.
+        /// </summary>
+        public bool? ShowDialog()
+        {
+            return _dialog.ShowDialog();
+        }
+    }
+
+    public class VistaOpenFileDialog : VistaFileDialog
+    {
+        public VistaOpenFileDialog()
+            : base(new OpenFileDialog())
+        {
+        }
+    }
+
+    public class VistaSaveFileDialog : VistaFileDialog
+    {
+        public VistaSaveFileDialog()
+            : base(new SaveFileDialog())
+        {
+        }
+    }
+}
