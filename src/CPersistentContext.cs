@@ -206,6 +206,81 @@ namespace LanraRa
             get { return MPModel.Resources.CPersistentContext.LibraryDirectory; }
         }
 
+        public static System.Collections.Specialized.StringCollection ScriptRecentFiles
+        {
+            get { return MPModel.Resources.CPersistentContext.ScriptRecentFiles; }
+            set { MPModel.Resources.CPersistentContext.ScriptRecentFiles = value; }
+        }
+
+        public static bool PromptForUnsaved
+        {
+            get { return MPModel.Resources.CPersistentContext.PromptForUnsaved; }
+        }
+
+        public static string SetupSAPDirectory
+        {
+            get { return MPModel.Resources.CPersistentContext.SetupSAPDirectory; }
+            set { MPModel.Resources.CPersistentContext.SetupSAPDirectory = value; }
+        }
+
+        public static string SetupSapLastFilename
+        {
+            get { return MPModel.Resources.CPersistentContext.SetupSapLastFilename; }
+            set { MPModel.Resources.CPersistentContext.SetupSapLastFilename = value; }
+        }
+
+        public static string SpyTraceDirectory
+        {
+            get { return MPModel.Resources.CPersistentContext.SpyTraceDirectory; }
+        }
+
+        public static string LogScriptFilename
+        {
+            get { return MPModel.Resources.CPersistentContext.LogScriptFilename; }
+            set { MPModel.Resources.CPersistentContext.LogScriptFilename = value; }
+        }
+
+        public static bool EnabledLogScript
+        {
+            get { return MPModel.Resources.CPersistentContext.EnabledLogScript; }
+            set { MPModel.Resources.CPersistentContext.EnabledLogScript = value; }
+        }
+
+        public static bool LogScriptEnabledSetting
+        {
+            get { return MPModel.Resources.CPersistentContext.LogScriptEnabledSetting; }
+        }
+
+        public static string LogScriptFileNameSetting
+        {
+            get { return MPModel.Resources.CPersistentContext.LogScriptFileNameSetting; }
+        }
+
+        public static bool MaxLogSizeEnabledSetting
+        {
+            get { return MPModel.Resources.CPersistentContext.MaxLogSizeEnabledSetting; }
+        }
+
+        public static long MaxLogSizeSetting
+        {
+            get { return MPModel.Resources.CPersistentContext.MaxLogSizeSetting; }
+        }
+
+        public static bool IsServerMode
+        {
+            get { return MPModel.Resources.CPersistentContext.IsServerMode; }
+        }
+
+        public static bool IsConnectServerMode
+        {
+            get { return MPModel.Resources.CPersistentContext.IsConnectServerMode; }
+        }
+
+        public static MPModel.Resources.CConnectedDeviceInfo MpConnectedDeviceInfo
+        {
+            get { return MPModel.Resources.CPersistentContext.MpConnectedDeviceInfo; }
+        }
+
         public static string LastAPDULibrary
         {
             get { return MPModel.Resources.CPersistentContext.LastAPDULibrary; }
