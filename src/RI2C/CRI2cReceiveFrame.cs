@@ -9,7 +9,6 @@ using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.MPCom.MPComProtocol;
 using MPSDK.Protocol;
 using MPSDK.SmartCard;
 using MPSDK.Tools;

@@ -1,6 +1,5 @@
 #region Using Directives
 
-using MPModel.Attributes;
 using MPSDK;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;

@@ -1,9 +1,7 @@
 #region Using Directives
 
-using MPModel.Attributes;
 using MPSDK;
 using MPSDK.Protocol;
-using LanraRa.Attributes;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;

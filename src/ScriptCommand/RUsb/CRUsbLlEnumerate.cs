@@ -274,7 +274,7 @@ namespace LanraRa.ScriptCommand.RUsb
             string configurationDescriptor;
 
             // Process command
-            int index = usb.Enumerate(Convert.ToInt32(_address), Convert.ToInt32(_index), out deviceDescriptor, out configurationDescriptor);
+            int index = usb.Enumerate(Convert.ToInt32(_address, 16), Convert.ToInt32(_index, 16), out deviceDescriptor, out configurationDescriptor);
 
             // Save index value in a persistent context
             CPersistentContext.USB_INDEX_VAR_NATIVE = index;

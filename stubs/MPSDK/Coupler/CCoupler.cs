@@ -136,6 +136,14 @@ namespace MPSDK.Coupler
                     return new CCardDetector(this);
                 case EProtocolInterface.PIN:
                     return new CRAsynchronous(this);
+                case EProtocolInterface.I2C:
+                    return new CRI2c(this);
+                case EProtocolInterface.CouplerCVCom_RSPI:
+                    return new CRSpi(this);
+                case EProtocolInterface.RUsbL2:
+                    return new CRUsb(this);
+                case EProtocolInterface.RUsbLl:
+                    return new CRUsbLl(this);
                 case EScopeInterface.Spy:
                     return new CSpy();
                 case ETestInterface.LoadModulationAmplitude:

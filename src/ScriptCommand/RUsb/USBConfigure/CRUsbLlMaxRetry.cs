@@ -5,8 +5,8 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using DALDETIA;
-using DALDETIA.Protocol;
+using MPSDK;
+using MPSDK.Protocol;
 
 namespace LanraRa.ScriptCommand.RUsb.USBConfigure
     {
