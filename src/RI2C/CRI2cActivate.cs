@@ -5,7 +5,6 @@ namespace LanraRa.RI2C
     using LanraRa.BusinessObjects;
     using LanraRa.ScriptCommand.Bases;
     using LanraRa.ScriptCommand.Interfaces;
-    using LanraRa.ScriptCommand.PropertyParameters;
     using MPSDK;
     using MPSDK.MPCom.Enumeration;
     using MPSDK.Protocol;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using MPModel.Conversions;
 using MPModel.Enums;
 using MPModel.Exceptions;
 using LanraRa.BusinessObjects;

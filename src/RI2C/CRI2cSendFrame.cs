@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MPModel.Conversions;
-using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
@@ -9,7 +7,6 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.SmartCard;
-using MPSDK.Tools;
 
 namespace LanraRa.RI2C
 {

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
 
 namespace LanraRa.ScriptCommand.RI2C

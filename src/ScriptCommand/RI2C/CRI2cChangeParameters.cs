@@ -3,8 +3,6 @@ namespace LanraRa.ScriptCommand.RI2C
     using System;
     using System.Collections.Generic;
     using System.Globalization;
-    using System.Linq.Expressions;
-    using System.Reflection;
     using System.Xml.Serialization;
 
     using LanraRa.BusinessObjects;

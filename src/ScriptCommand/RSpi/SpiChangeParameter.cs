@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Serialization;
-using MPModel.Enums;
-using MPModel.Exceptions;
 using MPSDK;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;

@@ -5,8 +5,6 @@ using System.Xml.Serialization;
 using MPModel.Commun;
 
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ViewModels.Interfaces;
-using LanraRa.ViewModels;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;

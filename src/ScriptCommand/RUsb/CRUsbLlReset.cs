@@ -8,7 +8,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.SmartCard;
 
 namespace LanraRa.ScriptCommand.RUsb
 {

@@ -7,10 +7,6 @@ using MPSDK.Tools;
 using System.Xml.Serialization;
 using MPModel.Enums;
 using MPModel.Exceptions;
-using MPSDK.SmartCard;
-using MPModel.Conversions;
-using System;
-using LanraRa.ScriptCommand.PropertyParameters;
 
 namespace LanraRa.ScriptCommand.RUsb.ISO7816
 {

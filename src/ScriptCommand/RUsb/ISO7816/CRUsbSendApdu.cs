@@ -8,7 +8,6 @@ using MPModel.Exceptions;
 using MPModel.Enums;
 
 using MPSDK;
-using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
 using MPSDK.SmartCard.P7816_4;
 using MPSDK.Tools;
