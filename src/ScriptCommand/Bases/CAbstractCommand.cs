@@ -41,6 +41,10 @@ namespace LanraRa.ScriptCommand.Bases
         public const string COMMAND_NAME = "Name";
         public const string COMMAND_TIMEOUT = "Timeout";
         public const string COMMAND_EXPECTED_RETURN_CODE = "Expected return code";
+        /// <summary>
+        /// Root of the Qi commands' tree and names.
+        /// </summary>
+        protected const string Qi = LanraRa.Resources.ScriptStringResources.NodeQi;
 
         protected const string DESCRIPTION_NAME = "Name of the command";
         protected const string DESCRIPTION_TIMEOUT = "Timeout of the command";

@@ -1,4 +1,3 @@
-using System;
 using System.Xml.Serialization;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;

@@ -1,11 +1,9 @@
 #region Using Directives
 
-using System;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiBaseStation;

@@ -1,13 +1,9 @@
-using System;
-using LanraRa.Service;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiMobileDevice;
 using System.Xml.Serialization;
-using LanraRa.Resources.Collections;
 
 namespace LanraRa.ScriptCommand.RQiMobileDevice
 {

@@ -6,7 +6,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptCommand.RQiMobileDevice;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiMobileDevice;

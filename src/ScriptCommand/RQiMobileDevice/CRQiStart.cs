@@ -1,8 +1,6 @@
 using System;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.Resources.MessageResources;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiMobileDevice;

@@ -8,6 +8,8 @@ using System.Linq;
 using MPSDK.Config;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
+using MPSDK.Protocol.RQiBaseStation;
+using MPSDK.Protocol.RQiMobileDevice;
 using MPSDK.Scope;
 using MPSDK.SmartCard;
 using MPSDK.Test;
@@ -136,6 +138,10 @@ namespace MPSDK.Coupler
                     return new CCardDetector(this);
                 case EProtocolInterface.PIN:
                     return new CRAsynchronous(this);
+                case EProtocolInterface.RQiBaseStation:
+                    return new CRQiBaseStation(this);
+                case EProtocolInterface.RQiMobileDevice:
+                    return new CRQiMobileDevice(this);
                 case EScopeInterface.Spy:
                     return new CSpy();
                 case ETestInterface.LoadModulationAmplitude:

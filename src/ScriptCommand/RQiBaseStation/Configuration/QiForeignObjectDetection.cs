@@ -10,7 +10,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.PropertyParameters;
 using System.Globalization;
-using System.Windows;
 
 namespace LanraRa.ScriptCommand.RQiBaseStation.Configuration
 {

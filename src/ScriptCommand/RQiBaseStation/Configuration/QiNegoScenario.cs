@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Linq;
 using System.Xml.Serialization;
-using MPModel.Binary;
 using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
 using LanraRa.Resources.Collections;
-using LanraRa.Resources.Strings;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;

@@ -1,19 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using MPModel.BusinessObjects;
 using LanraRa.BusinessObjects;
-using LanraRa.Managers;
 using LanraRa.Resources.Collections;
-using LanraRa.Resources.Keyboard;
-using LanraRa.Resources.Robot;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.DALService;
-using MPSDK.Managers;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiBaseStation;
 

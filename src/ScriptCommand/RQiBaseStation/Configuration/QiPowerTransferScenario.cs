@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;

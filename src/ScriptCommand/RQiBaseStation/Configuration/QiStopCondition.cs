@@ -5,8 +5,6 @@ using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using System.Collections.Generic;
 using LanraRa.Resources.Collections;
-using LanraRa.Scripting;
-using System.Linq.Expressions;
 using LanraRa.ScriptCommand;
 using LanraRa.BusinessObjects;
 using MPModel.Tools.Enums;

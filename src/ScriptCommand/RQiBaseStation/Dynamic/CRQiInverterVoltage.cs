@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Bases;
-using MPModel.Tools.Enums;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiBaseStation;

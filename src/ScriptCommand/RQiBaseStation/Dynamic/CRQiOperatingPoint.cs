@@ -1,13 +1,9 @@
-using System;
 using System.Globalization;
 
-using MPModel.Common;
-using MPModel.Tools.Enums;
 
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 
 using MPSDK;
 using MPSDK.Protocol.RQiBaseStation;

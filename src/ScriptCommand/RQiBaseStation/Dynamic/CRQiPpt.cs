@@ -1,12 +1,9 @@
-using System;
 
-using MPModel.Common;
 using MPModel.Tools.Enums;
 
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 
 using MPSDK;
 using MPSDK.Protocol.RQiBaseStation;

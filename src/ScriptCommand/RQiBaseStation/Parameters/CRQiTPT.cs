@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
-using MPModel.Tools;
 using MPModel.Tools.Enums;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
@@ -10,7 +8,6 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiBaseStation;
-using LanraRa.Resources.Collections;
     
 namespace LanraRa.ScriptCommand.RQiBaseStation.Parameters
 {

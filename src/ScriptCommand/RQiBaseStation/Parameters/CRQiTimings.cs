@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Globalization;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
-using MPModel.Tools;
 using MPModel.Tools.Enums;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Bases;

@@ -1,7 +1,6 @@
 namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration
 {
     using System.Collections.Generic;
-    using System.ComponentModel;
     using System.Linq.Expressions;
     using System.Xml.Serialization;
     using MPModel.Conversions;
@@ -10,7 +9,6 @@ namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration
     using LanraRa.ScriptCommand.Bases;
     using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;
-    using MPSDK;
     using MPSDK.Protocol.RQiMobileDevice;
     using MPSDK.SmartCard;
 

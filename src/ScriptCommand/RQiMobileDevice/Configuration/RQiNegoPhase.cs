@@ -1,18 +1,14 @@
-using System.Linq;
 using System.Reflection.Emit;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Xml.Serialization;
-using LanraRa.Lib;
-using LanraRa.Resources.Culture;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using System;
-using MPSDK.Tools.Converters;
 using MPModel.Tools.Enums;
 
 namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration

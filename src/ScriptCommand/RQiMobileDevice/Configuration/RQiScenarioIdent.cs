@@ -1,16 +1,13 @@
 namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration
 {
     using System.Collections.Generic;
-    using System.Linq.Expressions;
     using System.Linq;
     using System.Xml.Serialization;
-    using MPModel.Conversions;
     using MPModel.Tools.Enums;
     using LanraRa.ScriptCommand.Bases;
     using LanraRa.ScriptCommand.Interfaces;
     using MPSDK.Protocol.RQiMobileDevice;
     using LanraRa.ScriptCommand.PropertyParameters;
-    using MPSDK;
 
     /// <summary>
     /// Script command that picks which packets the emulated receiver sends during identification

@@ -1,15 +1,12 @@
 namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration
 {
     using System.Collections.Generic;
-    using System.Linq.Expressions;
     using System.Xml.Serialization;
-    using MPModel.Conversions;
     using MPModel.Tools.Enums;
     using LanraRa.ScriptCommand.Bases;
     using LanraRa.ScriptCommand.Interfaces;
     using MPSDK.Protocol.RQiMobileDevice;
     using LanraRa.ScriptCommand.PropertyParameters;
-    using MPSDK;
 
     /// <summary>
     /// Script command that picks which receiver packets are sent during power transfer, as a bit

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
-using MPManager;
-using MPManager.DataEvents;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiMobileDevice;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
@@ -9,7 +8,6 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiMobileDevice;
-using System.Linq;
 
 namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration
 {

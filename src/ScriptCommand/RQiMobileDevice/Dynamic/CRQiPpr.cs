@@ -1,10 +1,7 @@
-using System;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
-using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ScriptCommand.RQiMobileDevice.Dynamic;
 using MPSDK;
 using MPSDK.Protocol;

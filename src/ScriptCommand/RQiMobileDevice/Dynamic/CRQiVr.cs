@@ -1,12 +1,9 @@
 using System;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.Resources.MessageResources;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RQiMobileDevice;
-using LanraRa.Resources.Collections;
 
 
 namespace LanraRa.ScriptCommand.RQiMobileDevice.Dynamic

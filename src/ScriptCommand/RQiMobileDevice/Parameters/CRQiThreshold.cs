@@ -1,18 +1,13 @@
-using System.Reflection.Emit;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Serialization;
-using MPModel.Tools.Enums;
-using LanraRa.Lib;
 using LanraRa.Resources.Collections;
-using LanraRa.Resources.Culture;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using System;
-using IPort = MPSDK.IPort;
 
 namespace LanraRa.ScriptCommand.RQiMobileDevice.Parameters
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
-using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Bases;

@@ -1,17 +1,34 @@
 // Stand-in for the host's enum display names (MPModel.Tools.Enums.EnumTypeConverter).
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 
 namespace MPModel.Tools.Enums
 {
-    public static class EnumTypeConverter
+    /// <summary>
+    /// Converts the values of an enum to their display names.
+    /// </summary>
+    public class EnumTypeConverter : EnumConverter
     {
+        public EnumTypeConverter(Type enumType)
+            : base(enumType)
+        {
+        }
+
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            var enumValue = value as Enum;
+            if (enumValue != null && destinationType == typeof(string))
+                return GetDisplayName(enumValue);
+            return base.ConvertTo(context, culture, value, destinationType);
+        }
+
         /// <summary>
         /// The name given by an EnumDisplayName or Description attribute on the value, else the
         /// value's own name.
         /// </summary>
-        public static string GetDisplayName(this Enum value)
+        public static string GetDisplayName(Enum value)
         {
             FieldInfo field = value.GetType().GetField(value.ToString());
             if (field == null)

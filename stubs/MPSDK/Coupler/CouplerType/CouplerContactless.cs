@@ -2,6 +2,7 @@
 // instrument stand-in with the contactless features its creator gives it.
 using System;
 using MPSDK.Config.FeatureSupports.Contactless;
+using MPSDK.Config.FeatureSupports.Qi;
 
 namespace MPSDK.Coupler.CouplerType
 {
@@ -12,10 +13,13 @@ namespace MPSDK.Coupler.CouplerType
         {
             ContactlessTriggersFeatureSupported = new CContactlessTriggersFeature();
             RfGenerationFeatureSupported = new CRfGenerationFeature();
+            QiFeatureSupported = new CQiFeature();
         }
 
         public CContactlessTriggersFeature ContactlessTriggersFeatureSupported { get; private set; }
 
         public CRfGenerationFeature RfGenerationFeatureSupported { get; private set; }
+
+        public CQiFeature QiFeatureSupported { get; private set; }
     }
 }
