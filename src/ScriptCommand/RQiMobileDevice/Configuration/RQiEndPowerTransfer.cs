@@ -124,8 +124,10 @@ namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration
                 {
                     _errorName = value;
                     // Keeps the raw byte in step with the chosen enum value and refreshes its
-                    // field, since the field shows _error rather than ErrorName.
-                    _error = (Byte) value;
+                    // field, since the field shows _error rather than ErrorName. A vendor-specific
+                    // code keeps the raw byte, so a copy or a reload keeps the code given by hand.
+                    if (value != EQiEndPowerTransferValue.VendorSpecific)
+                        _error = (Byte) value;
                     if (_errorField != null)
                         _errorField.UpdateValue();
                     EnableComponents();

@@ -252,10 +252,12 @@ namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration
                 if (_errorName == value)
                     return;
                 _errorName = value;
-                // Choosing a name also overwrites the raw code with that enum's byte value. The
-                // write goes to the field directly, so the Error setter's own notification is
-                // skipped; only one event is raised, at the end of this setter.
-                _error = (byte) value;
+                // Choosing a name other than Other also overwrites the raw code with that enum's
+                // byte value; Other keeps the code given by hand, also on reload. The write goes
+                // to the field directly, so the Error setter's own notification is skipped; only
+                // one event is raised, at the end of this setter.
+                if (value != EQiEndPowerTransferValue.Other)
+                    _error = (byte) value;
                 if (_errorField != null)
                 {
                     // The numeric field is refreshed so that it shows the code just derived from

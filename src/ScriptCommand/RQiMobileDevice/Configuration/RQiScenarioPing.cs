@@ -129,10 +129,12 @@ namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration
                 if (_errorName == value)
                     return;
                 _errorName = value;
-                // Choosing a name overwrites the raw code with that enum's byte value. The write
+                // Choosing a name other than Other overwrites the raw code with that enum's byte
+                // value; Other keeps the code given by hand, also on copy and reload. The write
                 // bypasses the Error setter, so only the event at the end of this setter is
                 // raised.
-                _error = (byte) value;
+                if (value != EQiEndPowerTransferValue.Other)
+                    _error = (byte) value;
                 if (_errorField != null)
                 {
                     // The numeric field is refreshed so that it shows the code derived from the
