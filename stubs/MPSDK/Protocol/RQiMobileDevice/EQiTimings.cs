@@ -5,6 +5,7 @@ namespace MPSDK.Protocol.RQiMobileDevice
 {
     public enum EQiTimings
     {
+        [EnumDisplayName("t start comms frame")] TstartCommsFrame,
         [EnumDisplayName("t charge start")] Tchrgstart,
         [EnumDisplayName("t expiry")] Texpiry,
         [EnumDisplayName("t limit")] Tlimit,
@@ -13,7 +14,6 @@ namespace MPSDK.Protocol.RQiMobileDevice
         [EnumDisplayName("t poll")] Tpoll,
         [EnumDisplayName("t sync")] Tsync,
         [EnumDisplayName("t supervision")] Tsupervision,
-        [EnumDisplayName("t start comms frame")] TstartCommsFrame,
         [EnumDisplayName("t timeout Tx")] TtimeoutTx,
         [EnumDisplayName("t w Tx")] TwTx,
         [EnumDisplayName("t wait")] Twait
