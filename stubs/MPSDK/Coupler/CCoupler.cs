@@ -8,6 +8,8 @@ using System.Linq;
 using MPSDK.Config;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
+using MPSDK.Protocol.RQiBaseStation;
+using MPSDK.Protocol.RQiMobileDevice;
 using MPSDK.Scope;
 using MPSDK.SmartCard;
 using MPSDK.Test;
@@ -144,6 +146,10 @@ namespace MPSDK.Coupler
                     return new CRUsb(this);
                 case EProtocolInterface.RUsbLl:
                     return new CRUsbLl(this);
+                case EProtocolInterface.RQiBaseStation:
+                    return new CRQiBaseStation(this);
+                case EProtocolInterface.RQiMobileDevice:
+                    return new CRQiMobileDevice(this);
                 case EScopeInterface.Spy:
                     return new CSpy();
                 case ETestInterface.LoadModulationAmplitude:
