@@ -1,6 +1,5 @@
 using System.Windows;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ViewModels.Abstract;
 using LanraRa.Views;
 
 namespace LanraRa.ViewModels

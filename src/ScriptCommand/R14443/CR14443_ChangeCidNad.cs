@@ -2,15 +2,11 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Xml.Serialization;
 using MPSDK;
-using MPSDK.MPCom.Common;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
-using LanraRa.Executor;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptExecutorControl;
-using LanraRa.Views.Recorder;
 
 namespace LanraRa.ScriptCommand.R14443
 {

@@ -9,6 +9,7 @@ namespace LanraRa.ScriptCommand.R14443
 
     using LanraRa.BusinessObjects;
     using LanraRa.ScriptCommand.Bases;
+    using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;
     using MPSDK;
     using MPSDK.Protocol;

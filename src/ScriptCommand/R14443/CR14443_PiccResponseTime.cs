@@ -8,14 +8,11 @@ using MPSDK.Coupler;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom;
 using MPSDK.MPCom.Enumeration.ContactLess;
-using MPSDK.MPCom.General;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
-using LanraRa.Executor;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptExecutorControl;
 
 namespace LanraRa.ScriptCommand.R14443
 {

@@ -7,7 +7,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptExecutorControl;
 
 namespace LanraRa.ScriptCommand.R14443
 {

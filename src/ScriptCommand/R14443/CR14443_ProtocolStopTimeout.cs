@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Xml.Serialization;
-using MPManager.Views.ScriptCommand;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.Protocol.RTypeB;
 
 namespace LanraRa.ScriptCommand.R14443
 {
@@ -113,6 +111,11 @@ namespace LanraRa.ScriptCommand.R14443
                 return (_arborescence);
             }
         }
+
+        /// <summary>
+        /// The time out in ms behind Timeout.
+        /// </summary>
+        private int cy;
 
         /// <summary>
         /// Gets or sets the time out in ms. It is kept above the protocol timeout.

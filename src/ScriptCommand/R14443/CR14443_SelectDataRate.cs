@@ -9,12 +9,9 @@ using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using LanraRa;
 using LanraRa.BusinessObjects;
-using LanraRa.ReportWriterData;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptCommand.TLVParser;
-using LanraRa.Tools;
 
 namespace LanraRa.ScriptCommand.R14443
 {

@@ -4,7 +4,6 @@ using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ScriptCommand.Constants;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using System.Collections.Generic;

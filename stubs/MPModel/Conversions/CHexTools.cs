@@ -2,6 +2,7 @@
 // written in upper case, two digits a byte.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using MPModel.Enums;
 using MPModel.Exceptions;
@@ -10,17 +11,17 @@ namespace MPModel.Conversions
 {
     public static class CHexTools
     {
-        public static string ByteToHex(byte value)
+        public static string ByteToHex(this byte value)
         {
             return value.ToString("X2", CultureInfo.InvariantCulture);
         }
 
-        public static byte HexToByte(string hex)
+        public static byte HexToByte(this string hex)
         {
             return ParseByte(hex, 0);
         }
 
-        public static string ConvertBytesToHexString(byte[] bytes)
+        public static string ConvertBytesToHexString(this byte[] bytes)
         {
             return bytes == null ? string.Empty : ConvertBytesToHexString(bytes, 0, bytes.Length, string.Empty);
         }
@@ -28,7 +29,7 @@ namespace MPModel.Conversions
         /// <summary>
         /// The bytes from offset to offset + length, joined by the separator: "90-00".
         /// </summary>
-        public static string ConvertBytesToHexString(byte[] bytes, int offset, int length, string separator)
+        public static string ConvertBytesToHexString(this byte[] bytes, int offset, int length, string separator)
         {
             var text = new StringBuilder();
             for (int i = offset; i < offset + length; i++)
@@ -43,7 +44,7 @@ namespace MPModel.Conversions
         /// <summary>
         /// Reads an even number of hex digits, in either case.
         /// </summary>
-        public static byte[] ConvertHexStringToBytes(string hex)
+        public static byte[] ConvertHexStringToBytes(this string hex)
         {
             if (hex == null || hex.Length % 2 != 0)
                 throw new CMPException(EErrorCode.WrongData, "CHexTools", "ConvertHexStringToBytes");
@@ -51,6 +52,14 @@ namespace MPModel.Conversions
             for (int i = 0; i < bytes.Length; i++)
                 bytes[i] = ParseByte(hex, 2 * i);
             return bytes;
+        }
+
+        /// <summary>
+        /// True when the text is an even number of hex digits.
+        /// </summary>
+        public static bool IsHexString(this string text)
+        {
+            return text != null && text.Length % 2 == 0 && text.All(Uri.IsHexDigit);
         }
 
         private static byte ParseByte(string hex, int index)

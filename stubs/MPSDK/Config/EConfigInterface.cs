@@ -8,7 +8,8 @@ namespace MPSDK.Config
         EnumConfigInterfaceR14443A = TYPE_A_CONFIG_FWT,
         TYPE_B_CONFIG_FWT = 2,
         EnumConfigInterfaceR14443B = TYPE_B_CONFIG_FWT,
-        EnumConfigInterfaceUltraLight_Mifare_Type2 = 3
+        EnumConfigInterfaceUltraLight_Mifare_Type2 = 3,
+        EContactless = 4
     }
 
     public enum EPhysicalParameter
@@ -23,6 +24,10 @@ namespace MPSDK.Config
         EnumR14443B_SpecificTimingInfoOn = TYPE_B_USE_FWT,
         TYPE_B = 4,
         EnumR14443B_SpecificTimingInfo = TYPE_B,
-        EnumUltraLight_Mifare_Type2_SpecificTimingInfo = 5
+        EnumUltraLight_Mifare_Type2_SpecificTimingInfo = 5,
+        /// <summary>2 when the signal is received on the separate Rx input.</summary>
+        RxChannelState = 6,
+        /// <summary>The RF field strength applied.</summary>
+        RfFieldValue = 7
     }
 }

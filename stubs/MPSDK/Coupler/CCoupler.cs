@@ -130,6 +130,10 @@ namespace MPSDK.Coupler
                     return new CR7816Ll(this);
                 case EProtocolInterface.R14443_TypeA:
                     return new CR14443_TypeA(this);
+                case EProtocolInterface.R14443_TypeB:
+                    return new CR14443_TypeB(this);
+                case EProtocolInterface.RFeliCa:
+                    return new MPSDK.Protocol.RFeliCa.CRFeliCa(this);
                 case EProtocolInterface.MISC:
                     return new CRMisc(this);
                 case EProtocolInterface.RCardDetect:

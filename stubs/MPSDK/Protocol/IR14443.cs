@@ -1,5 +1,6 @@
 // Stand-in for the SDK's ISO 14443 contactless protocol layer (MPSDK.Protocol.IR14443).
 using MPSDK.MPCom.Enumeration.ContactLess;
+using MPSDK.SmartCard;
 
 namespace MPSDK.Protocol
 {
@@ -16,5 +17,46 @@ namespace MPSDK.Protocol
         /// Sets the RF field strength, in percent.
         /// </summary>
         void SetFieldStrength(int percent);
+
+        /// <summary>
+        /// Sets the RF field strength in a unit: 1 percent, 4 per thousand, 7 millivolts.
+        /// </summary>
+        void SetFieldStrength(int unit, int value);
+
+        /// <summary>
+        /// Sends a frame of sizeInBits bits; [0] is the size of the answer in bits, [1] the
+        /// answer as hex.
+        /// </summary>
+        string[] ExchangeCommand(int sizeInBits, string hexFrame);
+
+        /// <summary>
+        /// Sends a frame through the ISO 14443-4 protocol and returns the answer.
+        /// </summary>
+        CFrame SendFrameProtocol(string hexFrame, int nbBytes);
+
+        void DeselectSequence();
+
+        void SelectDataRate(EClDataRateTx pcdToPicc, EClDataRateRx piccToPcd);
+
+        bool EmdHandling { set; }
+
+        /// <summary>
+        /// The time after which waiting time extensions stop being granted, in ms.
+        /// </summary>
+        int ProtocolStopTimeout { set; }
+
+        bool RejectInvertedModulation { set; }
+
+        void SelectModulationGeneration(int mode);
+
+        /// <summary>
+        /// 1 when the parity bits are checked on reception.
+        /// </summary>
+        int RxParity { set; }
+
+        /// <summary>
+        /// 1 when the parity bits are sent.
+        /// </summary>
+        int TxParity { set; }
     }
 }

@@ -11,9 +11,17 @@ namespace MPSDK.SmartCard
         /// <summary>
         /// The bytes of the frame.
         /// </summary>
-        internal byte[] Data
+        public byte[] Data
         {
             get { return _data; }
+        }
+
+        /// <summary>
+        /// The number of bytes of the frame.
+        /// </summary>
+        public int NBBytes
+        {
+            get { return _data.Length; }
         }
 
         /// <summary>

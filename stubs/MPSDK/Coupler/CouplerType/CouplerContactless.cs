@@ -1,7 +1,9 @@
 // Stand-in for a contactless instrument (MPSDK.Coupler.CouplerType.CouplerContactless): the
 // instrument stand-in with the contactless features its creator gives it.
 using System;
+using System.Collections.Generic;
 using MPSDK.Config.FeatureSupports.Contactless;
+using MPSDK.MPCom.Enumeration.ContactLess;
 
 namespace MPSDK.Coupler.CouplerType
 {
@@ -12,6 +14,47 @@ namespace MPSDK.Coupler.CouplerType
         {
             ContactlessTriggersFeatureSupported = new CContactlessTriggersFeature();
             RfGenerationFeatureSupported = new CRfGenerationFeature();
+            Protocol14443FeatureSupported = new CProtocol14443Feature();
+            MeasurementFeatureSupported = new CMeasurementFeature();
+            AvailableUnitsPiccResponseTime = new List<EClUnit>();
+            AllowedDataRateTx = new List<EClDataRateTx>();
+            AllowedDataRateRx = new List<EClDataRateRx>();
+        }
+
+        /// <summary>
+        /// True when the instrument is built on the TCL2 platform.
+        /// </summary>
+        public bool Tcl2Based { get; set; }
+
+        public CProtocol14443Feature Protocol14443FeatureSupported { get; private set; }
+
+        public CMeasurementFeature MeasurementFeatureSupported { get; private set; }
+
+        /// <summary>
+        /// The units in which the instrument measures the card's response time.
+        /// </summary>
+        public List<EClUnit> AvailableUnitsPiccResponseTime { get; set; }
+
+        /// <summary>
+        /// The data rates the instrument offers, from reader to card and back.
+        /// </summary>
+        public List<EClDataRateTx> AllowedDataRateTx { get; set; }
+
+        public List<EClDataRateRx> AllowedDataRateRx { get; set; }
+
+        public List<EClUnit> GetAvailableUnitsPiccResponseTime()
+        {
+            return AvailableUnitsPiccResponseTime;
+        }
+
+        public List<EClDataRateTx> GetAllowedDataRateTx()
+        {
+            return AllowedDataRateTx;
+        }
+
+        public List<EClDataRateRx> GetAllowedDataRateRx()
+        {
+            return AllowedDataRateRx;
         }
 
         public CContactlessTriggersFeature ContactlessTriggersFeatureSupported { get; private set; }

@@ -166,7 +166,7 @@ namespace LanraRa.ScriptCommand.ParameterizedScriptCommand.R14443.TypeA
           FieldType.NumericUpDown,
           minValue: 0, 
           maxValue: 15, 
-          pScriptCommand: this),
+          command: this),
         new ComboBoxPropertyField(
           "DRI Parameter",
           "DRI (Divisor Receive Integer: PCD to PICC) parameter : 0, 1, 2 or 3",

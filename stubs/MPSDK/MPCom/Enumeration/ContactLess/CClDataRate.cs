@@ -1,0 +1,55 @@
+// Stand-in for the SDK's data rates offered to the user
+// (MPSDK.MPCom.Enumeration.ContactLess.CClDataRateTx, CClDataRateRx, CClDataRateTxList and
+// CClDataRateRxList): one entry a rate, 106 kbit/s first.
+using System.Linq;
+
+namespace MPSDK.MPCom.Enumeration.ContactLess
+{
+    public class CClDataRateTx
+    {
+        public EClDataRateTx DataRate { get; set; }
+
+        /// <summary>
+        /// The code of the rate in a PPS or ATTRIB: 0 for 106 kbit/s up to 3 for 848 kbit/s.
+        /// </summary>
+        public int DataCode
+        {
+            get { return (int)DataRate; }
+        }
+
+        public CClDataRateTx Clone()
+        {
+            return new CClDataRateTx { DataRate = DataRate };
+        }
+    }
+
+    public class CClDataRateRx
+    {
+        public EClDataRateRx DataRate { get; set; }
+
+        /// <summary>
+        /// The code of the rate in a PPS or ATTRIB: 0 for 106 kbit/s up to 3 for 848 kbit/s.
+        /// </summary>
+        public int DataCode
+        {
+            get { return (int)DataRate; }
+        }
+
+        public CClDataRateRx Clone()
+        {
+            return new CClDataRateRx { DataRate = DataRate };
+        }
+    }
+
+    public static class CClDataRateTxList
+    {
+        public static readonly CClDataRateTx[] ListClDataRateTx = Enumerable.Range(0, 7)
+            .Select(t => new CClDataRateTx { DataRate = (EClDataRateTx)t }).ToArray();
+    }
+
+    public static class CClDataRateRxList
+    {
+        public static readonly CClDataRateRx[] ListClDataRateRx = Enumerable.Range(0, 7)
+            .Select(t => new CClDataRateRx { DataRate = (EClDataRateRx)t }).ToArray();
+    }
+}
