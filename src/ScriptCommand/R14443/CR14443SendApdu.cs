@@ -602,8 +602,8 @@ namespace LanraRa.ScriptCommand.R14443
             HexDataIn.ConvertHexStringToBytes();
 
             // A new APDU is built from the frame for each send, so the stored _cApdu is not
-            // changed by the exchange. The value given to NoLe here is useNe.
-            CRApdu rApdu = rfatypeA.SendAPDU(new CCApdu(_cApdu.Frame) { NoLc = _cApdu.NoLc, NoLe = useNe, ForceExtended = _cApdu.ForceExtended });
+            // changed by the exchange. Le is left out only when the user asked for it (NoLe).
+            CRApdu rApdu = rfatypeA.SendAPDU(new CCApdu(_cApdu.Frame) { NoLc = _cApdu.NoLc, NoLe = _cApdu.NoLe, ForceExtended = _cApdu.ForceExtended });
 
             if (rApdu.DataOut != null)
             {

@@ -74,7 +74,7 @@ namespace LanraRa.ScriptCommand.R14443
 		/// Every enum value is offered, including any that BitRateValue has no case for; such a
 		/// value encodes as an empty string.
 		/// </summary>
-		private readonly List<EClDataRateRx> _allowedDataRate = Enum.GetValues(typeof(EClDataRateRx)).Cast<EClDataRateRx>().ToList();
+		private readonly List<EClDataRateRx> _allowedDataRate = Enum.GetValues(typeof(EClDataRateRx)).Cast<EClDataRateRx>().Distinct().ToList();
 
 		#endregion
 

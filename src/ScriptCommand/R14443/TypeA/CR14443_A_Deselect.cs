@@ -86,8 +86,6 @@ namespace LanraRa.ScriptCommand.R14443.TypeA
 
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
         {
-            base.ExecuteNative(coupler, args, parent);
-
             IR14443_TypeA nativeInterface = coupler.GetProtocolInterface(EProtocolInterface.ProtocolR14443_TypeA) as IR14443_TypeA;
 
             ((IR14443)nativeInterface).DeselectSequence();

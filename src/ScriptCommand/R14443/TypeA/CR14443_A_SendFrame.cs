@@ -100,8 +100,6 @@ namespace LanraRa.ScriptCommand.R14443.TypeA
 
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
         {
-            base.ExecuteNative(coupler, args, parent);
-
             IR14443_TypeA contactLessBasedProtocol = (IR14443_TypeA)coupler.GetProtocolInterface(EProtocolInterface.R14443_TypeA);
             
             // The call goes through the common IR14443 interface, and the frame is passed before

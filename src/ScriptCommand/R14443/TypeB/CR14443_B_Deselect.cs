@@ -100,9 +100,6 @@ namespace LanraRa.ScriptCommand.R14443.TypeB
         /// <param name="args">Arguments passed during execution.</param>
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
         {
-            // Base execution runs before the deselect sequence is sent.
-            base.ExecuteNative(coupler, args, parent);
-
             var RfidTypeB = (IR14443_TypeB)coupler.GetProtocolInterface(MPSDK.Protocol.EProtocolInterface.RR14443TypeB);
 
             RfidTypeB.DeselectSequence();

@@ -95,8 +95,6 @@ namespace LanraRa.ScriptCommand.R14443.TypeB
 
     public override void ExecuteNative(ICoupler coupler, BusinessObjects.ScriptCommandArgs args, Interfaces.INativeCommandParent parent)
     {
-      base.ExecuteNative(coupler, args, parent);
-
       IR14443_TypeB device = (IR14443_TypeB)coupler.GetProtocolInterface(EProtocolInterface.EProtocolIsoContactLess);
 
       // The frame goes out raw through the reader's protocol layer, with the length given

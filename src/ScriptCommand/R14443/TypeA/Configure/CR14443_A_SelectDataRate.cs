@@ -87,8 +87,6 @@ namespace LanraRa.ScriptCommand.R14443.TypeA.Configure
 
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
         {
-            base.ExecuteNative(coupler, args, parent);
-
             IR14443_TypeA nativeInterface = coupler.GetProtocolInterface(EProtocolInterface.ProtocolR14443_TypeA) as IR14443_TypeA;
 
             // The rates are sent in the order reader-to-card, then card-to-reader.

@@ -98,8 +98,6 @@ namespace LanraRa.ScriptCommand.R14443.TypeB.Configure
 
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
         {
-            base.ExecuteNative(coupler, args, parent);
-
             IR14443_TypeB contactLessBasedProtocol = (IR14443_TypeB)coupler.GetProtocolInterface(EProtocolInterface.R14443_TypeB);
 
             // The reader-to-card rate is passed first and the card-to-reader rate second, so

@@ -1,6 +1,8 @@
 // Stand-in for the SDK's PICC response time measurement settings
 // (MPSDK.MPCom.Enumeration.ContactLess.EClPiccResponseTimeAction, CClPiccResponseTimeAction and
-// EClUnit).
+// EClUnit). The spellings of one unit share its value and its display name.
+using MPModel.Tools.Enums;
+
 namespace MPSDK.MPCom.Enumeration.ContactLess
 {
     public enum EClPiccResponseTimeAction
@@ -13,13 +15,13 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
 
     public enum EClUnit
     {
-        Microseconds = 0,
-        Microsecond = Microseconds,
-        Millisecond = 1,
-        ClMs = Millisecond,
-        Cdc = 2,
-        ClCs = 3,
-        ClDs = 4
+        [EnumDisplayName("µs")] Microseconds = 0,
+        [EnumDisplayName("µs")] Microsecond = Microseconds,
+        [EnumDisplayName("ms")] Millisecond = 1,
+        [EnumDisplayName("ms")] ClMs = Millisecond,
+        [EnumDisplayName("carrier cycles")] Cdc = 2,
+        [EnumDisplayName("cs")] ClCs = 3,
+        [EnumDisplayName("ds")] ClDs = 4
     }
 
     public class CClPiccResponseTimeAction
