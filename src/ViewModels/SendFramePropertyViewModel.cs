@@ -1,5 +1,4 @@
 using LanraRa.ScriptCommand.Miscellaneous;
-using LanraRa.ViewModels.Interfaces;
 
 namespace LanraRa.ViewModels
 {

@@ -3,7 +3,6 @@ namespace LanraRa.ScriptCommand.R14443
     using System;
     using System.Collections.Generic;
     using System.Globalization;
-    using System.Linq.Expressions;
     using System.Reflection;
 
     using LanraRa.BusinessObjects;

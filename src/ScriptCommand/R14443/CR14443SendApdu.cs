@@ -6,7 +6,6 @@ namespace LanraRa.ScriptCommand.R14443
     using System.Xml.Serialization;
     using LanraRa.BusinessObjects;
     using LanraRa.Libraries.ApduLibrary;
-    using LanraRa.Resources.Collections;
     using LanraRa.ScriptCommand.Bases;
     using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;

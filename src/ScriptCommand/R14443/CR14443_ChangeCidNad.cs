@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Windows;
 using System.Xml.Serialization;
 using MPSDK;
 using MPSDK.Protocol;

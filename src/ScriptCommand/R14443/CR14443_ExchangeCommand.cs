@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
@@ -8,7 +7,6 @@ using LanraRa.ScriptCommand.Miscellaneous;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ViewModels;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
 using MPSDK.Tools;
 

@@ -1,13 +1,10 @@
-using System;
 using MPModel.Conversions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol.RFeliCa;
 using MPSDK.Protocol;
-using MPSDK.MPCom.Enumeration.ContactLess;
 using System.Xml.Serialization;
 using MPSDK.Tools;
 using MPModel.Exceptions;

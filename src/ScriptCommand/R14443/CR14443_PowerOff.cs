@@ -4,7 +4,6 @@ namespace LanraRa.ScriptCommand.R14443
     using System.Collections.Generic;
     using System.Xml.Serialization;
     using LanraRa.BusinessObjects;
-    using LanraRa.ScriptCommand;
     using LanraRa.ScriptCommand.Bases;
     using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;

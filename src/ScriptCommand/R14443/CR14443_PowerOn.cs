@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MPSDK;
-using MPSDK.Config;
 using MPSDK.Config.FeatureSupports.Contactless;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;

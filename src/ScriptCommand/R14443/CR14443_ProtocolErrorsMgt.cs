@@ -2,7 +2,6 @@ namespace LanraRa.ScriptCommand.R14443
 {
     using System;
     using System.Collections.Generic;
-    using System.Linq.Expressions;
     using System.Reflection;
     using System.Xml.Serialization;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using MPModel.Enums;
 using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;

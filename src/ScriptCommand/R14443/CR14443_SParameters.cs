@@ -1,20 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Enums;
 using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
-using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
-using MPSDK.SmartCard;
 using MPSDK.Tools;
 
 // ReSharper disable once CheckNamespace

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using MPModel.Enums;
@@ -13,7 +12,6 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ViewModels;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.SmartCard;
 using MPSDK.Tools;
 
 namespace LanraRa.ScriptCommand.R14443

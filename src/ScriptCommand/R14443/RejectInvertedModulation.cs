@@ -1,4 +1,3 @@
-using MPModel.Exceptions;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;

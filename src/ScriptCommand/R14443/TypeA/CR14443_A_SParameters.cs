@@ -1,8 +1,6 @@
-using LanraRa.Properties;
 using MPSDK.Protocol;
 using LanraRa.ScriptCommand.Interfaces;
 using System.Xml.Serialization;
-using System;
 using LanraRa.ScriptCommand.Bases;
 
 namespace LanraRa.ScriptCommand.R14443.TypeA

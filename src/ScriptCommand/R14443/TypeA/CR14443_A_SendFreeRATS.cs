@@ -10,7 +10,6 @@ using MPSDK.Protocol;
 using MPSDK.Tools;
 using System.Collections.Generic;
 using MPSDK.SmartCard.P14443_3;
-using MPModel.Enums;
 
 namespace LanraRa.ScriptCommand.R14443.TypeA
 {

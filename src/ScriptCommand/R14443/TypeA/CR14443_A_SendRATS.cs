@@ -1,12 +1,10 @@
 using System.Xml.Serialization;
-using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
 using MPSDK.Protocol;
 using System;
-using MPModel.Enums;
 
 namespace LanraRa.ScriptCommand.R14443.TypeA
 {

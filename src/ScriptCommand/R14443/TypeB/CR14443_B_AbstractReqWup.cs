@@ -1,12 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Enums;
 using MPModel.Exceptions;
-using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;

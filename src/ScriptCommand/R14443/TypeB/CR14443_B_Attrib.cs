@@ -7,7 +7,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using MPSDK.SmartCard.P14443_3.TypeB;

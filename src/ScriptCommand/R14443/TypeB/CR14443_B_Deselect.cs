@@ -1,12 +1,9 @@
-using System;
 using MPModel.Exceptions;
 using MPModel.Conversions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
-using MPSDK.Tools;
 using LanraRa.ScriptCommand.Interfaces;
 
 namespace LanraRa.ScriptCommand.R14443.TypeB

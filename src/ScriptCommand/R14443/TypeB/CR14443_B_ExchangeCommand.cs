@@ -1,10 +1,7 @@
-using System;
 using MPModel.Exceptions;
-using MPModel.Conversions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
 using MPSDK.Tools;
 using LanraRa.ScriptCommand.Interfaces;

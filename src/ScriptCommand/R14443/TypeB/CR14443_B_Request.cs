@@ -1,16 +1,13 @@
 namespace LanraRa.ScriptCommand.R14443.TypeB
 {
-  using System;
   using System.Xml.Serialization;
 
   using MPModel.Conversions;
 
   using MPSDK;
   using MPSDK.Protocol;
-  using MPSDK.SmartCard;
   using MPSDK.SmartCard.P14443_3.TypeB;
 
-  using LanraRa.ScriptCommand.Bases;
   using LanraRa.ScriptCommand.Interfaces;
 
   /// <summary>

@@ -4,7 +4,6 @@ namespace LanraRa.ScriptCommand.R14443.TypeB
 
   using MPModel.Enums;
   using MPModel.Exceptions;
-  using MPModel.Tools;
 
   using MPSDK;
   using MPSDK.Protocol;

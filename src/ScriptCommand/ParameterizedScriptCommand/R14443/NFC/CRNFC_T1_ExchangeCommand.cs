@@ -1,6 +1,4 @@
-using System;
 using MPSDK;
-using MPModel.Conversions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.R14443;

@@ -1,4 +1,3 @@
-using System;
 using LanraRa.ScriptCommand.R14443.TypeA;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;

@@ -6,7 +6,6 @@ using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
 
 namespace LanraRa.ScriptCommand.R14443.TypeA.Configure

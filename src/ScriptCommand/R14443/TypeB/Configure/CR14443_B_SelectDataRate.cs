@@ -1,11 +1,9 @@
 using System.Xml.Serialization;
-using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
 using MPSDK.Protocol;
-using MPModel.Enums;
 
 namespace LanraRa.ScriptCommand.R14443.TypeB.Configure
 {

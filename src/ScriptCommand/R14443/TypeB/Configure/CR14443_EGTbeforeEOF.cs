@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
