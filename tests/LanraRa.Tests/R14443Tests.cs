@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using LanraRa.ScriptCommand.ParameterizedScriptCommand.R14443.NFC;
 using LanraRa.ScriptCommand.ParameterizedScriptCommand.R14443.TypeA;
 using LanraRa.ScriptCommand.R14443;
 using LanraRa.ScriptCommand.R14443.EmvCo;
@@ -288,6 +289,25 @@ namespace LanraRa.Tests
             }, Calls(coupler).Where(c => c.StartsWith("Send")));
             Assert.Contains("00-A4-04-00-07-A0-00-00-00-04-10-10-00-90-00", aid.Result);
             Assert.Contains("AID unknown", noAid.Result);
+        }
+
+        [Fact]
+        public void NfcTagType1IsRequestedAndExchangedAsAnNfcCard()
+        {
+            var coupler = Reader();
+            coupler.Tcl2Based = true;
+            TypeA(coupler).Atqa = "0C00";
+
+            var request = Instrument.Run(new CRNFC_T1_Request { ExpectedATQA = "0C00" }, coupler, out _);
+            var exchange = Instrument.Run(new CRNFC_T1_ExchangeCommand { HexFrame = "78000000", Size = 32, OutHexFrame = "7800xxxx", OutSize = 32 }, coupler, out _);
+            var wrong = Instrument.Run(new CRNFC_T1_ExchangeCommand { HexFrame = "78000000", Size = 32, OutHexFrame = "11", OutSize = 8 }, coupler, out _);
+
+            Assert.False(request.Failed, request.Result);
+            Assert.False(exchange.Failed, exchange.Result);
+            Assert.Contains("Proto14443APiccAnsError", wrong.Result);
+            Assert.Equal(new[] { new object[] { EClCardType.NFC } }, Arguments(coupler, "SelectCardType"));
+            Assert.Equal(new[] { "RequestA()", "ExchangeCommand(32, 78000000)", "ExchangeCommand(32, 78000000)" },
+                Calls(coupler).Where(c => !c.StartsWith("SelectCardType") && !c.StartsWith("ProtocolError")));
         }
     }
 }
