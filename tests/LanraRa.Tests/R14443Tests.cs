@@ -180,7 +180,7 @@ namespace LanraRa.Tests
             Instrument.Run(new CR14443_ChangeCidNad { Nad = false }, coupler, out _);
             Instrument.Run(new CR14443_PICCMax { MaxiFrameValue = MPSDK.SmartCard.P14443_3.EMaxiFrameSize.Fsd256 }, coupler, out _);
             Instrument.Run(new CR14443_PowerLevelIndication { PliEnabled = true, Pli = 20 }, coupler, out _);
-            Instrument.Run(new CR14443_SelectDataRate { DataRateTx = EClDataRateTx.EClTx212kbps, DataRateRx = EClDataRateRx.kDataRateRx_424 }, coupler, out _);
+            Instrument.Run(new CR14443_SelectDataRate { DataRateTx = EClDataRateTx.EClTx212kbps, DataRateRx = EClDataRateRx.kDataRateRx_424 }, coupler, out var log);
             var sBlock = Instrument.Run(sParameters, coupler, out _);
 
             Assert.Equal(new[]
@@ -191,6 +191,7 @@ namespace LanraRa.Tests
             }, Calls(coupler).Where(c => !c.StartsWith("SelectCardType") && !c.StartsWith("SelectDataRate")));
             Assert.Equal(new object[] { EClDataRateTx.EClTx212kbps, EClDataRateRx.kDataRateRx_424 }, Arguments(coupler, "SelectDataRate")[0]);
             Assert.Contains("A0-0A-A3-08", sBlock.Result);
+            Assert.Contains("PICC->PCD: 424 kbit/s", log);
         }
 
         [Fact]
