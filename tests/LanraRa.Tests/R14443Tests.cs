@@ -310,5 +310,29 @@ namespace LanraRa.Tests
             Assert.Equal(new[] { "RequestA()", "ExchangeCommand(32, 78000000)", "ExchangeCommand(32, 78000000)" },
                 Calls(coupler).Where(c => !c.StartsWith("SelectCardType") && !c.StartsWith("ProtocolError")));
         }
+
+        [Fact]
+        public void CommandsKeepTheirSettingsInTheirXmlForm()
+        {
+            var attrib = RoundTrip(new CR14443_B_Attrib { AttribCommand = "1D0000000000980100", ExpectedAttrib = "00" });
+            var request = RoundTrip(new CR14443_B_Request { SlotNumberValue = MPSDK.SmartCard.P14443_3.TypeB.ESlotNumber.Eight, Afi = "10" });
+            var dataRate = RoundTrip(new CR14443_SelectDataRate { DataRateTx = EClDataRateTx.EClTx848kbps });
+            var rats = RoundTrip(new CR14443_A_SendFreeRATS { HexFrame = "E050", Size = 2, FsdValue = MPSDK.SmartCard.P14443_3.EMaxiFrameSize.Fsd64 });
+
+            Assert.Equal("1D0000000000980100", attrib.AttribCommand);
+            Assert.Equal(MPSDK.SmartCard.P14443_3.TypeB.CParam2.EBitRate.Rate212, attrib.Attrib.Param2.BitRatePcdToPicc);
+            Assert.Equal(3, request.NumSlot.DataCode);
+            Assert.Equal("10", request.Afi);
+            Assert.Equal(EClDataRateTx.EClTx848kbps, dataRate.DataRateTx);
+            Assert.Equal(MPSDK.SmartCard.P14443_3.EMaxiFrameSize.Fsd64, rats.FsdValue);
+        }
+
+        private static T RoundTrip<T>(T command)
+        {
+            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+            var text = new System.IO.StringWriter();
+            serializer.Serialize(text, command);
+            return (T)serializer.Deserialize(new System.IO.StringReader(text.ToString()));
+        }
     }
 }
