@@ -53,10 +53,8 @@ namespace MPSDK.Protocol
             _coupler.Record("SendFrameProtocol", hexFrame, nbBytes);
             if (CardAnswer != null)
                 return CardAnswer;
-            var answer = new CFrame();
-            var bytes = hexFrame.ConvertHexStringToBytes();
-            answer.WriteData(0, bytes, bytes.Length);
-            answer.WriteData(bytes.Length, new byte[] { 0x90, 0x00 }, 2);
+            var answer = Echo(hexFrame);
+            answer.WriteData(answer.NBBytes, new byte[] { 0x90, 0x00 }, 2);
             return answer;
         }
 
