@@ -2,12 +2,12 @@ namespace LanraRa.ScriptCommand.R14443
 {
     using System;
     using System.Collections.Generic;
-    using System.Linq.Expressions;
     using System.Reflection;
     using System.Xml.Serialization;
 
     using LanraRa.BusinessObjects;
     using LanraRa.ScriptCommand.Bases;
+    using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;
     using MPSDK;
     using MPSDK.Protocol;

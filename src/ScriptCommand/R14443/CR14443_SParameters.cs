@@ -1,22 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Enums;
 using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
-using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptCommand.R14443.R14443B;
-using LanraRa.ScriptCommand.Retrieve;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
-using MPSDK.SmartCard;
 using MPSDK.Tools;
 
 // ReSharper disable once CheckNamespace
@@ -76,7 +70,7 @@ namespace LanraRa.ScriptCommand.R14443
 		/// Every enum value is offered, including any that BitRateValue has no case for; such a
 		/// value encodes as an empty string.
 		/// </summary>
-		private readonly List<EClDataRateRx> _allowedDataRate = Enum.GetValues(typeof(EClDataRateRx)).Cast<EClDataRateRx>().ToList();
+		private readonly List<EClDataRateRx> _allowedDataRate = Enum.GetValues(typeof(EClDataRateRx)).Cast<EClDataRateRx>().Distinct().ToList();
 
 		#endregion
 

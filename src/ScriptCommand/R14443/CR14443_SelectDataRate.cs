@@ -3,18 +3,13 @@ using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using MPSDK;
-using MPSDK.Coupler;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
-using LanraRa;
 using LanraRa.BusinessObjects;
-using LanraRa.ReportWriterData;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptCommand.TLVParser;
-using LanraRa.Tools;
 
 namespace LanraRa.ScriptCommand.R14443
 {

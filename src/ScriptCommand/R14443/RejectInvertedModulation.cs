@@ -1,10 +1,8 @@
-using MPModel.Exceptions;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ScriptCommand.Constants;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using System.Collections.Generic;
