@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GalaSoft.MvvmLight;
 using MPSDK.Protocol;
-using MPModel.ScripConfig;
 using System;
 using System.Windows;
 using LanraRa.ScriptCommand.RLlc;

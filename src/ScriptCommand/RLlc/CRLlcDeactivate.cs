@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ViewModels;
 
 using MPSDK.Protocol;

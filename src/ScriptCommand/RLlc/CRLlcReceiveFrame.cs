@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanraRa.BusinessObjects;
-using LanraRa.Libraries.HcpLibrary;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.Miscellaneous;
 using LanraRa.ScriptCommand.PropertyParameters;
@@ -17,7 +16,6 @@ using MPSDK.Protocol;
 using MPSDK.SmartCard;
 using MPSDK.Tools;
 
-using MPSDK.SmartCard.PHcp;
 using System.Xml.Serialization;
 
 

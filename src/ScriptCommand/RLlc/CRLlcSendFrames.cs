@@ -2,16 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
-using MPModel.BusinessObjects.Identifier;
 using MPModel.Conversions;
-using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.Protocol.Exceptions.SmartCard.Processing;
 using MPSDK.SmartCard;
 
 namespace LanraRa.ScriptCommand.RLlc

@@ -4,10 +4,8 @@ using System.Text;
 using System.Xml.Serialization;
 using MPModel.Conversions;
 using MPModel.Exceptions;
-using MPModel.Helper;
 using LanraRa.BusinessObjects;
 using LanraRa.Libraries.HcpLibrary;
-using LanraRa.Libraries.HcpLibrary.Models;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
@@ -15,7 +13,6 @@ using LanraRa.ViewModels;
 using LanraRa.ViewModels.Interfaces;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.SmartCard;
 using MPSDK.SmartCard.PHcp;
 
 namespace LanraRa.ScriptCommand.RLlc

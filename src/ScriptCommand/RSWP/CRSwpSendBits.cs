@@ -6,7 +6,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.BusinessObjects;
 using MPSDK;
-using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
 using MPSDK.SmartCard;
 using MPModel.Conversions;

@@ -4,7 +4,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.Miscellaneous;
 using LanraRa.BusinessObjects;
 using MPSDK;
-using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
 using MPSDK.SmartCard;
 
@@ -12,7 +11,6 @@ using LanraRa.ViewModels;
 using System.Collections.Generic;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ViewModels.Interfaces;
-using LanraRa.Resources.Collections;
 using MPModel.Conversions;
 
 namespace LanraRa.ScriptCommand.RSWP

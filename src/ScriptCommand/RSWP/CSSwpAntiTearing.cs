@@ -1,15 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
-using MPSDK.ICCP;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
-using MPSDK.Tools;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ScriptCommand.Configuration;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.Parameters;
 using LanraRa.ScriptCommand.PropertyParameters;
 
 namespace LanraRa.ScriptCommand.RSWP {

@@ -1,17 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using MPSDK.ICCP;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
 using MPSDK.Protocol.R7816Ll;
-using MPSDK.Tools;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ScriptCommand.Configuration;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.Parameters;
 using LanraRa.ScriptCommand.PropertyParameters;
 
 namespace LanraRa.ScriptCommand.RSWP {

@@ -2,6 +2,7 @@
 // written in upper case, two digits a byte.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using MPModel.Enums;
 using MPModel.Exceptions;
@@ -51,6 +52,33 @@ namespace MPModel.Conversions
             for (int i = 0; i < bytes.Length; i++)
                 bytes[i] = ParseByte(hex, 2 * i);
             return bytes;
+        }
+
+        /// <summary>
+        /// Reads hex digits, in either case, as a number: "0A" and "A" give 10.
+        /// </summary>
+        public static int HexToInt(string hex)
+        {
+            int value;
+            if (hex == null || !int.TryParse(hex.Trim(), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
+                throw new CMPException(EErrorCode.WrongData, "CHexTools", "HexToInt");
+            return value;
+        }
+
+        /// <summary>
+        /// Four hex digits: 10 gives "000A".
+        /// </summary>
+        public static string IntTo4Hex(this int value)
+        {
+            return value.ToString("X4", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// True when the text is made of hex digits only, at least one.
+        /// </summary>
+        public static bool IsHexString(string text)
+        {
+            return !string.IsNullOrEmpty(text) && text.All(Uri.IsHexDigit);
         }
 
         private static byte ParseByte(string hex, int index)

@@ -138,6 +138,12 @@ namespace MPSDK.Coupler
                     return new CRAsynchronous(this);
                 case EScopeInterface.Spy:
                     return new CSpy();
+                case EProtocolInterface.RLlc:
+                    return new CRLlc(this);
+                case EProtocolInterface.RSWP:
+                    return new CRSwp(this);
+                case EScopeInterface.SwpLowFrequencyMeasure:
+                    return new CLowFreqMeasureSwpCurrent(this);
                 case ETestInterface.LoadModulationAmplitude:
                     return new CLoadModulationAmplitudeTest(this);
                 default:

@@ -25,11 +25,15 @@ namespace MPSDK.Protocol
 
     public enum EChannelIdentifier
     {
-        ByIndex
+        ByIndex,
+        Iso7816,
+        Swp
     }
 
     public enum ELockStatus
     {
-        WaitClock
+        WaitClock,
+        Locked,
+        LockIOWithDelay
     }
 }

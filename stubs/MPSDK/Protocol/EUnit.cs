@@ -20,6 +20,7 @@ namespace MPSDK.Protocol
         [EnumDisplayName("µs")] Micro = Microsecond,
         [EnumDisplayName("µs")] Us = Microsecond,
         [EnumDisplayName("µs")] US = Microsecond,
+        [EnumDisplayName("µs")] µs = Microsecond,
 
         [EnumDisplayName("ms")] Millisecond = 3,
         [EnumDisplayName("ms")] Milliseconds = Millisecond,

@@ -11,7 +11,7 @@ namespace MPSDK.SmartCard
         /// <summary>
         /// The bytes of the frame.
         /// </summary>
-        internal byte[] Data
+        public virtual byte[] Data
         {
             get { return _data; }
         }
@@ -31,7 +31,7 @@ namespace MPSDK.SmartCard
         /// </summary>
         public string ToString(string separator)
         {
-            return CHexTools.ConvertBytesToHexString(_data, 0, _data.Length, separator);
+            return CHexTools.ConvertBytesToHexString(Data, 0, Data.Length, separator);
         }
 
         public override string ToString()

@@ -8,7 +8,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPModel.Conversions;
 using MPSDK.Protocol;
-using MPSDK.MPCom;
 using MPModel.Exceptions;
 using MPModel.Enums;
 

@@ -5,7 +5,6 @@ using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Resources.Collections;
-using LanraRa.Resources.MessageResources;
 using MPSDK;
 using MPSDK.Protocol;
 

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.Resources.MessageResources;
 using MPSDK;
 using MPSDK.Protocol;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 
 using LanraRa.ScriptCommand.PropertyParameters;

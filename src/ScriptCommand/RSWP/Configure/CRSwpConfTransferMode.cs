@@ -9,8 +9,6 @@ using LanraRa.ViewModels;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RSwp;
-using LanraRa.ScriptCommand.PropertyParameters;
-using System.Linq.Expressions;
 
 namespace LanraRa.ScriptCommand.RSWP.Configure
 {

@@ -1,15 +1,8 @@
-using System;
 using System.Xml.Serialization;
-using MPSDK.ICCP;
-using MPSDK.MPCom;
 using MPSDK.Scope;
-using MPSDK.Tools;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ScriptCommand.Configuration;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.Parameters;
-using LanraRa.ScriptCommand.PropertyParameters;
 
 namespace LanraRa.ScriptCommand.RSWP.Measurement {
     /// <summary>

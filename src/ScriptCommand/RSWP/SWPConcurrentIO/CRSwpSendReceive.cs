@@ -1,20 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
-using System.Diagnostics.Contracts;
 using System.Text;
 using MPModel.Conversions;
-using MPSDK.ICCP;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
 using MPSDK.SmartCard;
-using MPSDK.Tools;
-using MPSDK.Connection;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ScriptCommand.Configuration;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.Parameters;
 using LanraRa.ScriptCommand.PropertyParameters;
 
 namespace LanraRa.ScriptCommand.RSWP.SWPConcurrentIO

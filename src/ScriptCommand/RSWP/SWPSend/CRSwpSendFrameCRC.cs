@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
-using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.Miscellaneous;
 using LanraRa.ScriptCommand.PropertyParameters;

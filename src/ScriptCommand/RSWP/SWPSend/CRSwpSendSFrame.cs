@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.SmartCard;
 using MPSDK.SmartCard.PLlc;
-using MPSDK.Tools;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.BusinessObjects;
-using MPModel.Exceptions;
-using MPModel.Enums;
 
 
 namespace LanraRa.ScriptCommand.RSWP.SWPSend

@@ -1,19 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.SmartCard;
 using MPSDK.SmartCard.PLlc;
-using MPSDK.Tools;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.BusinessObjects;
-using MPModel.Exceptions;
-using MPModel.Enums;
 using LanraRa.ViewModels;
 using LanraRa.ViewModels.Interfaces;
 
