@@ -344,22 +344,22 @@ namespace LanraRa.ScriptCommand.RLlc
                 // protocol already holds.
                 if (_resTimeoutUnit == EUnit.SECOND)
                 {
-                    prot.ActTS2ResTimeout = _resTimeout;
+                    // The protocol takes milliseconds, so seconds are multiplied by 1000, e.g. 100
+                    // gives 100000; a large value can overflow int.
+                    prot.ActTS2ResTimeout = _resTimeout*1000;
                 }
                 else if (_resTimeoutUnit == EUnit.MILLISECOND)
                 {
-                    // The value is multiplied by 1000 for MILLISECOND, e.g. 100 gives 100000; a
-                    // large value can overflow int.
-                    prot.ActTS2ResTimeout = _resTimeout*1000;
+                    prot.ActTS2ResTimeout = _resTimeout;
                 }
 
                 if (_frpTimeoutUnit == EUnit.SECOND)
                 {
-                    prot.ActTS2FrpTimeout = _frpTimeout;
+                    prot.ActTS2FrpTimeout = _frpTimeout*1000;
                 }
                 else if (_frpTimeoutUnit == EUnit.MILLISECOND)
                 {
-                    prot.ActTS2FrpTimeout = _frpTimeout*1000;
+                    prot.ActTS2FrpTimeout = _frpTimeout;
                 }
 
                 prot.ActRetry = _retry;

@@ -307,10 +307,9 @@ addressed endpoint."; }
 
                 if (_ec.Length > 0)
                 {
-                    // EC is parsed as a decimal integer here, while the size setter counts it as
-                    // hex pairs; a non-numeric EC string throws a FormatException before the reset
-                    // is sent.
-                    llcInterp.ShdlcEc = Convert.ToInt32(_ec);
+                    // EC is hex text, as the size setter counts it in hex pairs; a non-hex EC
+                    // string throws a FormatException before the reset is sent.
+                    llcInterp.ShdlcEc = Convert.ToInt32(_ec, 16);
                 }
                 else    // set to -1 if not used
                 {
@@ -328,13 +327,12 @@ addressed endpoint."; }
 
                 if (_timeoutUnit == EUnit.milliSeconds)
                 {
-                    // The connect timeout is written from the same field whatever the unit; for
-                    // milliseconds the value is multiplied by 1000, for seconds it is passed as
-                    // is, so 10 ms becomes 10000 and 10 s stays 10.
-                    llcInterp.ShdlcConnectTimeout = _timeout * 1000;
+                    // The connect timeout is written in milliseconds whatever the unit; seconds
+                    // are multiplied by 1000, so 10 ms stays 10 and 10 s becomes 10000.
+                    llcInterp.ShdlcConnectTimeout = _timeout;
                 }
                 else if (_timeoutUnit == EUnit.seconds)
-                    llcInterp.ShdlcConnectTimeout = _timeout;
+                    llcInterp.ShdlcConnectTimeout = _timeout * 1000;
                 
                 // Retry is only pushed to the interface for SHDLC; other protocols keep whatever
                 // retry count the interface already holds.

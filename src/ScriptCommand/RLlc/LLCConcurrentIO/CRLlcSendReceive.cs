@@ -450,9 +450,8 @@ namespace LanraRa.ScriptCommand.RLlc.LLCConcurrentIO
             if (NbBytesExpected != 0 || !string.IsNullOrEmpty(ExpectedData))
             {
 
-                // ExpectedData is parsed as decimal while the reply is parsed as hex, so "16"
-                // matches a reply of "10".
-                if (int.Parse(ExpectedData) != Convert.ToInt32(data[0], 16))
+                // ExpectedData and the reply are both read as hex, so "0A" matches a reply of "0a".
+                if (Convert.ToInt32(ExpectedData, 16) != Convert.ToInt32(data[0], 16))
                 {
                     throw new CMPException(EErrorCode.CErrLLC_ErrorInStatus, "", "", null);
                 }
