@@ -136,6 +136,8 @@ namespace MPSDK.Coupler
                     return new CCardDetector(this);
                 case EProtocolInterface.PIN:
                     return new CRAsynchronous(this);
+                case EProtocolInterface.Sequencer:
+                    return new CContactSequencer(this);
                 case EScopeInterface.Spy:
                     return new CSpy();
                 case ETestInterface.LoadModulationAmplitude:

@@ -1,5 +1,7 @@
 // Stand-in for the SDK's lists of contact settings offered to the user
 // (MPSDK.Protocol.CContactEFactory, CUnit and CParity).
+using System.Linq;
+
 namespace MPSDK.Protocol
 {
     public class CContactEFactory
@@ -18,6 +20,30 @@ namespace MPSDK.Protocol
         public CUnit[] ListEUnitusTons
         {
             get { return new[] { new CUnit("µs", EUnit.Microsecond), new CUnit("ns", EUnit.Nanosecond), new CUnit("ms", EUnit.Millisecond) }; }
+        }
+
+        /// <summary>
+        /// Seconds, microseconds, then nanoseconds.
+        /// </summary>
+        public CUnit[] ListEUnitsTons
+        {
+            get { return new[] { new CUnit("s", EUnit.Unit), new CUnit("µs", EUnit.MicroSecond), new CUnit("ns", EUnit.NanoSecond) }; }
+        }
+
+        /// <summary>
+        /// Microseconds, clock cycles, then percent.
+        /// </summary>
+        public CUnit[] ListEUnitusToper
+        {
+            get { return new[] { new CUnit("µs", EUnit.MICROSECOND), new CUnit("clk", EUnit.CLOCKCYCLE), new CUnit("%", EUnit.PERCENT) }; }
+        }
+
+        /// <summary>
+        /// The unit of ListEUnitsTons whose value is given.
+        /// </summary>
+        public CUnit GetSeqUnitsTons(int unit)
+        {
+            return ListEUnitsTons.FirstOrDefault(t => (int)t.Unit == unit);
         }
 
         /// <summary>

@@ -12,6 +12,20 @@ namespace MPSDK.Protocol
         /// </summary>
         ICollection<ESeqAction> AvailableCommands { get; }
 
+        /// <summary>
+        /// Opens a new sequence and returns its id.
+        /// </summary>
+        int OpenSequence();
+
+        void CloseLastSequence();
+
+        void CloseSequence(int sequenceId);
+
         void AddToSequence(int sequenceId, string command);
+
+        /// <summary>
+        /// Plays the sequence; timeout in ms, 0 returns at once, -1 waits until the end.
+        /// </summary>
+        void ExecuteSequence(int sequenceId, int timeout);
     }
 }

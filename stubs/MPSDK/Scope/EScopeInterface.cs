@@ -4,6 +4,7 @@ namespace MPSDK.Scope
 {
     public enum EScopeInterface
     {
-        Spy = 1
+        Spy = 1,
+        BURST_MEASURE = 2
     }
 }

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using MPSDK;
-using MPSDK.ExceptionModel;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.Enums;

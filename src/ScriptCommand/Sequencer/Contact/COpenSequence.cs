@@ -4,9 +4,7 @@ using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.ExceptionModel;
 using LanraRa.SourceGenerator;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact

@@ -8,7 +8,6 @@ using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Interfaces;
-using LanraRa.SourceGenerator;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact
 {

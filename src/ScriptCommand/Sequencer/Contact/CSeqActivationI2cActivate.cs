@@ -5,9 +5,7 @@ using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Action;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Interfaces;
-using LanraRa.SourceGenerator;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact
 {

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
 using LanraRa.Resources.Collections;
-using LanraRa.Resources.Properties;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK.Protocol;

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Input;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
-using LanraRa.Resources.Properties;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
+using MPSDK.MPCom.Enumeration;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.SmartCard;
 

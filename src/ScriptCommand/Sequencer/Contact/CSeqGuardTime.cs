@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
-using LanraRa.Exceptions;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;

@@ -4,7 +4,6 @@ using MPSDK;
 using MPSDK.Protocol.Sequencer;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using LanraRa.GlobalEnums;
 using LanraRa.BusinessObjects;
 using LanraRa.Enums;
 using LanraRa.Resources.Culture;
@@ -9,11 +8,7 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol.Sequencer;
-using MPModel.Interfaces;
-using MPModel.Interfaces.Controller;
-using MPModel.Interfaces.Global;
 using LanraRa.Interfaces;
-using MPSDK.Protocol.Packets.Response;
 
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact

@@ -1,21 +1,13 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using MPModel.Tools.Enums;
-using LanraRa.GlobalEnums;
 using LanraRa.BusinessObjects;
-using LanraRa.Enums;
 using LanraRa.Resources.Collections;
 using LanraRa.Resources.Culture;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol.Sequencer;
-using MPModel.Interfaces;
-using MPModel.Interfaces.Controller;
-using MPModel.Interfaces.Global;
 using LanraRa.Interfaces;
-using LanraRa.Plugin;
-using MPSDK.Protocol.Packets.Response;
 
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using MPSDK;
-using MPSDK.ExceptionModel;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Action;
@@ -12,7 +10,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Interfaces;
-using LanraRa.SourceGenerator;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact
 {

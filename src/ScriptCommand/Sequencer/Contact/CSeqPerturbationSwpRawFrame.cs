@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
-using LanraRa.Interfaces;
-using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LanraRa.BusinessObjects;
-using LanraRa.Interfaces;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
-using LanraRa.Interfaces;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;

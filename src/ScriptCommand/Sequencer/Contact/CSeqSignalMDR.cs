@@ -1,4 +1,3 @@
-using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
 using MPSDK.Protocol.Sequencer;

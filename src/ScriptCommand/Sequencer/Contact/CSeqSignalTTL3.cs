@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Action;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Serialization;
-using MPModel.Tools.Converters;
 using LanraRa.BusinessObjects;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;

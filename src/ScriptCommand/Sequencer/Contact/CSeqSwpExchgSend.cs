@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using MPModel.Tools.Converters;
 using MPSDK.Protocol.Sequencer;
 using LanraRa.BusinessObjects;
-using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;

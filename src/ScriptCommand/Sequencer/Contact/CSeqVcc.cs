@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using MPModel.Tools.Converters;
 using LanraRa.BusinessObjects;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;

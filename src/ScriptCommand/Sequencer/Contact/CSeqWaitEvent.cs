@@ -8,7 +8,6 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
     using MPModel.Tools.Enums;
 
     using LanraRa.BusinessObjects;
-    using LanraRa.Resources.Collections;
     using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;
 

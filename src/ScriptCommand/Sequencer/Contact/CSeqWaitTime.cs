@@ -5,7 +5,6 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
     using System.Linq;
     using System.Xml.Serialization;
 
-    using LanraRa.Resources.Collections;
     using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;
 

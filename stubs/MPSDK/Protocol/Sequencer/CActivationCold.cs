@@ -1,0 +1,68 @@
+// Stand-in for the SDK's sequencer action for a cold activation of the card (ISO 7816-3): Tb clock
+// cycles between clock and reset high, then extra clock cycles
+// (MPSDK.Protocol.Sequencer.CActivationCold).
+using System.Globalization;
+
+namespace MPSDK.Protocol.Sequencer
+{
+    public class CActivationCold : CSeqActionBase
+    {
+        private int _tb = 400;
+        private int _nbAdditionalClockCycle = 0;
+
+        public CActivationCold()
+        {
+        }
+
+        /// <summary>
+        /// The action with the limits of this instrument; the stand-in has one set of limits.
+        /// </summary>
+        public CActivationCold(ICoupler coupler)
+        {
+        }
+
+        public int TbMin
+        {
+            get { return 400; }
+        }
+
+        public int TbMax
+        {
+            get { return 65535; }
+        }
+
+        public int NbAdditionalClockCycleMin
+        {
+            get { return 0; }
+        }
+
+        public int NbAdditionalClockCycleMax
+        {
+            get { return 65535; }
+        }
+
+        public int Tb
+        {
+            get { return _tb; }
+            set { _tb = value; OnPropertyChanged(); }
+        }
+
+        public int NbAdditionalClockCycle
+        {
+            get { return _nbAdditionalClockCycle; }
+            set { _nbAdditionalClockCycle = value; OnPropertyChanged(); }
+        }
+
+        public override string Command
+        {
+            get { return "ACTIVATION_COLD Tb=" + Tb.ToString(CultureInfo.InvariantCulture) + " NbAdditionalClockCycle=" + NbAdditionalClockCycle.ToString(CultureInfo.InvariantCulture); }
+        }
+
+        public override void Copy(CSeqActionBase action)
+        {
+            var other = (CActivationCold)action;
+            Tb = other.Tb;
+            NbAdditionalClockCycle = other.NbAdditionalClockCycle;
+        }
+    }
+}
