@@ -5,7 +5,6 @@ using LanraRa.ScriptCommand.Interfaces;
 
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.Protocol.Sequencer;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact
 {

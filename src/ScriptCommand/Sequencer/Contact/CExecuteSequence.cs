@@ -9,7 +9,6 @@ using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.Enums;
 using LanraRa.Interfaces;
-using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.SourceGenerator;

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
-using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
 using LanraRa.SourceGenerator;

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using MPSDK;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Action;
 using LanraRa.BusinessObjects;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using MPSDK;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using LanraRa.BusinessObjects;
 using LanraRa.Resources.Collections;

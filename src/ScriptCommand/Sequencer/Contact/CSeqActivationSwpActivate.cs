@@ -3,7 +3,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Action;
 

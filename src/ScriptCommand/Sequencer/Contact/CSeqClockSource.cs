@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using MPSDK.Config;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 

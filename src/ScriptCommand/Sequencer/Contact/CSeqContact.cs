@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.Coupler.CouplerType;

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact{

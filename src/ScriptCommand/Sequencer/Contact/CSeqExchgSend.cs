@@ -1,4 +1,3 @@
-using MPSDK.Protocol;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact
 {

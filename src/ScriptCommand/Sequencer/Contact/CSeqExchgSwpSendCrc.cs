@@ -7,7 +7,6 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
     using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;
     using MPSDK;
-    using MPSDK.Protocol;
     using MPSDK.Protocol.Sequencer;
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using MPSDK;
-using MPSDK.MPCom;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Scope;
 using MPSDK.SmartCard;
@@ -286,15 +285,15 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
         {
             get
             {
-                // Takes the part after the first underscore of the enum name, so CURRENT_RANGE_1A
-                // shows as RANGE; a name without an underscore would throw here.
+                // Takes the part after the last underscore of the enum name, so CURRENT_RANGE_1A
+                // shows as 1A.
                 string[] rangeSplitted = MeasureBurst.Range.ToString().Split('_');
                 string voltagePin = "None";
                 if(MeasureBurst.PinVoltage != EPin.NONE)
                 {
                     voltagePin = MeasureBurst.PinVoltage.ToString();
                 }
-                return "Current Measure on " + MeasureBurst.Pin + " - Current Range: " + rangeSplitted[1] + " - Voltage Measure on " + voltagePin;
+                return "Current Measure on " + MeasureBurst.Pin + " - Current Range: " + rangeSplitted[rangeSplitted.Length - 1] + " - Voltage Measure on " + voltagePin;
             }
         }
 

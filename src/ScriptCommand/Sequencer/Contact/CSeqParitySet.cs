@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using MPSDK;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Action;
 using LanraRa.BusinessObjects;

@@ -8,7 +8,6 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
     using LanraRa.ScriptCommand.PropertyParameters;
 
     using MPSDK;
-    using MPSDK.Protocol;
     using MPSDK.Protocol.Sequencer;
     using MPSDK.Protocol.Sequencer.Action;
 

@@ -1,7 +1,5 @@
 // Stand-in for the SDK's sequencer action for characters sent to the card, in hex
 // (MPSDK.Protocol.Sequencer.CExchgSend).
-using System.Globalization;
-
 namespace MPSDK.Protocol.Sequencer
 {
     public class CExchgSend : CSeqActionBase

@@ -1,7 +1,5 @@
 // Stand-in for the SDK's sequencer action for a SWP frame sent to the card, in hex
 // (MPSDK.Protocol.Sequencer.CExchgSwpSend).
-using System.Globalization;
-
 namespace MPSDK.Protocol.Sequencer
 {
     public class CExchgSwpSend : CSeqActionBase

@@ -1,7 +1,5 @@
 // Stand-in for the SDK's sequencer action for a SWP frame sent to the card with the CRC given, in
 // hex (MPSDK.Protocol.Sequencer.CExchgSwpSendCrc).
-using System.Globalization;
-
 namespace MPSDK.Protocol.Sequencer
 {
     public class CExchgSwpSendCrc : CSeqActionBase

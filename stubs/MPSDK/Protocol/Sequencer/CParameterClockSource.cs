@@ -1,7 +1,5 @@
 // Stand-in for the SDK's sequencer action for the source of the card clock
 // (MPSDK.Protocol.Sequencer.CParameterClockSource).
-using System.Globalization;
-
 namespace MPSDK.Protocol.Sequencer
 {
     public class CParameterClockSource : CSeqActionBase

@@ -1,6 +1,5 @@
 // Stand-in for the SDK's sequencer action for a NACK forced on the I²C bus
 // (MPSDK.Protocol.Sequencer.CPerturbationI2cNack).
-
 namespace MPSDK.Protocol.Sequencer
 {
     public class CPerturbationI2cNack : CSeqActionBase

@@ -1,7 +1,5 @@
 // Stand-in for the SDK's sequencer action for a user event raised by the sequence
 // (MPSDK.Protocol.Sequencer.CUserEvent).
-using System.Globalization;
-
 namespace MPSDK.Protocol.Sequencer
 {
     public class CUserEvent : CSeqActionBase

@@ -1,6 +1,5 @@
 // Stand-in for the SDK's sequencer action for the activation of the I²C contacts
 // (MPSDK.Protocol.Sequencer.Action.CActivationI2cActivate).
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CActivationI2cActivate : CSeqActionBase

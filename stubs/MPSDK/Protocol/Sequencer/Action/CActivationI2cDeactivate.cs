@@ -1,6 +1,5 @@
 // Stand-in for the SDK's sequencer action for the deactivation of the I²C contacts
 // (MPSDK.Protocol.Sequencer.Action.CActivationI2cDeactivate).
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CActivationI2cDeactivate : CSeqActionBase

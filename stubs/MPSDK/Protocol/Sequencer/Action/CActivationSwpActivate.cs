@@ -1,6 +1,5 @@
 // Stand-in for the SDK's sequencer action for the activation of the SWP I/O
 // (MPSDK.Protocol.Sequencer.Action.CActivationSwpActivate).
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CActivationSwpActivate : CSeqActionBase

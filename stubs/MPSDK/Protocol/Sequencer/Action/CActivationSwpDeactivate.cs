@@ -1,6 +1,5 @@
 // Stand-in for the SDK's sequencer action for the deactivation of the SWP I/O
 // (MPSDK.Protocol.Sequencer.Action.CActivationSwpDeactivate).
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CActivationSwpDeactivate : CSeqActionBase

@@ -1,7 +1,5 @@
 // Stand-in for the SDK's sequencer action for the parity applied to the characters
 // (MPSDK.Protocol.Sequencer.Action.CParameterParitySet).
-using System.Globalization;
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CParameterParitySet : CSeqActionBase

@@ -1,6 +1,5 @@
 // Stand-in for the SDK's sequencer action for the state of the MDR signal
 // (MPSDK.Protocol.Sequencer.Action.CSignalMDR).
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CSignalMDR : CSignal

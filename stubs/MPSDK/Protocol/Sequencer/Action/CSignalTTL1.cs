@@ -1,6 +1,5 @@
 // Stand-in for the SDK's sequencer action for the state of the TTL1 output
 // (MPSDK.Protocol.Sequencer.Action.CSignalTTL1).
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CSignalTTL1 : CSignal

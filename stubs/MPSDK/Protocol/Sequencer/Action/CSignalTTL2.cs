@@ -1,6 +1,5 @@
 // Stand-in for the SDK's sequencer action for the state of the TTL2 output
 // (MPSDK.Protocol.Sequencer.Action.CSignalTTL2).
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CSignalTTL2 : CSignal

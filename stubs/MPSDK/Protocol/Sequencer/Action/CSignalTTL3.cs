@@ -1,6 +1,5 @@
 // Stand-in for the SDK's sequencer action for the state of the TTL3 output
 // (MPSDK.Protocol.Sequencer.Action.CSignalTTL3).
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CSignalTTL3 : CSignal

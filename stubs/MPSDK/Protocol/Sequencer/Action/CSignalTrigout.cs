@@ -1,7 +1,5 @@
 // Stand-in for the SDK's sequencer action for a pulse on the trigger output, its duration in ns as
 // text (MPSDK.Protocol.Sequencer.Action.CSignalTrigout).
-using System.Globalization;
-
 namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CSignalTrigout : CSeqActionBase
