@@ -1,4 +1,7 @@
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
+using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.Sequencer.Contact;
 using MPSDK.Coupler;
 using MPSDK.Protocol;
@@ -39,7 +42,7 @@ namespace LanraRa.Tests
                 ESeqAction.ExchgReceiveIsoData, ESeqAction.WAIT_TIME, ESeqAction.MEASURE_BURST, ESeqAction.DecativationAction);
             var vcc = new CSeqVcc();
             vcc.Vcc.ParameterValue = 3000;
-            var commands = new LanraRa.ScriptCommand.Interfaces.IScriptCommand[]
+            var commands = new IScriptCommand[]
             {
                 new COpenSequence(),
                 new CSeqActivationCold { Tb = 500, NbAdditionalClockCycle = 2 },
@@ -116,6 +119,24 @@ namespace LanraRa.Tests
             Assert.Contains("not valid for the TC3 coupler", vcc.LastError);
             Assert.Contains("not valid for the TC3 coupler", open.LastError);
             Assert.DoesNotContain(coupler.Journal, c => c.Member == "AddToSequence");
+        }
+
+        [Fact]
+        public void SavedSequenceStepsKeepTheirValuesWhenLoaded()
+        {
+            var clock = new CSeqClockSource();
+            clock.ClockSource.D1 = EClockSource.External;
+            var steps = new IScriptCommand[] { clock, new CSeqActivationCold { Tb = 777 }, new CSeqWaitTime { Unit = CWaitTime.EWaitTimeUnit.Ns, Time = 1000 } };
+
+            var loaded = steps.Select(step =>
+            {
+                var serializer = new XmlSerializer(step.GetType());
+                var text = new StringWriter();
+                serializer.Serialize(text, step);
+                return ((IScriptCommand)serializer.Deserialize(new StringReader(text.ToString()))).InParameter;
+            });
+
+            Assert.Equal(new[] { "Clock source: External", "Activation Cold: 777 Additional: 0", "Wait time: 1000 Ns" }, loaded);
         }
     }
 }

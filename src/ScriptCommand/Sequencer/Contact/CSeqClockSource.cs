@@ -41,12 +41,12 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact{
                 return _clockSource;
             }
 
-            // The setter copies D1 into the existing instance and keeps the reference, so the
-            // subscription made in the getter survives deserialization. If _clockSource has not
-            // been created yet, or value is null, the assignment is ignored.
+            // The setter copies D1 into the instance the getter keeps (creating it if needed), so
+            // the subscription made in the getter survives deserialization. A null value is
+            // ignored.
             set {
-                if (_clockSource != null && value != null) {
-                    _clockSource.D1 = value.D1;
+                if (value != null) {
+                    ClockSource.D1 = value.D1;
                 }
             }
         }
