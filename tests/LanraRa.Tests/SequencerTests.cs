@@ -66,7 +66,7 @@ namespace LanraRa.Tests
             var actions = new[]
             {
                 "ACTIVATION_COLD Tb=500 NbAdditionalClockCycle=2", "VCC ParameterValue=3000", "EXCHG_SEND Characters=00A4040000",
-                "EXCHG_RECEIVE NbCharacters=2", "WAIT_TIME 1000 Ns", "MEASURE_BURST Pin=VCC Range=CURRENT_RANGE_1A PinVoltage=C7 EnablePeriod=False Period=20 EnableSampleCount=False SampleCount=BURST_32K_SAMPLES",
+                "EXCHG_RECEIVE NbCharacters=2", "WAIT_TIME 1000 Ns", "MEASURE_BURST Pin=VCC Range=CURRENT_RANGE_1A PinVoltage=C7 EnablePeriod=False Period=20 EnableSampleCount=False SampleCount=BURST_256K_SAMPLES",
                 "DEACTIVATION RstToClk=100 ClkToVpp=200 IoToVcc=300"
             };
             var expected = new[] { "CloseLastSequence()", "OpenSequence(1)" }
@@ -126,7 +126,9 @@ namespace LanraRa.Tests
         {
             var clock = new CSeqClockSource();
             clock.ClockSource.D1 = EClockSource.External;
-            var steps = new IScriptCommand[] { clock, new CSeqActivationCold { Tb = 777 }, new CSeqWaitTime { Unit = CWaitTime.EWaitTimeUnit.Ns, Time = 1000 } };
+            var ttl = new CSeqSignalTTL1();
+            ttl.Signal.D1 = EOutputState.HIGH;
+            var steps = new IScriptCommand[] { clock, ttl, new CSeqActivationCold { Tb = 777 }, new CSeqWaitTime { Unit = CWaitTime.EWaitTimeUnit.Ns, Time = 1000 } };
 
             var loaded = steps.Select(step =>
             {
@@ -136,7 +138,7 @@ namespace LanraRa.Tests
                 return ((IScriptCommand)serializer.Deserialize(new StringReader(text.ToString()))).InParameter;
             });
 
-            Assert.Equal(new[] { "Clock source: External", "Activation Cold: 777 Additional: 0", "Wait time: 1000 Ns" }, loaded);
+            Assert.Equal(new[] { "Clock source: External", "Signal TTL1: HIGH", "Activation Cold: 777 Additional: 0", "Wait time: 1000 Ns" }, loaded);
         }
     }
 }

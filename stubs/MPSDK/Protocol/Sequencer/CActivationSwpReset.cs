@@ -34,7 +34,7 @@ namespace MPSDK.Protocol.Sequencer
 
         public override string Command
         {
-            get { return "SWP_RESET ResetDuration=" + ResetDuration.ToString(CultureInfo.InvariantCulture) + " ResetUnit=" + ResetUnit; }
+            get { return "SWP_RESET ResetDuration=" + ResetDuration.ToString(CultureInfo.InvariantCulture) + " ResetUnit=" + UnitConverter.GetName(ResetUnit); }
         }
 
         public override void Copy(CSeqActionBase action)

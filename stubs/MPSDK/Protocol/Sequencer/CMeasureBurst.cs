@@ -10,11 +10,11 @@ namespace MPSDK.Protocol.Sequencer
     {
         private EPin _pin = EPin.VCC;
         private ECurrentRange _range = ECurrentRange.CURRENT_RANGE_1A;
-        private EPin _pinVoltage = EPin.NONE;
+        private EPin _pinVoltage = EPin.VCC;
         private bool _enablePeriod = false;
         private int _period = 20;
         private bool _enableSampleCount = false;
-        private EBurstSampleCount _sampleCount = EBurstSampleCount.BURST_32K_SAMPLES;
+        private EBurstSampleCount _sampleCount = EBurstSampleCount.BURST_256K_SAMPLES;
 
         public CMeasureBurst()
         {

@@ -21,12 +21,12 @@ namespace MPSDK.Protocol.Sequencer
 
         public int Mini
         {
-            get { return 40; }
+            get { return 30; }
         }
 
         public int Maxi
         {
-            get { return 60; }
+            get { return 70; }
         }
 
         public int ParameterValue

@@ -1,4 +1,4 @@
-// Stand-in for the SDK's sequencer action for the frequency of the card clock, in kHz
+// Stand-in for the SDK's sequencer action for the frequency of the card clock, in Hz
 // (MPSDK.Protocol.Sequencer.CParameterFrequency).
 using System.Globalization;
 
@@ -6,7 +6,7 @@ namespace MPSDK.Protocol.Sequencer
 {
     public class CParameterFrequency : CSeqActionBase
     {
-        private int _parameterValue = 3570;
+        private int _parameterValue = 3570000;
 
         public CParameterFrequency()
         {
@@ -21,12 +21,12 @@ namespace MPSDK.Protocol.Sequencer
 
         public int Mini
         {
-            get { return 1000; }
+            get { return 1000000; }
         }
 
         public int Maxi
         {
-            get { return 20000; }
+            get { return 20000000; }
         }
 
         public int ParameterValue

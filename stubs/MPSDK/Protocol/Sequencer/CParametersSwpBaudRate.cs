@@ -41,7 +41,7 @@ namespace MPSDK.Protocol.Sequencer
 
         public override string Command
         {
-            get { return "SWP_BAUDRATE BaudRateValue=" + BaudRateValue.ToString(CultureInfo.InvariantCulture) + " BaudRateMin=" + BaudRateMin.ToString(CultureInfo.InvariantCulture) + " BauRateMax=" + BauRateMax.ToString(CultureInfo.InvariantCulture); }
+            get { return "SWP_BAUDRATE BaudRateValue=" + BaudRateValue.ToString(CultureInfo.InvariantCulture); }
         }
 
         public override void Copy(CSeqActionBase action)

@@ -55,7 +55,7 @@ namespace MPSDK.Protocol.Sequencer
 
         public override string Command
         {
-            get { return "SWP_MODULATION State0Duration=" + State0Duration.ToString(CultureInfo.InvariantCulture) + " State1Duration=" + State1Duration.ToString(CultureInfo.InvariantCulture) + " StateDurationMin=" + StateDurationMin.ToString(CultureInfo.InvariantCulture) + " StateDurationMax=" + StateDurationMax.ToString(CultureInfo.InvariantCulture) + " unit=" + unit; }
+            get { return "SWP_MODULATION State0Duration=" + State0Duration.ToString(CultureInfo.InvariantCulture) + " State1Duration=" + State1Duration.ToString(CultureInfo.InvariantCulture) + " unit=" + UnitConverter.GetName(unit); }
         }
 
         public override void Copy(CSeqActionBase action)

@@ -41,7 +41,7 @@ namespace MPSDK.Protocol.Sequencer
 
         public override string Command
         {
-            get { return "SWP_THRESHOLD ThresholdValue=" + ThresholdValue.ToString(CultureInfo.InvariantCulture) + " ThresholdMin=" + ThresholdMin.ToString(CultureInfo.InvariantCulture) + " ThresholdMax=" + ThresholdMax.ToString(CultureInfo.InvariantCulture); }
+            get { return "SWP_THRESHOLD ThresholdValue=" + ThresholdValue.ToString(CultureInfo.InvariantCulture); }
         }
 
         public override void Copy(CSeqActionBase action)

@@ -1,7 +1,13 @@
 // Stand-in for the SDK's base of the sequencer actions that set an output signal
 // (MPSDK.Protocol.Sequencer.Action.CSignal).
+using System.Xml.Serialization;
+
 namespace MPSDK.Protocol.Sequencer.Action
 {
+    /// <summary>
+    /// Saved with the command that holds it: the kinds of signal are named for the XML form.
+    /// </summary>
+    [XmlInclude(typeof(CSignalMDR)), XmlInclude(typeof(CSignalTTL1)), XmlInclude(typeof(CSignalTTL2)), XmlInclude(typeof(CSignalTTL3))]
     public abstract class CSignal : CSeqActionBase
     {
         private EOutputState _d1;
