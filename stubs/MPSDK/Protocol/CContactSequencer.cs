@@ -26,14 +26,6 @@ namespace MPSDK.Protocol
         /// </summary>
         public ICollection<ESeqAction> AvailableCommands { get; private set; }
 
-        /// <summary>
-        /// The actions of each sequence still open, by id.
-        /// </summary>
-        public IDictionary<int, List<string>> OpenSequences
-        {
-            get { return _sequences; }
-        }
-
         public int OpenSequence()
         {
             var id = ++_lastId;

@@ -8,7 +8,7 @@ namespace MPSDK.Protocol.Sequencer
     public class CActivationCold : CSeqActionBase
     {
         private int _tb = 400;
-        private int _nbAdditionalClockCycle = 0;
+        private int _nbAdditionalClockCycle;
 
         public CActivationCold()
         {

@@ -7,7 +7,7 @@ namespace MPSDK.Protocol.Sequencer
     public class CActivationIso : CSeqActionBase
     {
         private int _tb = 400;
-        private int _nbAdditionalClockCycle = 0;
+        private int _nbAdditionalClockCycle;
 
         public CActivationIso()
         {

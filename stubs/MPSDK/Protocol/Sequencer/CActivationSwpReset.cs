@@ -6,7 +6,7 @@ namespace MPSDK.Protocol.Sequencer
 {
     public class CActivationSwpReset : CSeqActionBase
     {
-        private long _resetDuration = 0;
+        private long _resetDuration;
         private EUnit _resetUnit = EUnit.MicroSecond;
 
         public CActivationSwpReset()

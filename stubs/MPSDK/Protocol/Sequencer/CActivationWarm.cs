@@ -7,7 +7,7 @@ namespace MPSDK.Protocol.Sequencer
     public class CActivationWarm : CSeqActionBase
     {
         private int _te = 400;
-        private int _nbAdditionalClockCycle = 0;
+        private int _nbAdditionalClockCycle;
 
         public CActivationWarm()
         {

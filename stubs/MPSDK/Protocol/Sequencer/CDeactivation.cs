@@ -6,9 +6,9 @@ namespace MPSDK.Protocol.Sequencer
 {
     public class CDeactivation : CSeqActionBase
     {
-        private long _rstToClk = 0;
-        private long _clkToVpp = 0;
-        private long _ioToVcc = 0;
+        private long _rstToClk;
+        private long _clkToVpp;
+        private long _ioToVcc;
 
         public CDeactivation()
         {

@@ -6,7 +6,7 @@ namespace MPSDK.Protocol.Sequencer
 {
     public class CExchgI2cReceive : CSeqActionBase
     {
-        private int _address = 0;
+        private int _address;
         private int _nbCharacters = 1;
 
         public CExchgI2cReceive()

@@ -6,7 +6,7 @@ namespace MPSDK.Protocol.Sequencer
 {
     public class CExchgI2cSend : CSeqActionBase
     {
-        private int _address = 0;
+        private int _address;
         private string _characters = "";
 
         public CExchgI2cSend()

@@ -11,9 +11,9 @@ namespace MPSDK.Protocol.Sequencer
         private EPin _pin = EPin.VCC;
         private ECurrentRange _range = ECurrentRange.CURRENT_RANGE_1A;
         private EPin _pinVoltage = EPin.VCC;
-        private bool _enablePeriod = false;
+        private bool _enablePeriod;
         private int _period = 20;
-        private bool _enableSampleCount = false;
+        private bool _enableSampleCount;
         private EBurstSampleCount _sampleCount = EBurstSampleCount.BURST_256K_SAMPLES;
 
         public CMeasureBurst()

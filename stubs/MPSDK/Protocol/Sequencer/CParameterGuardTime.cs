@@ -7,7 +7,7 @@ namespace MPSDK.Protocol.Sequencer
     public class CParameterGuardTime : CSeqActionBase
     {
         private int _guardTimeValue = 12;
-        private int _additionalValue = 0;
+        private int _additionalValue;
 
         public CParameterGuardTime()
         {

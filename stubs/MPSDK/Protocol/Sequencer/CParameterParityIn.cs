@@ -6,8 +6,8 @@ namespace MPSDK.Protocol.Sequencer
 {
     public class CParameterParityIn : CSeqActionBase
     {
-        private int _samplingMoment = 0;
-        private int _delay = 0;
+        private int _samplingMoment;
+        private int _delay;
         private int _iteration = 1;
 
         public CParameterParityIn()

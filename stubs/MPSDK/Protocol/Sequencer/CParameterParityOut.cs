@@ -6,8 +6,8 @@ namespace MPSDK.Protocol.Sequencer
 {
     public class CParameterParityOut : CSeqActionBase
     {
-        private int _startValue = 0;
-        private int _duration = 0;
+        private int _startValue;
+        private int _duration;
         private int _iteration = 1;
 
         public CParameterParityOut()

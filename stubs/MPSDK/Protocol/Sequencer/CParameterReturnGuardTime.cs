@@ -7,7 +7,7 @@ namespace MPSDK.Protocol.Sequencer
     public class CParameterReturnGuardTime : CSeqActionBase
     {
         private int _returnGuardTimeValue = 12;
-        private int _additionalValue = 0;
+        private int _additionalValue;
 
         public CParameterReturnGuardTime()
         {

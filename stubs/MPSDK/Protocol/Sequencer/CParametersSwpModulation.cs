@@ -8,7 +8,7 @@ namespace MPSDK.Protocol.Sequencer
     {
         private int _state0Duration = 150;
         private int _state1Duration = 450;
-        private int _stateDurationMin = 0;
+        private int _stateDurationMin;
         private int _stateDurationMax = 10000;
         private EUnit _unit = EUnit.MICROSECOND;
 

@@ -7,7 +7,7 @@ namespace MPSDK.Protocol.Sequencer
     public class CParametersSwpThreshold : CSeqActionBase
     {
         private int _thresholdValue = 900;
-        private int _thresholdMin = 0;
+        private int _thresholdMin;
         private int _thresholdMax = 3000;
 
         public CParametersSwpThreshold()

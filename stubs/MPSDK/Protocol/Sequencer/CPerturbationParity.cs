@@ -6,7 +6,7 @@ namespace MPSDK.Protocol.Sequencer
 {
     public class CPerturbationParity : CSeqActionBase
     {
-        private bool _isParityOut = false;
+        private bool _isParityOut;
         private int _errorNumberOut = 1;
 
         public CPerturbationParity()

@@ -6,7 +6,7 @@ namespace MPSDK.Protocol.Sequencer.Action
 {
     public class CParameterVolVoh : CSeqActionBase
     {
-        private int _volValue = 0;
+        private int _volValue;
         private int _vohValue = 5000;
 
         public CParameterVolVoh()

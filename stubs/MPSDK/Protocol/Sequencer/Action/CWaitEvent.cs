@@ -7,7 +7,7 @@ namespace MPSDK.Protocol.Sequencer.Action
     public class CWaitEvent : CSeqActionBase
     {
         private EWaitEvent _waitEvent = EWaitEvent.UNKNOWN;
-        private int _nbCharacters = 0;
+        private int _nbCharacters;
 
         public CWaitEvent()
         {
