@@ -154,6 +154,8 @@ namespace MPSDK.Coupler
                     return new CRQiBaseStation(this);
                 case EProtocolInterface.RQiMobileDevice:
                     return new CRQiMobileDevice(this);
+                case EProtocolInterface.Sequencer:
+                    return new CContactSequencer(this);
                 case EScopeInterface.Spy:
                     return new CSpy();
                 case EProtocolInterface.RLlc:

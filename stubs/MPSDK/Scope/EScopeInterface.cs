@@ -5,6 +5,7 @@ namespace MPSDK.Scope
     public enum EScopeInterface
     {
         Spy = 1,
-        SwpLowFrequencyMeasure = 2
+        SwpLowFrequencyMeasure = 2,
+        BURST_MEASURE = 3
     }
 }

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
 using LanraRa.Resources.Collections;
-using LanraRa.Resources.Properties;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact{

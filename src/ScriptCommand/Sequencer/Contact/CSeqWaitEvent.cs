@@ -8,12 +8,10 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
     using MPModel.Tools.Enums;
 
     using LanraRa.BusinessObjects;
-    using LanraRa.Resources.Collections;
     using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;
 
     using MPSDK;
-    using MPSDK.Protocol;
     using MPSDK.Protocol.Sequencer;
     using MPSDK.Protocol.Sequencer.Action;
 

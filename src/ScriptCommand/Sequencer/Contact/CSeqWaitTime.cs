@@ -5,12 +5,10 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
     using System.Linq;
     using System.Xml.Serialization;
 
-    using LanraRa.Resources.Collections;
     using LanraRa.ScriptCommand.Interfaces;
     using LanraRa.ScriptCommand.PropertyParameters;
 
     using MPSDK;
-    using MPSDK.Protocol;
     using MPSDK.Protocol.Sequencer;
     using MPSDK.Protocol.Sequencer.Action;
 
