@@ -5,7 +5,6 @@ using LanraRa.ViewModels.Interfaces;
 using LanraRa.Views;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 
 namespace LanraRa.ViewModels

@@ -37,6 +37,7 @@ namespace LanraRa.ScriptCommand.Bases
         protected const string ATTRIBUTE_DESCRIPTION = "2) Description";
         protected const string ATTRIBUTE_CODE = "3) Code";
         protected const string ATTRIBUTE_MISC = "4) Miscellaneous";
+        protected const string GroupMeasurement = Resources.ScriptStringResources.NodeMeasurement;
 
         public const string COMMAND_NAME = "Name";
         public const string COMMAND_TIMEOUT = "Timeout";

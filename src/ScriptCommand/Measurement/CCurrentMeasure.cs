@@ -1,15 +1,11 @@
-using System;
 using MPModel.Conversions;
 using MPModel.Enums;
 using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.MPCom.MPComProtocol;
 using MPSDK.Scope;
-using MPSDK.SmartCard;
 using MPSDK.Tools;
 
 namespace LanraRa.ScriptCommand.Measurement

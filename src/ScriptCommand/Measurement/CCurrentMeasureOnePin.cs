@@ -8,8 +8,6 @@ using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.MPCom;
-using MPSDK.MPCom.MPComProtocol;
 using MPSDK.Scope;
 using MPSDK.SmartCard;
 

@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Xml.Serialization;
-using MPManager;
 using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.MPCom;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.Scope;
 using MPSDK.SmartCard;

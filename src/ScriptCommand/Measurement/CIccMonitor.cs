@@ -8,7 +8,6 @@ using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.MPCom;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.Scope;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using MPManager;
 using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using LanraRa.ScriptCommand.Bases;
 using MPSDK;
 using LanraRa.BusinessObjects;
@@ -8,9 +7,7 @@ using MPSDK.SmartCard;
 using System.Xml.Serialization;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ScriptCommand.Interfaces;
-using MPSDK.MPCom.Communicator;
 using MPSDK.MPCom.Enumeration;
-using MPModel.Enums;
 using MPModel.Exceptions;
 using MPSDK.Scope;
 using MPModel.Tools.Enums;

@@ -9,8 +9,10 @@ using MPSDK.Config;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
 using MPSDK.Scope;
+using MPSDK.Scope.Burst;
 using MPSDK.SmartCard;
 using MPSDK.Test;
+using MPSDK.Test.RfFieldMeasurement;
 
 namespace MPSDK.Coupler
 {
@@ -138,6 +140,14 @@ namespace MPSDK.Coupler
                     return new CRAsynchronous(this);
                 case EScopeInterface.Spy:
                     return new CSpy();
+                case EScopeInterface.CurrentMeasure:
+                    return new CLowFreqMeasureCurrent(this);
+                case EScopeInterface.LowFreqMeasureVoltage:
+                    return new CLowFreqMeasureVoltage(this);
+                case EScopeInterface.BurstClMeasure:
+                    return new TCL3BurstClMeasure(this);
+                case ETestInterface.TestRfFieldMeasurement:
+                    return new CRfFieldMeasurement(this);
                 case ETestInterface.LoadModulationAmplitude:
                     return new CLoadModulationAmplitudeTest(this);
                 default:

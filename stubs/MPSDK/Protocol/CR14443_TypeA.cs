@@ -34,6 +34,17 @@ namespace MPSDK.Protocol
             _coupler.Record("SelectCardType", cardType);
         }
 
+        /// <summary>
+        /// The reception channel selected (an ESeparatedRx value).
+        /// </summary>
+        public int SeparatedRx { get; private set; }
+
+        public void ActivateSeparatedRx(int channel)
+        {
+            _coupler.Record("ActivateSeparatedRx", channel);
+            SeparatedRx = channel;
+        }
+
         public void AdjustRxChannel()
         {
             _coupler.Record("AdjustRxChannel");

@@ -1,8 +1,10 @@
-// Part of the instrument stand-in: its miscellaneous functions (MPSDK.Protocol.CRMisc).
+// Part of the instrument stand-in: its miscellaneous functions (MPSDK.Protocol.CRMisc), RF
+// perturbations included.
 using System.Collections.Generic;
 using MPSDK.Coupler;
 using MPSDK.MPCom;
 using MPSDK.MPCom.Enumeration.ContactLess;
+using MPSDK.MPCom.Misc;
 
 namespace MPSDK.Protocol
 {
@@ -52,6 +54,26 @@ namespace MPSDK.Protocol
         public void WriteOutput3Contactless(int triggerConfig, int value)
         {
             _coupler.Record("WriteOutput3Contactless", triggerConfig, value);
+        }
+
+        public void SelectInputImpedanceAnalogIn(EAnalogInImpedance impedance)
+        {
+            _coupler.Record("SelectInputImpedanceAnalogIn", impedance);
+        }
+
+        public void AddRfPerturbation(RfPerturbationParameters parameters)
+        {
+            _coupler.Record("AddRfPerturbation", parameters);
+        }
+
+        public void StartRfPerturbation(RfPerturbationParameters parameters)
+        {
+            _coupler.Record("StartRfPerturbation", parameters);
+        }
+
+        public void CancelRfPerturbation()
+        {
+            _coupler.Record("CancelRfPerturbation");
         }
     }
 }

@@ -13,6 +13,11 @@ namespace MPSDK.Protocol
         void AdjustRxChannel();
 
         /// <summary>
+        /// Selects the reception channel (an ESeparatedRx value).
+        /// </summary>
+        void ActivateSeparatedRx(int channel);
+
+        /// <summary>
         /// Sets the RF field strength, in percent.
         /// </summary>
         void SetFieldStrength(int percent);

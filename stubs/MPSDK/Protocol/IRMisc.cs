@@ -27,5 +27,7 @@ namespace MPSDK.Protocol
         void WriteOutput2Contactless(int triggerConfig, int value);
 
         void WriteOutput3Contactless(int triggerConfig, int value);
+
+        void SelectInputImpedanceAnalogIn(EAnalogInImpedance impedance);
     }
 }

@@ -6,7 +6,8 @@ namespace MPSDK.Test
 {
     public enum ETestInterface
     {
-        LoadModulationAmplitude = 1
+        LoadModulationAmplitude = 1,
+        TestRfFieldMeasurement = 2
     }
 
     public interface ILoadModulationAmplitudeTest

@@ -10,6 +10,16 @@ namespace MPSDK.Tools
         /// The series by title; null when none is waiting.
         /// </summary>
         public static Dictionary<string, CGraphe> m_graphes;
+
+        /// <summary>
+        /// Keeps the series under its title, to be charted when the run ends.
+        /// </summary>
+        public static void OpenGraphe(string title, int[] values, string unit)
+        {
+            if (m_graphes == null)
+                m_graphes = new Dictionary<string, CGraphe>();
+            m_graphes[title] = new CGraphe { Unit = unit, Values = values };
+        }
     }
 
     public class CGraphe

@@ -1,17 +1,13 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Xml.Serialization;
 using System.Linq.Expressions;
 
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration;
-using MPSDK.Protocol;
 using MPSDK.Scope;
 
-using LanraRa.Annotations;
 using LanraRa.BusinessObjects;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Bases;

@@ -2,12 +2,10 @@ using System;
 
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 
 using LanraRa.Annotations;
 using LanraRa.BusinessObjects;
-using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
@@ -15,10 +13,8 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 
 using MPSDK.MPCom.Enumeration.ContactLess;
-using MPSDK.Protocol;
 using MPSDK.Scope;
 using MPSDK.Scope.Burst;
-using MPSDK.Tools;
 
 namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
 {
@@ -68,6 +64,11 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
             {
                 return "Card Type = " + ClCardType.Label;
             }
+        }
+
+        public override string OutParameter
+        {
+            get { return string.Empty; }
         }
 
         /// <summary>
@@ -233,15 +234,15 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
         {
             get
             {
-                return _timeout;
+                return _delay;
             }
             set
             {
-                _timeout = value;
+                _delay = value;
                 //Timeout cannot be lower than duration, check set new timeout
-                if (_timeout < _duration)
+                if (_delay < _duration)
                 {
-                    _timeout = _duration + 1000;
+                    _delay = _duration + 1000;
                     //raise event to Screen
                     OnTimeoutChanged(new EventArgs());
                 }
@@ -263,6 +264,11 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
             {
                 return "Measurement duration = " + Duration + " ms";
             }
+        }
+
+        public override string OutParameter
+        {
+            get { return string.Empty; }
         }
 
         public override string ToolTipText
@@ -301,7 +307,7 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
         }
 
         /// <summary>
-        /// Writing _timeout directly, instead of through Timeout, avoids running the timeout check
+        /// Writing _delay directly, instead of through Timeout, avoids running the timeout check
         /// and its events a second time.
         /// </summary>
         public int Duration
@@ -316,7 +322,7 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
                 //check timeout
                 if (Timeout < _duration)
                 {
-                    _timeout = _duration + 1000;
+                    _delay = _duration + 1000;
                     //raise event to Screen
                     OnTimeoutChanged(new EventArgs());
                 }
@@ -415,15 +421,15 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
         {
             get
             {
-                return _timeout;
+                return _delay;
             }
             set
             {
-                _timeout = value;
+                _delay = value;
                 //Timeout cannot be lower than duration, check set new timeout
-                if (_timeout < _duration)
+                if (_delay < _duration)
                 {
-                    _timeout = _duration + 1000;
+                    _delay = _duration + 1000;
                     //raise event to Screen
                     OnTimeoutChanged(new EventArgs());
                 }
@@ -445,6 +451,11 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
             {
                 return "Measurement duration = " + Duration + " ms";
             }
+        }
+
+        public override string OutParameter
+        {
+            get { return string.Empty; }
         }
 
         public override string ToolTipText
@@ -482,7 +493,7 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
         }
 
         /// <summary>
-        /// Writing _timeout directly, instead of through Timeout, skips the timeout check and its
+        /// Writing _delay directly, instead of through Timeout, skips the timeout check and its
         /// events.
         /// </summary>
         public int Duration
@@ -497,7 +508,7 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
                 //check timeout
                 if (Timeout < _duration)
                 {
-                    _timeout = _duration + 1000;
+                    _delay = _duration + 1000;
                     //raise event to Screen
                     OnTimeoutChanged(new EventArgs());
                 }

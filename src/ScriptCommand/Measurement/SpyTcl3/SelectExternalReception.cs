@@ -4,7 +4,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.Properties;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;

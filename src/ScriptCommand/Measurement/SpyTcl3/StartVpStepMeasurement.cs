@@ -5,6 +5,9 @@ using LanraRa.Resources.Collections;
 using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
+using LanraRa.BusinessObjects;
+using MPSDK;
+using MPSDK.Scope.Burst;
 
 namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
 {
@@ -137,6 +140,20 @@ Condition : a voltmeter range (Command Measurement:Vertical Range), excluding th
         {
             var clonedStartVpStepMeasurement = new StartVpStepMeasurement(this);
             return clonedStartVpStepMeasurement;
+        }
+
+        public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
+        {
+            if (coupler == null)
+            {
+                return;
+            }
+            var tcl3Meas = coupler.GetScopeInterface(MPSDK.Scope.EScopeInterface.TCL3Burst) as TCL3BurstClMeasure;
+            if (tcl3Meas == null)
+            {
+                throw new Exception("This coupler is not able to monitor the voltage");
+            }
+            tcl3Meas.StartVpStepMeasurement((uint)StepMv);
         }
 
         #endregion

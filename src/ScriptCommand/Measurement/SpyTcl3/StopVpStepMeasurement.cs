@@ -1,7 +1,10 @@
+using System;
 using System.Xml.Serialization;
+using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ScriptCommand.Constants;
 using LanraRa.ScriptCommand.Interfaces;
+using MPSDK;
+using MPSDK.Scope.Burst;
 
 namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
 {
@@ -73,6 +76,20 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
         {
             var c = new StopVpStepMeasurement(this);
             return c;
+        }
+
+        public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
+        {
+            if (coupler == null)
+            {
+                return;
+            }
+            var tcl3Meas = coupler.GetScopeInterface(MPSDK.Scope.EScopeInterface.TCL3Burst) as TCL3BurstClMeasure;
+            if (tcl3Meas == null)
+            {
+                throw new Exception("This coupler is not able to monitor the voltage");
+            }
+            tcl3Meas.StopVpStepMeasurement();
         }
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
@@ -418,13 +417,11 @@ namespace LanraRa.ScriptCommand.RfPerturbation.AddPerturbation
             };
 
             //Occurence
-            _occurenceField = new NumericUpDownField("Repeat: ", "Number of repetitions of the perturbation.", PropertyHelper<AddRfPerturbationCommand>.GetProperty(t => Occurences), FieldType.NumericUpDown, 1, int.MaxValue)
+            _occurenceField = new NumericUpDownField("Repeat: ", "Number of repetitions of the perturbation.", PropertyHelper<AddRfPerturbationCommand>.GetProperty(t => Occurences), FieldType.NumericUpDown, 1, int.MaxValue, this)
             {
                 Visible = OccurencesVisible
             };
-            // Uses the 3-argument constructor, unlike the combo and Duration fields, which also
-            // take this.
-            _infiniteField = new CheckBoxPropertyField("Loop", "If checked, perturbation will be repeated on each trigger condition.", PropertyHelper<AddRfPerturbationCommand>.GetProperty(t => InfiniteOccurrence)) { Visible = OccurencesVisible };
+            _infiniteField = new CheckBoxPropertyField("Loop", "If checked, perturbation will be repeated on each trigger condition.", PropertyHelper<AddRfPerturbationCommand>.GetProperty(t => InfiniteOccurrence), this) { Visible = OccurencesVisible };
             UpdateOccurenceField();
 
             //Graph

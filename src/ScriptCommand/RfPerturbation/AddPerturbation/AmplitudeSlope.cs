@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Windows;
 using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
@@ -9,7 +8,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
-using MPSDK.MPCom.Enumeration;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.MPCom.Misc;
 using MPSDK.Protocol;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.PropertyParameters;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq.Expressions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK.MPCom.Enumeration.ContactLess;

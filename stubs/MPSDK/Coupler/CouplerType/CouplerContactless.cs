@@ -1,7 +1,9 @@
 // Stand-in for a contactless instrument (MPSDK.Coupler.CouplerType.CouplerContactless): the
 // instrument stand-in with the contactless features its creator gives it.
 using System;
+using System.Collections.Generic;
 using MPSDK.Config.FeatureSupports.Contactless;
+using MPSDK.MPCom.Enumeration;
 
 namespace MPSDK.Coupler.CouplerType
 {
@@ -12,6 +14,26 @@ namespace MPSDK.Coupler.CouplerType
         {
             ContactlessTriggersFeatureSupported = new CContactlessTriggersFeature();
             RfGenerationFeatureSupported = new CRfGenerationFeature();
+            MeasurementFeatureSupported = new CMeasurementFeature();
+            CardEmulationTriggers = new List<ERfMeasureTrigger>();
+        }
+
+        public bool RfPerturbationsAvailable { get; set; }
+
+        public bool IsAdvancedTriggersAvailable { get; set; }
+
+        public bool AnalogInImpedanceSelectable { get; set; }
+
+        public CMeasurementFeature MeasurementFeatureSupported { get; private set; }
+
+        /// <summary>
+        /// The RF triggers that only card emulation offers.
+        /// </summary>
+        public List<ERfMeasureTrigger> CardEmulationTriggers { get; set; }
+
+        public IEnumerable<ERfMeasureTrigger> GetAvailableCardEmulationTriggers()
+        {
+            return CardEmulationTriggers;
         }
 
         public CContactlessTriggersFeature ContactlessTriggersFeatureSupported { get; private set; }

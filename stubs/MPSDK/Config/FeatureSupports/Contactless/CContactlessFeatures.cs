@@ -24,5 +24,10 @@ namespace MPSDK.Config.FeatureSupports.Contactless
         /// True when the signal can be received on a separate Rx input (Analog IN).
         /// </summary>
         public bool RxExternSupported { get; set; }
+
+        /// <summary>
+        /// True when the carrier level can be kept after an amplitude slope.
+        /// </summary>
+        public bool CarrierSlopeMaintainLevelSupported { get; set; }
     }
 }

@@ -9,6 +9,10 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         public static readonly CClTriggerOutId TRIGGER_OUT_2 = new CClTriggerOutId { Label = "Trigger Out 2" };
         public static readonly CClTriggerOutId TRIGGER_OUT_3 = new CClTriggerOutId { Label = "Trigger Out 3" };
 
+        public static readonly CClCardType TYPE_A = new CClCardType { Label = "Type A", CardType = EClCardType.TYPE_A };
+        public static readonly CClCardType TYPE_B = new CClCardType { Label = "Type B", CardType = EClCardType.TYPE_B };
+        public static readonly CClCardType TYPE_Felica = new CClCardType { Label = "FeliCa", CardType = EClCardType.FELICA };
+
         public static readonly CClTriggerConfig TRIG_FORCE = new CClTriggerConfig
         {
             Label = "Force",
