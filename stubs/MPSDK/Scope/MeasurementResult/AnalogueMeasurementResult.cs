@@ -6,22 +6,22 @@ namespace MPSDK.Scope.MeasurementResult
 {
     public class AnalogueMeasurementResult
     {
+        private readonly double _value;
+
         public AnalogueMeasurementResult(string name, double value)
         {
             Name = name;
-            Value = value;
+            _value = value;
         }
 
         public string Name { get; private set; }
-
-        public double Value { get; private set; }
 
         /// <summary>
         /// "Name = value".
         /// </summary>
         public string GetResultFormatted()
         {
-            return Name + " = " + Value.ToString(CultureInfo.InvariantCulture);
+            return Name + " = " + _value.ToString(CultureInfo.InvariantCulture);
         }
     }
 }

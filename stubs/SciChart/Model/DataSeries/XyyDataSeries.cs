@@ -2,7 +2,6 @@
 // (Abt.Controls.SciChart.Model.DataSeries.XyyDataSeries). It keeps the points; drawing them is
 // the chart's work.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Abt.Controls.SciChart.Model.DataSeries
 {
@@ -11,21 +10,6 @@ namespace Abt.Controls.SciChart.Model.DataSeries
         private readonly List<TX> _xValues = new List<TX>();
         private readonly List<TY> _yValues = new List<TY>();
         private readonly List<TY> _y1Values = new List<TY>();
-
-        public IList<TX> XValues
-        {
-            get { return _xValues; }
-        }
-
-        public IList<TY> YValues
-        {
-            get { return _yValues; }
-        }
-
-        public IList<TY> Y1Values
-        {
-            get { return _y1Values; }
-        }
 
         public void Append(TX x, TY y, TY y1)
         {
