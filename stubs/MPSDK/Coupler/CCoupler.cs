@@ -11,8 +11,10 @@ using MPSDK.Protocol;
 using MPSDK.Protocol.RQiBaseStation;
 using MPSDK.Protocol.RQiMobileDevice;
 using MPSDK.Scope;
+using MPSDK.Scope.Burst;
 using MPSDK.SmartCard;
 using MPSDK.Test;
+using MPSDK.Test.RfFieldMeasurement;
 
 namespace MPSDK.Coupler
 {
@@ -164,6 +166,14 @@ namespace MPSDK.Coupler
                     return new CRSwp(this);
                 case EScopeInterface.SwpLowFrequencyMeasure:
                     return new CLowFreqMeasureSwpCurrent(this);
+                case EScopeInterface.CurrentMeasure:
+                    return new CLowFreqMeasureCurrent(this);
+                case EScopeInterface.LowFreqMeasureVoltage:
+                    return new CLowFreqMeasureVoltage(this);
+                case EScopeInterface.BurstClMeasure:
+                    return new TCL3BurstClMeasure(this);
+                case ETestInterface.TestRfFieldMeasurement:
+                    return new CRfFieldMeasurement(this);
                 case ETestInterface.LoadModulationAmplitude:
                     return new CLoadModulationAmplitudeTest(this);
                 default:

@@ -1,5 +1,5 @@
-// Stand-in for the SDK's description of a pin the burst measurement measures
-// (MPSDK.Scope.CMeasurePin).
+// Stand-in for the SDK's description of a contact the instrument can measure
+// (MPSDK.Scope.CMeasurePin): the contact and the current ranges it offers.
 using System.Collections.Generic;
 using MPSDK.SmartCard;
 
@@ -10,8 +10,8 @@ namespace MPSDK.Scope
         public EPin Pin { get; set; }
 
         /// <summary>
-        /// The ranges of the pin, with their full scale.
+        /// The current ranges of the contact, with their full scale in nA.
         /// </summary>
-        public IDictionary<ECurrentRange, double> Ranges { get; set; }
+        public IDictionary<ECurrentRange, int> Ranges { get; set; }
     }
 }

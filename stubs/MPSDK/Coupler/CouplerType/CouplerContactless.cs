@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using MPSDK.Config.FeatureSupports.Contactless;
 using MPSDK.Config.FeatureSupports.Qi;
 using MPSDK.MPCom.Enumeration.ContactLess;
+using MPSDK.MPCom.Enumeration;
 
 namespace MPSDK.Coupler.CouplerType
 {
@@ -21,6 +22,7 @@ namespace MPSDK.Coupler.CouplerType
             AvailableUnitsPiccResponseTime = new List<EClUnit>();
             AllowedDataRateTx = new List<EClDataRateTx>();
             AllowedDataRateRx = new List<EClDataRateRx>();
+            CardEmulationTriggers = new List<ERfMeasureTrigger>();
         }
 
         /// <summary>
@@ -29,6 +31,12 @@ namespace MPSDK.Coupler.CouplerType
         public bool Tcl2Based { get; set; }
 
         public CProtocol14443Feature Protocol14443FeatureSupported { get; private set; }
+
+        public bool RfPerturbationsAvailable { get; set; }
+
+        public bool IsAdvancedTriggersAvailable { get; set; }
+
+        public bool AnalogInImpedanceSelectable { get; set; }
 
         public CMeasurementFeature MeasurementFeatureSupported { get; private set; }
 
@@ -57,6 +65,16 @@ namespace MPSDK.Coupler.CouplerType
         public List<EClDataRateRx> GetAllowedDataRateRx()
         {
             return AllowedDataRateRx;
+        }
+
+        /// <summary>
+        /// The RF triggers that only card emulation offers.
+        /// </summary>
+        public List<ERfMeasureTrigger> CardEmulationTriggers { get; set; }
+
+        public IEnumerable<ERfMeasureTrigger> GetAvailableCardEmulationTriggers()
+        {
+            return CardEmulationTriggers;
         }
 
         public CContactlessTriggersFeature ContactlessTriggersFeatureSupported { get; private set; }

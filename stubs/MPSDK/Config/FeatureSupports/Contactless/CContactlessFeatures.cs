@@ -1,6 +1,6 @@
 // Stand-in for the SDK's contactless features of an instrument
 // (MPSDK.Config.FeatureSupports.Contactless): what its trigger outputs, RF generation, ISO 14443
-// protocol and measurements offer.
+// protocol offer.
 using System.Collections.Generic;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.MPCom.Enumeration.ContactLess;
@@ -41,6 +41,11 @@ namespace MPSDK.Config.FeatureSupports.Contactless
         public bool RejectionOfInvertedLmaSupported { get; set; }
 
         public bool AccurateResetSupported { get; set; }
+
+        /// <summary>
+        /// True when the carrier level can be kept after an amplitude slope.
+        /// </summary>
+        public bool CarrierSlopeMaintainLevelSupported { get; set; }
     }
 
     public class CProtocol14443Feature
@@ -50,17 +55,5 @@ namespace MPSDK.Config.FeatureSupports.Contactless
         public bool DeselectAndRNakManagement { get; set; }
 
         public bool TypeBMissingEofHandlingAvailable { get; set; }
-    }
-
-    public class CMeasurementFeature
-    {
-        public CMeasurementFeature()
-        {
-            SupportedModulationGeneration = new List<EModulationGeneration>();
-        }
-
-        public bool SelectModulationGenerationAvalaible { get; set; }
-
-        public List<EModulationGeneration> SupportedModulationGeneration { get; set; }
     }
 }

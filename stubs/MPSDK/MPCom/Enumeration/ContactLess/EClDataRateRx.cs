@@ -38,7 +38,8 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         [EnumDisplayName("3390 kbit/s")] Rate3390kbd = kDataRateRx_3390,
         [EnumDisplayName("6780 kbit/s")] kDataRateRx_6780 = 6,
         [EnumDisplayName("6780 kbit/s")] EMVCo_Datarate_6780 = kDataRateRx_6780,
-        [EnumDisplayName("6780 kbit/s")] Rate6780kbd = kDataRateRx_6780
+        [EnumDisplayName("6780 kbit/s")] Rate6780kbd = kDataRateRx_6780,
+        None = 7
     }
 
     public static class EClDataRateRxExtensions
@@ -47,6 +48,11 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         /// The rate as shown in a script: "848 kbit/s".
         /// </summary>
         public static string NameToDisplayInScript(this EClDataRateRx dataRate)
+        {
+            return dataRate.GetDisplayName();
+        }
+
+        public static string Name(this EClDataRateRx dataRate)
         {
             return dataRate.GetDisplayName();
         }
