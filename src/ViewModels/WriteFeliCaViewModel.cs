@@ -1,13 +1,9 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
 using LanraRa.BusinessObjects;
-using LanraRa.Communications.Commands.Felica;
 using LanraRa.ScriptCommand.R14443.FeliCa;
-using LanraRa.Services.Interfaces;
 using LanraRa.Views;
-using SignalComponentModules.SignalTable.Enumerations;
 
 namespace LanraRa.ViewModels
 {

@@ -146,6 +146,21 @@ namespace LanraRa.ScriptCommand.Bases
         public abstract string[] Arborescence { get; }
 
         /// <summary>
+        /// The first part of the default name of the NFC commands.
+        /// </summary>
+        protected const string SNfc = "NFC";
+
+        /// <summary>
+        /// The text between the first '(' and the last ')' of the last entry of Arborescence, e.g.
+        /// "SENS_REQ" for "Sense Request (SENS_REQ)".
+        /// </summary>
+        protected string GetShortStringFromParenthesis()
+        {
+            string entry = Arborescence.Last();
+            return entry.Substring(entry.IndexOf('(') + 1, entry.LastIndexOf(')') - entry.IndexOf('(') - 1);
+        }
+
+        /// <summary>
         /// The last dot-separated segment of ToString(). With the default ToString this is the bare
         /// class name, e.g. "LanraRa.ScriptCommand.R14443.RejectInvertedModulation" gives
         /// "RejectInvertedModulation".

@@ -8,7 +8,7 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.SmartCard.P14443_3.TypeVicinity;
-using MPSDK.Tools;
+using MPModel.Exceptions;
 
 namespace LanraRa.ScriptCommand.R15693
 {

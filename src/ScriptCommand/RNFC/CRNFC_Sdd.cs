@@ -5,14 +5,9 @@ using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
-using LanraRa.Forms.Windows;
-using LanraRa.ReportWriterData;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptCommandReadWriteAndConvert;
-using LanraRa.ScriptCommand.TLVParser;
-using LanraRa.Tools;
 
 namespace LanraRa.ScriptCommand.RNFC
 {

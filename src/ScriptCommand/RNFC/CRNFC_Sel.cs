@@ -5,20 +5,13 @@ using System.Xml.Serialization;
 using MPModel.Tools;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
-using MPSDK.Enumeration;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using LanraRa;
 using LanraRa.BusinessObjects;
-using LanraRa.Forms.Windows;
-using LanraRa.ReportWriterData;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptCommandReadWriteAndConvert;
-using LanraRa.ScriptCommand.TLVParser;
-using LanraRa.Tools
-;
 
 namespace LanraRa.ScriptCommand.RNFC
 {

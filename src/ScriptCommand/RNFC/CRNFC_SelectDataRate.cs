@@ -6,19 +6,14 @@ using MPModel.Tools.Enums;
 using MPSDK;
 using MPSDK.Coupler;
 using MPSDK.Coupler.CouplerType;
-using MPSDK.Enumeration;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using LanraRa;
 using LanraRa.BusinessObjects;
-using LanraRa.Extensions;
-using LanraRa.ReportWriterData;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ScriptCommand.R14443;
-using LanraRa.ScriptCommand.TLVParser;
-using LanraRa.Tools;
 
 namespace LanraRa.ScriptCommand.RNFC
 {

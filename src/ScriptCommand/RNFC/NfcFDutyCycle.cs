@@ -4,7 +4,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptCommand.RCollectionOperations;
 using LanraRa.Annotations;
 using LanraRa.ScriptCommand.R14443.FeliCa.Configure;
 

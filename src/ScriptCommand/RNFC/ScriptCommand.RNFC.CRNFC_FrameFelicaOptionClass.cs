@@ -1,14 +1,12 @@
 using MPSDK;
 using MPSDK.MPCom;
 using MPSDK.Protocol;
-using MPSDK.ReturnCode;
 using MPSDK.Tools;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using System;
 using System.Xml.Serialization;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 
 namespace LanraRa.ScriptCommand.RNFC
 {

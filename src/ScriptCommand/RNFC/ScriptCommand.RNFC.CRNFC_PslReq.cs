@@ -1,12 +1,10 @@
 using LanraRa.BusinessObjects;
-using LanraRa.Library;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.MPCom;
 using MPSDK.Protocol;
-using MPSDK.ReturnCode;
 using MPSDK.Tools;
 using System;
 using System.Collections.Generic;

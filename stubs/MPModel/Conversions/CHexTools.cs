@@ -16,6 +16,22 @@ namespace MPModel.Conversions
             return value.ToString("X2", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Four hex digits, the two bytes of the value.
+        /// </summary>
+        public static string ShortToHex(short value)
+        {
+            return value.ToString("X4", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// At least four hex digits: 10 gives "000A".
+        /// </summary>
+        public static string IntTo4Hex(int value)
+        {
+            return value.ToString("X4", CultureInfo.InvariantCulture);
+        }
+
         public static byte HexToByte(this string hex)
         {
             return ParseByte(hex, 0);

@@ -9,7 +9,9 @@ namespace MPSDK.Config
         TYPE_B_CONFIG_FWT = 2,
         EnumConfigInterfaceR14443B = TYPE_B_CONFIG_FWT,
         EnumConfigInterfaceUltraLight_Mifare_Type2 = 3,
-        EContactless = 4
+        EContactless = 4,
+        /// <summary>The NFC settings.</summary>
+        CONFIG_ID_FU = 5
     }
 
     public enum EPhysicalParameter
@@ -28,6 +30,10 @@ namespace MPSDK.Config
         /// <summary>2 when the signal is received on the separate Rx input.</summary>
         RxChannelState = 6,
         /// <summary>The RF field strength applied.</summary>
-        RfFieldValue = 7
+        RfFieldValue = 7,
+        /// <summary>The NFC mode (see MPSDK.Protocol.NfcMode).</summary>
+        PHYSICAL_PARAM_NFC_MODE = 8,
+        /// <summary>The RF field strength of the NFC settings.</summary>
+        PHYSICAL_PARAM_RF_POWER = 9
     }
 }

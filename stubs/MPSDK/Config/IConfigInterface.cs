@@ -1,5 +1,5 @@
 // Stand-in for a configuration group of the instrument (MPSDK.Config.IConfigInterface) and one of
-// its parameters (MPSDK.Config.CPhysicalParameter).
+// its parameters (MPSDK.Config.CPhysicalParameter and IPhysicalParameter).
 namespace MPSDK.Config
 {
     public interface IConfigInterface
@@ -7,7 +7,12 @@ namespace MPSDK.Config
         CPhysicalParameter GetPhysicalParameter(EPhysicalParameter parameter);
     }
 
-    public class CPhysicalParameter
+    public interface IPhysicalParameter
+    {
+        int ActualValue { get; }
+    }
+
+    public class CPhysicalParameter : IPhysicalParameter
     {
         /// <summary>
         /// The value applied on the instrument.

@@ -134,6 +134,12 @@ namespace MPSDK.Coupler
                     return new CR14443_TypeB(this);
                 case EProtocolInterface.RFeliCa:
                     return new MPSDK.Protocol.RFeliCa.CRFeliCa(this);
+                case EProtocolInterface.CONTACTLESS_MIFARE:
+                    return new MPSDK.Protocol.RMifare.CRMifare(this);
+                case EProtocolInterface.RNfc:
+                    return new CRNfc(this);
+                case EProtocolInterface.R15693:
+                    return new CR15693(this);
                 case EProtocolInterface.MISC:
                     return new CRMisc(this);
                 case EProtocolInterface.RCardDetect:

@@ -100,6 +100,16 @@ namespace MPSDK.Protocol
             set { _coupler.Record("TxParity", value); }
         }
 
+        public bool ReverseFeliCaBitCoding
+        {
+            set { _coupler.Record("ReverseFeliCaBitCoding", value); }
+        }
+
+        public void SetFeliCaDutyCycle(int firstPart, int secondPart)
+        {
+            _coupler.Record("SetFeliCaDutyCycle", firstPart, secondPart);
+        }
+
         /// <summary>
         /// The frame as sent back by the card.
         /// </summary>

@@ -58,5 +58,15 @@ namespace MPSDK.Protocol
         /// 1 when the parity bits are sent.
         /// </summary>
         int TxParity { set; }
+
+        /// <summary>
+        /// True when the FeliCa bits are coded the other way round.
+        /// </summary>
+        bool ReverseFeliCaBitCoding { set; }
+
+        /// <summary>
+        /// The lengths of the two parts of a FeliCa bit, in carrier cycles.
+        /// </summary>
+        void SetFeliCaDutyCycle(int firstPart, int secondPart);
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Serialization;
-using MPModel.Attributes;
 using MPModel.Conversions;
 using MPSDK;
 using MPSDK.Protocol;

@@ -7,7 +7,6 @@ using MPSDK.Protocol.RMifare;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using MPSDK.SmartCard.MifareClassic;
 using MPModel.Enums;
 using MPModel.Exceptions;
 

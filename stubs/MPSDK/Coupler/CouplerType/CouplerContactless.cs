@@ -19,7 +19,30 @@ namespace MPSDK.Coupler.CouplerType
             AvailableUnitsPiccResponseTime = new List<EClUnit>();
             AllowedDataRateTx = new List<EClDataRateTx>();
             AllowedDataRateRx = new List<EClDataRateRx>();
+            ProtocolFeliCaFeatureSupported = new CProtocolFeliCaFeature();
+            ProtocolVicinityFeatureSupported = new CProtocolVicinityFeature();
         }
+
+        /// <summary>
+        /// True when the instrument works in NFC active mode and emulates cards.
+        /// </summary>
+        public bool ActiveModeAvailable { get; set; }
+
+        public bool CardEmulationAvailable { get; set; }
+
+        /// <summary>
+        /// True when the instrument offers the ISO 15693:2016 fast data rates.
+        /// </summary>
+        public bool Iso15693_2016 { get; set; }
+
+        public bool Iso15693_2016Supported()
+        {
+            return Iso15693_2016;
+        }
+
+        public CProtocolFeliCaFeature ProtocolFeliCaFeatureSupported { get; private set; }
+
+        public CProtocolVicinityFeature ProtocolVicinityFeatureSupported { get; private set; }
 
         /// <summary>
         /// True when the instrument is built on the TCL2 platform.

@@ -5,7 +5,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptCommand.Retrieve;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;

@@ -41,6 +41,10 @@ namespace MPSDK.Config.FeatureSupports.Contactless
         public bool RejectionOfInvertedLmaSupported { get; set; }
 
         public bool AccurateResetSupported { get; set; }
+
+        public bool CollisionAvoidancePerThousandSupported { get; set; }
+
+        public bool ConfigRfFieldPowerPerThousandSupported { get; set; }
     }
 
     public class CProtocol14443Feature

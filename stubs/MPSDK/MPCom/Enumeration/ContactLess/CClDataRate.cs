@@ -45,11 +45,31 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
     {
         public static readonly CClDataRateTx[] ListClDataRateTx = Enumerable.Range(0, 7)
             .Select(t => new CClDataRateTx { DataRate = (EClDataRateTx)t }).ToArray();
+
+        /// <summary>
+        /// The FeliCa rates, 212 kbit/s first.
+        /// </summary>
+        public static readonly CClDataRateTx[] ListClDataRateTxFeliCa = { ListClDataRateTx[1], ListClDataRateTx[2] };
+
+        public static CClDataRateTx GetClDataRateTxFeliCa(EClDataRateTx dataRate)
+        {
+            return ListClDataRateTxFeliCa.FirstOrDefault(t => t.DataRate == dataRate);
+        }
     }
 
     public static class CClDataRateRxList
     {
         public static readonly CClDataRateRx[] ListClDataRateRx = Enumerable.Range(0, 7)
             .Select(t => new CClDataRateRx { DataRate = (EClDataRateRx)t }).ToArray();
+
+        /// <summary>
+        /// The FeliCa rates, 212 kbit/s first.
+        /// </summary>
+        public static readonly CClDataRateRx[] ListClDataRateRxFeliCa = { ListClDataRateRx[1], ListClDataRateRx[2] };
+
+        public static CClDataRateRx GetClDataRateRxFeliCa(EClDataRateRx dataRate)
+        {
+            return ListClDataRateRxFeliCa.FirstOrDefault(t => t.DataRate == dataRate);
+        }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the SDK's catalogue of contactless settings offered to the user
 // (MPSDK.MPCom.Enumeration.ContactLess.CContactLessEFactory, CClCardType, CClTriggerConfig and
 // CClTriggerOutId).
+using System.Linq;
+
 namespace MPSDK.MPCom.Enumeration.ContactLess
 {
     public class CContactLessEFactory
@@ -22,6 +24,14 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
             DataCode = 1,
             TriggerConfig = CClTriggerConfig.EClTriggerConfig.DELAY_AFTER_TX
         };
+
+        /// <summary>
+        /// The NFC data rates: NFC-A at 106 kbit/s first, then NFC-F at 212 and 424 kbit/s.
+        /// </summary>
+        public CClDataRateTx[] ListEClNfcDataRateTx
+        {
+            get { return CClDataRateTxList.ListClDataRateTx.Take(3).ToArray(); }
+        }
 
         /// <summary>
         /// The card types whose parameters can be forced, Type A first.

@@ -1,14 +1,25 @@
 // Stand-in for the SDK's NFC communication settings
-// (MPSDK.MPCom.Enumeration.ContactLess.NFC.EClNfcComMode and EClNfcComType).
+// (MPSDK.MPCom.Enumeration.ContactLess.NFC.EClNfcComMode and EClNfcComType). The spellings
+// of one setting share its value.
 namespace MPSDK.MPCom.Enumeration.ContactLess.NFC
 {
     public enum EClNfcComMode
     {
-        Target = 0
+        Target = 0,
+        NfcPassiveInitiator = 1,
+        /// <summary>
+        /// The active mode, as initiator or as target.
+        /// </summary>
+        NfcActiveInitiator = 2,
+        eACTIVE_MODE = NfcActiveInitiator
     }
 
     public enum EClNfcComType
     {
-        Nfcip1Passive = 0
+        Nfcip1Passive = 0,
+        Initiator = 1,
+        Target = 2,
+        eTARGET = Target,
+        NfcTypeF = Target
     }
 }
