@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using MPSDK.Protocol;
@@ -10,7 +9,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.Miscellaneous;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ViewModels;
-using MPSDK;
 using MPSDK.Tools;
 using MPModel.Enums;
 using MPModel.Exceptions;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using LanraRa.BusinessObjects;
-using LanraRa.ScriptCommand;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
@@ -10,7 +8,6 @@ using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
 using MPModel.Exceptions;
-using MPModel.Enums;
 using MPSDK.Tools;
 
 namespace LanraRa.ScriptCommand.R15693

@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
-using MPSDK.SmartCard.P14443_3.TypeVicinity;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ViewModels;
 using MPModel.Conversions;
 using MPSDK.MPCom.Enumeration.ContactLess.Vicinity;
 using MPSDK;

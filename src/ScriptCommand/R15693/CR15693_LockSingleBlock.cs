@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using LanraRa.BusinessObjects;
-using LanraRa.ScriptCommand;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
-using MPModel.Exceptions;
 using MPModel.Enums;
 using MPSDK.SmartCard.P14443_3.TypeVicinity;
 

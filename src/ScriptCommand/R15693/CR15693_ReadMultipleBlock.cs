@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using LanraRa.BusinessObjects;
-using LanraRa.ScriptCommand;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ScriptCommand.Interfaces;
@@ -11,7 +9,6 @@ using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
 using MPModel.Exceptions;
-using MPModel.Enums;
 using MPSDK.SmartCard.P14443_3.TypeVicinity;
 using MPSDK.Tools;
 

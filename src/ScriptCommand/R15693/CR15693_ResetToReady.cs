@@ -3,12 +3,10 @@ using System.Xml.Serialization;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
 using MPSDK.SmartCard.P14443_3.TypeVicinity;
-using MPSDK.Tools;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ViewModels;
 using MPSDK.MPCom.Enumeration.ContactLess.Vicinity;
 using MPSDK;
 

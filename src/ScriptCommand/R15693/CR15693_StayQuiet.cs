@@ -1,18 +1,13 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Xml.Serialization;
-using MPModel.Conversions;
 using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ViewModels;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
-using MPSDK.SmartCard.P14443_3.TypeVicinity;
 using MPSDK.Tools;
 
 namespace LanraRa.ScriptCommand.R15693

@@ -1,4 +1,3 @@
-using System;
 using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Bases;
 

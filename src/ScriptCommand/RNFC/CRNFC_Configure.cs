@@ -3,7 +3,6 @@ using MPModel.Tools.Enums;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.MPCom.Enumeration.ContactLess.NFC;

@@ -5,7 +5,6 @@ using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
 using System.Xml.Serialization;

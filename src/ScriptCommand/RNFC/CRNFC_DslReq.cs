@@ -1,9 +1,7 @@
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
-using System;
 using System.Xml.Serialization;
 
 namespace LanraRa.ScriptCommand.RNFC

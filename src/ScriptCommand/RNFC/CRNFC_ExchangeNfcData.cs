@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using MPSDK;
 using MPSDK.Protocol;
 using System;
 using System.Xml.Serialization;

@@ -3,15 +3,11 @@ using System.Xml.Serialization;
 
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Annotations;
 
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
-using MPSDK.SmartCard;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.MPCom.Enumeration.ContactLess.NFC;
 

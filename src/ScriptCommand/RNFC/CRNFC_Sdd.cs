@@ -1,13 +1,10 @@
 using System.Xml.Serialization;
-using MPModel.Tools;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 
 namespace LanraRa.ScriptCommand.RNFC
 {

@@ -1,13 +1,9 @@
 using System.Collections.Generic;
-using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
-using MPModel.Tools;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
-using LanraRa;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;

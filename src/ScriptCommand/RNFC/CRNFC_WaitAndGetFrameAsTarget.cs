@@ -8,7 +8,6 @@ using LanraRa.ScriptCommand.Bases;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.Annotations;
 
 using MPSDK;
 using MPSDK.Coupler.CouplerType;

@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.Annotations;
-using LanraRa.ScriptCommand.R14443.FeliCa.Configure;
 
 namespace LanraRa.ScriptCommand.RNFC
 {

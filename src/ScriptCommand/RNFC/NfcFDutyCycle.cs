@@ -1,9 +1,7 @@
 using System;
 using System.Xml.Serialization;
-using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Annotations;
 using LanraRa.ScriptCommand.R14443.FeliCa.Configure;
 

@@ -1,10 +1,8 @@
 using MPSDK;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
 using MPSDK.Tools;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using System;
 using System.Xml.Serialization;
 

@@ -1,14 +1,9 @@
-using System;
 using LanraRa.BusinessObjects;
-using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
 using System.Xml.Serialization;
-using Property = LanraRa.ScriptCommand.PropertyParameters.PropertyHelper<LanraRa.ScriptCommand.RNFC.CRNFC_RslReq>;
 
 namespace LanraRa.ScriptCommand.RNFC
 {

@@ -11,7 +11,6 @@ using LanraRa.ViewModels;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RFeliCa;
-using MPSDK.SmartCard.FeliCa;
 using MPSDK.Tools;
 using MPModel.Conversions;
 using MPModel.Enums;

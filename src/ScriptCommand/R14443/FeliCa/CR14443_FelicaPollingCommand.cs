@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using MPSDK;
-using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RFeliCa;
 using LanraRa.BusinessObjects;

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RMifare;

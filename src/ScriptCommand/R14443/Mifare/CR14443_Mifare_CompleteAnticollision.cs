@@ -1,4 +1,3 @@
-using LanraRa.ScriptCommand.R14443.Mifare.Ultralight;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RMifare;

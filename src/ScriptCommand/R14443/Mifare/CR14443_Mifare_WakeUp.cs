@@ -2,7 +2,6 @@ using System;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;

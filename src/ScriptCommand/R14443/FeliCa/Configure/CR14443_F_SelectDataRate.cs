@@ -5,7 +5,6 @@ using MPSDK;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RFeliCa;
-using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 

@@ -7,7 +7,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
-using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 
 namespace LanraRa.ScriptCommand.R14443.FeliCa.Configure

@@ -1,7 +1,6 @@
 using System;
 
 using MPSDK.Protocol;
-using MPSDK.MPCom;
 using MPSDK;
 
 using LanraRa.BusinessObjects;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;

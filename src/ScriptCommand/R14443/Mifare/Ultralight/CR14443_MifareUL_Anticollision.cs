@@ -1,5 +1,4 @@
 using MPSDK.Protocol;
-using MPSDK.MPCom;
 using MPSDK;
 
 using LanraRa.BusinessObjects;
