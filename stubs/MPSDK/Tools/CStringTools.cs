@@ -6,8 +6,8 @@ namespace MPSDK.Tools
     public static class CStringTools
     {
         /// <summary>
-        /// True when both strings have the same length and each character of the pattern is a
-        /// joker or the character of the value at the same place.
+        /// True when both strings have the same length and at each place the characters are the
+        /// same or one of them is a joker (callers give the pattern first or second).
         /// </summary>
         public static bool EqualsWithChar(this string pattern, string value, string jokers, bool ignoreCase = false)
         {
@@ -15,7 +15,7 @@ namespace MPSDK.Tools
                 return false;
             for (int i = 0; i < pattern.Length; i++)
             {
-                if (jokers != null && jokers.IndexOf(pattern[i]) >= 0)
+                if (jokers != null && (jokers.IndexOf(pattern[i]) >= 0 || jokers.IndexOf(value[i]) >= 0))
                     continue;
                 if (string.Compare(pattern, i, value, i, 1, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) != 0)
                     return false;

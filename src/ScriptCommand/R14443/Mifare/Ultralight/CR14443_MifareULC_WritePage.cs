@@ -229,9 +229,8 @@ namespace LanraRa.ScriptCommand.R14443.Mifare.Ultralight
             // The base class runs its part first.
             base.ExecuteNative(coupler, args, parent);
             IRMifare rMifare = (IRMifare)coupler.GetProtocolInterface(EProtocolInterface.RTypeAMifare);
-            // The page is passed with plain ToString, which is decimal text, for example 10
-            // becomes "10".
-            rMifare.MifareULWritePage(_pageNumber.ToString(),_data);
+            // The page is passed as hex text, as for the read: 10 becomes "0A".
+            rMifare.MifareULWritePage(_pageNumber.ToString("X2"),_data);
         }
 
     }

@@ -142,8 +142,8 @@ namespace LanraRa.ScriptCommand.R14443.Mifare.Ultralight
             base.ExecuteNative(coupler, args, parent);
 
             var rmifareprotocol = (IRMifare)coupler.GetProtocolInterface(MPSDK.Protocol.EProtocolInterface.EInterfaceRMifare);
-            // The page number goes to the protocol as decimal text, not as an integer.
-            rmifareprotocol.MifareULWritePage(m_PageNumber.ToString(), m_Data);
+            // The page number goes to the protocol as hex text, as for the read.
+            rmifareprotocol.MifareULWritePage(m_PageNumber.ToString("X2"), m_Data);
 
         }
 
