@@ -213,9 +213,10 @@ namespace LanraRa.ScriptCommand.R15693
                     // so "0f" never matches 0F and a one-character entry never matches.
                     if (ExpectedViccErrorCodeVisible && viccErrCode.ToString("X2") == ExpectedViccErrorCode)
                     {
-                        // An expected VICC error counts as success, and the line is added to the
-                        // result.
+                        // An expected VICC error adds the line to the result and goes on to the
+                        // base, which accepts the expected error code 434.
                         Result.AppendLine(errorResult);
+                        throw;
                     }
                     else
                     {
