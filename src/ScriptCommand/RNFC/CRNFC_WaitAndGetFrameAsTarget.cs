@@ -99,7 +99,7 @@ namespace LanraRa.ScriptCommand.RNFC
         /// Execution timeout, kept at least DefaultDiff above the waiting time.
         /// </summary>
         [XmlElement]
-        public int Timeout
+        public override int Timeout
         {
             get { return _timeout; }
             set
@@ -248,6 +248,7 @@ namespace LanraRa.ScriptCommand.RNFC
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
         {
             base.ExecuteNative(coupler, args, parent);
+            coupler.Timeout = Timeout;
 
             var nfc = (IRNfc)coupler.GetProtocolInterface(EProtocolInterface.NFC);
             // The frame is read only when the persisted NFC configuration matches this mode/type

@@ -67,7 +67,7 @@ namespace LanraRa.ScriptCommand.RNFC
         public override EScriptCommandType ScriptCommandType => EScriptCommandType.ScriptContactLessCommand;
 
         [XmlElement]
-        public int Timeout
+        public override int Timeout
         {
             get { return _timeoutwait; }
             set
@@ -189,6 +189,7 @@ namespace LanraRa.ScriptCommand.RNFC
                                            INativeCommandParent parent)
         {
             base.ExecuteNative(coupler, args, parent);
+            coupler.Timeout = Timeout;
 
             var rnfcprotocol = (IRNfc)coupler.GetProtocolInterface(MPSDK.Protocol.EProtocolInterface.EInterfaceRNfc);
 
