@@ -1,16 +1,12 @@
 using LanraRa.BusinessObjects;
-using LanraRa.Library;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
-using MPSDK.ReturnCode;
 using MPSDK.Tools;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 using Property = LanraRa.ScriptCommand.PropertyParameters.PropertyHelper<LanraRa.ScriptCommand.RNFC.CRNFC_PslReq>;

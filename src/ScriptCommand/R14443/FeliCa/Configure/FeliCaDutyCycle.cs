@@ -5,10 +5,8 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ScriptCommand.Retrieve;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
-using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 
 namespace LanraRa.ScriptCommand.R14443.FeliCa.Configure

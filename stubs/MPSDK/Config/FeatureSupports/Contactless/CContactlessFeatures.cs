@@ -46,6 +46,9 @@ namespace MPSDK.Config.FeatureSupports.Contactless
         /// True when the carrier level can be kept after an amplitude slope.
         /// </summary>
         public bool CarrierSlopeMaintainLevelSupported { get; set; }
+        public bool CollisionAvoidancePerThousandSupported { get; set; }
+
+        public bool ConfigRfFieldPowerPerThousandSupported { get; set; }
     }
 
     public class CProtocol14443Feature
