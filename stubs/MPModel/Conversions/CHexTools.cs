@@ -24,14 +24,6 @@ namespace MPModel.Conversions
             return value.ToString("X4", CultureInfo.InvariantCulture);
         }
 
-        /// <summary>
-        /// At least four hex digits: 10 gives "000A".
-        /// </summary>
-        public static string IntTo4Hex(int value)
-        {
-            return value.ToString("X4", CultureInfo.InvariantCulture);
-        }
-
         public static byte HexToByte(this string hex)
         {
             return ParseByte(hex, 0);
