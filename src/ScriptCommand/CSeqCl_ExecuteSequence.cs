@@ -1,13 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Linq.Expressions;
-using MPModel.Tools;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless;
 using System.Xml.Serialization;
 using LanraRa.Interfaces;

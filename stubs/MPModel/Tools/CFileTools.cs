@@ -19,5 +19,10 @@ namespace MPModel.Tools
         {
             Trace.TraceError(exception.ToString());
         }
+
+        public static void TraceError(string message, Exception exception)
+        {
+            Trace.TraceError(message + ": " + exception);
+        }
     }
 }

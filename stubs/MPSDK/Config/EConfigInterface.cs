@@ -9,7 +9,8 @@ namespace MPSDK.Config
         TYPE_B_CONFIG_FWT = 2,
         EnumConfigInterfaceR14443B = TYPE_B_CONFIG_FWT,
         EnumConfigInterfaceUltraLight_Mifare_Type2 = 3,
-        EContactless = 4
+        EContactless = 4,
+        Contactless = EContactless
     }
 
     public enum EPhysicalParameter
@@ -28,6 +29,7 @@ namespace MPSDK.Config
         /// <summary>2 when the signal is received on the separate Rx input.</summary>
         RxChannelState = 6,
         /// <summary>The RF field strength applied.</summary>
-        RfFieldValue = 7
+        RfFieldValue = 7,
+        RfFieldStrengthPPM = RfFieldValue
     }
 }

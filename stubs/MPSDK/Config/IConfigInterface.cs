@@ -7,11 +7,16 @@ namespace MPSDK.Config
         CPhysicalParameter GetPhysicalParameter(EPhysicalParameter parameter);
     }
 
-    public class CPhysicalParameter
+    public class CPhysicalParameter : IPhysicalParameter
     {
         /// <summary>
         /// The value applied on the instrument.
         /// </summary>
         public int ActualValue { get; set; }
+
+        /// <summary>
+        /// The unit the value is counted in.
+        /// </summary>
+        public CPhysicalUnit Unit { get; set; } = new CPhysicalUnit();
     }
 }

@@ -142,6 +142,12 @@ namespace MPSDK.Coupler
                     return new CRAsynchronous(this);
                 case EProtocolInterface.Sequencer:
                     return new CContactSequencer(this);
+                case EProtocolInterface.ContactlessSequencer:
+                    return new MPSDK.Protocol.Sequencer.Contactless.CContactlessSequencer(this);
+                case EProtocolInterface.RNfc:
+                    return new CRNfc(this);
+                case EProtocolInterface.ContactlessSimulator:
+                    return new MPSDK.Protocol.Simulator.Contactless.CContactlessSimulator(this);
                 case EScopeInterface.Spy:
                     return new CSpy();
                 case ETestInterface.LoadModulationAmplitude:

@@ -5,6 +5,8 @@ namespace MPSDK.Scope
     public enum EScopeInterface
     {
         Spy = 1,
-        BURST_MEASURE = 2
+        BURST_MEASURE = 2,
+        BurstClMeasure_3 = 3,
+        BurstCl = BurstClMeasure_3
     }
 }

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Xml.Serialization;
 using LanraRa.Annotations;
 using LanraRa.BusinessObjects;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using System.Windows;
 using System.Xml.Serialization;
 using LanraRa.Annotations;
 using LanraRa.BusinessObjects;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
-using LanraRa.Annotations;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;

@@ -1,14 +1,11 @@
 using System;
-using System.ComponentModel;
 using System.Linq;
-using System.Windows;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
-using MPSDK.MPCom.Enumeration;
 using MPSDK.MPCom.Enumeration.ContactLess.Vicinity;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;

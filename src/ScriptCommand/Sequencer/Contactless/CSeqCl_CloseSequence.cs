@@ -1,7 +1,6 @@
 using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;

@@ -1,13 +1,9 @@
 using System;
-using MPModel.Enums;
-using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using System.Xml.Serialization;
 using MPSDK;
-using MPSDK.Coupler.CouplerSequence;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless;

@@ -1,20 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MPSDK.Protocol.Sequencer.Contactless.Action.Property;
-using System.Collections;
-using System.ComponentModel;
 using MPModel.Conversions;
 using MPModel.Tools;
 using MPModel.Tools.Enums;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using System.Linq.Expressions;
 using MPSDK.Protocol;
+using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
 using MPSDK.SmartCard.P14443_3;
-using Switch = MPSDK.Protocol.Sequencer.Contactless.Action.Switch;
 using System.Xml.Serialization;
 using LanraRa.Interfaces;
 

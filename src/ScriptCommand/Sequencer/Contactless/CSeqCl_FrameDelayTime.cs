@@ -6,8 +6,6 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
-using MPSDK.Protocol.Sequencer.Contactless.Action.Property;
-using MPSDK.Protocol.Sequencer.Contactless.Action.Property.Edit;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless
 {

@@ -5,10 +5,10 @@ using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using DALDETIA;
-using DALDETIA.Protocol;
-using DALDETIA.Protocol.Sequencer;
-using DALDETIA.Protocol.Sequencer.Contactless.Action;
+using MPSDK;
+using MPSDK.Protocol;
+using MPSDK.Protocol.Sequencer;
+using MPSDK.Protocol.Sequencer.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless
 {

@@ -2,10 +2,8 @@ using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol.Sequencer;
-using MPSDK.Protocol.Sequencer.Contactless;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless

@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using AlroLix.Conversions;
-using AlroLix.Tools;
+using MPModel.Conversions;
+using MPModel.Tools;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using DALDETIA;
-using DALDETIA.Protocol;
-using DALDETIA.Protocol.Sequencer;
-using DALDETIA.Protocol.Sequencer.Contactless.Action;
-using DALDETIA.SmartCard.P14443_3;
+using MPSDK;
+using MPSDK.Protocol;
+using MPSDK.Protocol.Sequencer;
+using MPSDK.Protocol.Sequencer.Contactless.Action;
+using MPSDK.SmartCard.P14443_3;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless
 {

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
+using MPSDK.MPCom.Enumeration;
 using LanraRa.Enums;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;

@@ -1,15 +1,12 @@
 #region Using Directives
 
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
-using LanraRa.Enums;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Interfaces;
-using LanraRa.ScriptCommand.Bases;
 using LanraRa.BusinessObjects;
 using MPSDK;
 using MPSDK.Protocol;

@@ -8,7 +8,6 @@ using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
-using MPSDK.Protocol.Sequencer.Contactless.Action.Property;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless
 {

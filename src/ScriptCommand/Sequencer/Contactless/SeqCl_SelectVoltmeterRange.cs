@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using LanraRa.Annotations;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
-using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 
@@ -13,7 +12,6 @@ using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
-using MPSDK.Protocol.Sequencer.Contactless.CmdSequence;
 using MPSDK.Coupler.CouplerType;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless

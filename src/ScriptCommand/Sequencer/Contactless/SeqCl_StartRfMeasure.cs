@@ -1,8 +1,5 @@
-using System;
-using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 
 using LanraRa.BusinessObjects;
@@ -14,13 +11,8 @@ using MPSDK;
 using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
-using MPSDK.Protocol.Sequencer.Action.Common;
-using MPSDK.Protocol.Sequencer.Contactless;
-using MPSDK.Protocol.Sequencer.Contactless.Action;
 
 using MPSDK.Scope;
-using MPSDK.Scope.Configuration;
-using MPSDK.Scope.Measurement;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless
 {

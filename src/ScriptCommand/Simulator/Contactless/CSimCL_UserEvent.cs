@@ -1,15 +1,11 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
-using AlroLix.Tools.Enums;
+using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using DALDETIA;
-using DALDETIA.Protocol.Sequencer;
-using DALDETIA.Protocol.Simulator.Contactless.Action;
-using Point = System.Windows.Point;
+using MPSDK;
+using MPSDK.Protocol.Simulator.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {
@@ -68,7 +64,7 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
             return new List<PropertyField> { userEvent };
         }
 
-        public override bool Exists(ICoupler coupler) => Exists(coupler, DALDETIA.Protocol.Simulator.ESimAction.User_Event);
+        public override bool Exists(ICoupler coupler) => Exists(coupler, MPSDK.Protocol.Simulator.ESimAction.User_Event);
         public override string ToolTipText => "User Event";
         public override string DescriptionText =>
             "A user event may be set at any time. It will be added in the log file and will be visible in the viewer.";

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using MPModel.Tools.Enums;
 using LanraRa.BusinessObjects;
-using LanraRa.Coupler;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;

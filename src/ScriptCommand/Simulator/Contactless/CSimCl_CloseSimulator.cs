@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
-using LanraRa.Coupler;
 using MPSDK;
 using MPSDK.Coupler;
 using MPSDK.Coupler.CouplerType;
@@ -9,7 +8,6 @@ using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
 using MPSDK.Protocol.Simulator.Contactless;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {

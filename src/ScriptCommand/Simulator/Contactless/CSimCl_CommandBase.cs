@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
-using LanraRa.ScriptCommand.PropertyParameters;
 
 using MPSDK;
 using MPSDK.Coupler;
@@ -13,12 +12,8 @@ using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
 using MPSDK.Protocol.Simulator.Contactless;
-using MPSDK.Protocol.Simulator.Common.Action;
-using MPSDK.Protocol.Simulator.Config.Action;
 using MPSDK.Protocol.Simulator.Contactless.Action;
-using MPSDK.Protocol.Simulator.Contactless.Config.Action;
 
-using LanraRa.Interfaces;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {

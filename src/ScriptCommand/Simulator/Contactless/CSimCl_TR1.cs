@@ -1,13 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.Linq.Expressions;
-using LanraRa.Automate.Interfaces;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using DALDETIA;
-using DALDETIA.Protocol.Simulator.Contactless.Action;
-using Point = System.Windows.Point;
+using MPSDK;
+using MPSDK.Protocol.Simulator.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {
@@ -71,7 +67,7 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
             return new List<PropertyField> {delay};
         }
 
-        public override bool Exists(ICoupler coupler) => Exists(coupler, DALDETIA.Protocol.Simulator.ESimAction.TypeB_TR1);
+        public override bool Exists(ICoupler coupler) => Exists(coupler, MPSDK.Protocol.Simulator.ESimAction.TypeB_TR1);
         public override string ToolTipText => "TR1";
 
         public override string DescriptionText =>

@@ -1,12 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using DALDETIA;
-using DALDETIA.Protocol.Simulator.Contactless.Action;
-using Point = System.Windows.Point;
+using MPSDK;
+using MPSDK.Protocol.Simulator.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {
@@ -70,7 +67,7 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
         /// <summary>
         /// Availability is checked against the TypeB_Tfs action of the coupler.
         /// </summary>
-        public override bool Exists(ICoupler coupler) => Exists(coupler, DALDETIA.Protocol.Simulator.ESimAction.TypeB_Tfs);
+        public override bool Exists(ICoupler coupler) => Exists(coupler, MPSDK.Protocol.Simulator.ESimAction.TypeB_Tfs);
         public override string ToolTipText => "Time fs to fs off";
 
         public override string DescriptionText =>

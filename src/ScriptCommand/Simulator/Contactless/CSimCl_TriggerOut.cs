@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Text;
-using Ookii.Dialogs.Wpf;
 using LanraRa.BusinessObjects;
 using LanraRa.Enums;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using DALDETIA;
-using DALDETIA.Protocol.Simulator.Contactless.Action;
-using System.Windows;
-using Point = System.Windows.Point;
+using MPSDK;
+using MPSDK.Protocol.Simulator.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {
@@ -192,7 +188,7 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
             if (coupler.Name.Equals("CL3"))
                 return false;
 
-            return Exists(coupler, DALDETIA.Protocol.Simulator.ESimAction.Trigger_Out);
+            return Exists(coupler, MPSDK.Protocol.Simulator.ESimAction.Trigger_Out);
         }
         public override string ToolTipText => "Trigger Out";
 

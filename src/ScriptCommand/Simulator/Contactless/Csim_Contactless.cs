@@ -1,22 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 using System.Xml.Serialization;
 using LanraRa.Annotations;
 using LanraRa.BusinessObjects;
-using LanraRa.Core;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.Utility;
 using MPSDK;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
 using MPSDK.Protocol.Simulator.Contactless;
 using MPSDK.Protocol.Simulator.Contactless.Action;
-using MPSDK.Tools.Helpers;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {

@@ -1,17 +1,12 @@
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.Utility;
 
 using MPSDK;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
-using MPSDK.Protocol.Simulator.Contactless;
-using MPSDK.Protocol.Simulator.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {

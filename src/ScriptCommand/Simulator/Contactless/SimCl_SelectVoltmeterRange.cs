@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
@@ -11,7 +10,6 @@ using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
 using MPSDK.Protocol.Simulator.Contactless.Action;
-using MPSDK.Scope;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {

@@ -1,10 +1,7 @@
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {
-	using System;
 	using System.Collections.Generic;
-	using System.ComponentModel;
 	using System.Linq;
-	using System.Windows;
 	using System.Xml.Serialization;
 
 	using LanraRa.BusinessObjects;

@@ -10,7 +10,6 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ScriptCommand.RNFC;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
-using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
 using MPSDK.Protocol.Simulator.Contactless;

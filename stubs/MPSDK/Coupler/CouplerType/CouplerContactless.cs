@@ -1,13 +1,15 @@
 // Stand-in for a contactless instrument (MPSDK.Coupler.CouplerType.CouplerContactless): the
 // instrument stand-in with the contactless features its creator gives it.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using MPSDK.Config.FeatureSupports.Contactless;
+using MPSDK.MPCom.Enumeration;
 using MPSDK.MPCom.Enumeration.ContactLess;
 
 namespace MPSDK.Coupler.CouplerType
 {
-    public class CouplerContactless : CCoupler
+    public class CouplerContactless : CCoupler, ICouplerContactless
     {
         public CouplerContactless(string name, params Enum[] interfaces)
             : base(name, interfaces)
@@ -60,5 +62,59 @@ namespace MPSDK.Coupler.CouplerType
         public CContactlessTriggersFeature ContactlessTriggersFeatureSupported { get; private set; }
 
         public CRfGenerationFeature RfGenerationFeatureSupported { get; private set; }
+
+        /// <summary>
+        /// True when the instrument can emulate a card, has an NFC antenna, and talks NFC in active
+        /// mode.
+        /// </summary>
+        public bool CardEmulationAvailable { get; set; }
+
+        public bool NfcAntennaAvailable { get; set; }
+
+        public bool ActiveModeAvailable { get; set; }
+
+        public bool CardEmulationSequencerWaitTrigInAvailable { get; set; }
+
+        /// <summary>
+        /// True when the instrument follows ISO/IEC 15693:2016.
+        /// </summary>
+        public bool Iso15693_2016 { get; set; }
+
+        /// <summary>
+        /// The data rates and card types of the card emulation, and the triggers it adds to the
+        /// RF capture's.
+        /// </summary>
+        public List<CClDataRateTx> AllowedDataRateCardEmulationTx { get; set; } = new List<CClDataRateTx>();
+
+        public List<CClDataRateRx> AllowedDataRateCardEmulationRx { get; set; } = new List<CClDataRateRx>();
+
+        public List<CClCardType> CardEmulationCardTypes { get; set; } = new List<CClCardType>();
+
+        public List<ERfMeasureTrigger> CardEmulationTriggers { get; set; } = new List<ERfMeasureTrigger>();
+
+        public bool Iso15693_2016Supported()
+        {
+            return Iso15693_2016;
+        }
+
+        public List<CClDataRateTx> GetAllowedDataRateCardEmulationTx()
+        {
+            return AllowedDataRateCardEmulationTx;
+        }
+
+        public List<CClDataRateRx> GetAllowedDataRateCardEmulationRx()
+        {
+            return AllowedDataRateCardEmulationRx;
+        }
+
+        public IEnumerable GetCardEmulationCardType()
+        {
+            return CardEmulationCardTypes;
+        }
+
+        public IEnumerable<ERfMeasureTrigger> GetAvailableCardEmulationTriggers()
+        {
+            return CardEmulationTriggers;
+        }
     }
 }

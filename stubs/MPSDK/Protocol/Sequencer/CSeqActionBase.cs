@@ -17,6 +17,15 @@ namespace MPSDK.Protocol.Sequencer
         /// </summary>
         public abstract void Copy(CSeqActionBase action);
 
+        /// <summary>
+        /// Whether the instrument can play the action; the stand-in plays every action its
+        /// sequencer lists.
+        /// </summary>
+        public virtual CCompatibility IsCompatible(ICoupler coupler)
+        {
+            return new CCompatibility { IsCompatible = true };
+        }
+
         protected void OnPropertyChanged()
         {
             EventHandler handler = PropertyChanged;

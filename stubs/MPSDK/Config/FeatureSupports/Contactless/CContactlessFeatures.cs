@@ -62,5 +62,12 @@ namespace MPSDK.Config.FeatureSupports.Contactless
         public bool SelectModulationGenerationAvalaible { get; set; }
 
         public List<EModulationGeneration> SupportedModulationGeneration { get; set; }
+
+        /// <summary>
+        /// The vertical ranges of the RF voltmeter.
+        /// </summary>
+        public List<EVoltRange> SupportedVoltRange { get; set; } = new List<EVoltRange>();
+
+        public bool BurstInSequencerSupported { get; set; }
     }
 }

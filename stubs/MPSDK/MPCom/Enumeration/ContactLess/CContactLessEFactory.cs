@@ -1,6 +1,8 @@
 // Stand-in for the SDK's catalogue of contactless settings offered to the user
 // (MPSDK.MPCom.Enumeration.ContactLess.CContactLessEFactory, CClCardType, CClTriggerConfig and
 // CClTriggerOutId).
+using System.Linq;
+
 namespace MPSDK.MPCom.Enumeration.ContactLess
 {
     public class CContactLessEFactory
@@ -26,6 +28,63 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         /// <summary>
         /// The card types whose parameters can be forced, Type A first.
         /// </summary>
+        /// <summary>
+        /// The card type a reader sequence and a card emulation start with.
+        /// </summary>
+        public static readonly CClCardType TYPE_A_SEQUENCER = new CClCardType { Label = "Type A", CardType = EClCardType.TYPE_A, DataCode = 0 };
+
+        /// <summary>
+        /// The units of the reader sequencer's delays, µs first.
+        /// </summary>
+        public CClUnit[] ListEClSeqUnitusToms
+        {
+            get
+            {
+                return new[]
+                {
+                    new CClUnit { Label = "µs", Unit = EClUnit.Microsecond },
+                    new CClUnit { Label = "ms", Unit = EClUnit.Millisecond }
+                };
+            }
+        }
+
+        /// <summary>
+        /// The card type of a reader sequence with this code (its DataCode), or null.
+        /// </summary>
+        public CClCardType GetClCardTypeReaderSequencer(int code)
+        {
+            return ListClCardTypeReaderSequencer.FirstOrDefault(t => t.DataCode == code);
+        }
+
+        /// <summary>
+        /// The current card type of the same kind as one saved by an older version.
+        /// </summary>
+        public CClCardType UpdateClCardTypeVersion(CClCardType cardType)
+        {
+            return ListClCardType.FirstOrDefault(t => t.CardType == cardType.CardType) ?? cardType;
+        }
+
+        private static CClCardType[] ListClCardTypeReaderSequencer
+        {
+            get
+            {
+                return new[]
+                {
+                    new CClCardType { Label = "Type A", CardType = EClCardType.TYPE_A, DataCode = 0 },
+                    new CClCardType { Label = "Type B", CardType = EClCardType.TYPE_B, DataCode = 1 },
+                    new CClCardType { Label = "FeliCa", CardType = EClCardType.FELICA1, DataCode = 2 }
+                };
+            }
+        }
+
+        /// <summary>
+        /// The reader data rates of NFC: 106, 212 and 424 kbit/s.
+        /// </summary>
+        public CClDataRateTx[] ListEClNfcDataRateTx
+        {
+            get { return CClDataRateTxList.ListClDataRateTx.Take(3).ToArray(); }
+        }
+
         public CClCardType[] ListClCardType
         {
             get
@@ -48,6 +107,11 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         public string Label { get; set; }
 
         public EClCardType CardType { get; set; }
+
+        /// <summary>
+        /// The code of the type for the instrument.
+        /// </summary>
+        public int DataCode { get; set; }
 
         public override string ToString()
         {

@@ -18,7 +18,12 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         EnumClType15693 = ISOPCDA,
         ISOPCDF = 7,
         FELICA = 8,
-        PICOPASS = 9
+        PICOPASS = 9,
+        TYPE_B1 = 10,
+        TYPE_SRIX4K = 11,
+        FELICA1 = 12,
+        FELICA2 = 13,
+        FELICA3 = 14
     }
 
     public static class EClCardTypeExtensions

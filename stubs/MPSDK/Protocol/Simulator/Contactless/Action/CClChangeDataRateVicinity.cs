@@ -1,0 +1,28 @@
+// Stand-in for the SDK's card-emulation action that sets the ISO 15693 card data rate of the emulation
+// (MPSDK.Protocol.Simulator.Contactless.Action.CClChangeDataRateVicinity).
+using MPSDK.MPCom.Enumeration.ContactLess.Vicinity;
+
+namespace MPSDK.Protocol.Simulator.Contactless.Action
+{
+    public class CClChangeDataRateVicinity : CSimActionBase
+    {
+        public CClChangeDataRateVicinity()
+        {
+        }
+
+        /// <summary>
+        /// The action with the limits of this instrument; the stand-in has one set of limits.
+        /// </summary>
+        public CClChangeDataRateVicinity(ICoupler coupler)
+        {
+        }
+
+        public CClChangeDataRateVicinity Clone()
+        {
+            return new CClChangeDataRateVicinity { DataRate = DataRate, Subcarrier = Subcarrier };
+        }
+
+        public EClVccDataRateRx DataRate { get; set; }
+        public EClVccSubCarrier Subcarrier { get; set; }
+    }
+}
