@@ -1,6 +1,7 @@
 // Part of the instrument stand-in: how the sequencer and simulator stand-ins write an action into
 // the instrument's journal ("CClDelay Duration=500"), and the value copy of actions (the SDK's
 // Copy methods).
+using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -15,7 +16,7 @@ namespace MPSDK.Protocol
         public static string Describe(object action)
         {
             var values = Settable(action.GetType())
-                .Select(p => p.Name + "=" + Convert.ToString(p.GetValue(action, null), CultureInfo.InvariantCulture));
+                .Select(p => p.Name + "=" + Format(p.GetValue(action, null)));
             return string.Join(" ", new[] { action.GetType().Name }.Concat(values));
         }
 
@@ -28,21 +29,21 @@ namespace MPSDK.Protocol
                 property.SetValue(target, property.GetValue(source, null), null);
         }
 
-        private static PropertyInfo[] Settable(System.Type type)
+        private static PropertyInfo[] Settable(Type type)
         {
             return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0).ToArray();
         }
 
-        private static class Convert
+        /// <summary>
+        /// Bytes as hex, numbers in the invariant culture.
+        /// </summary>
+        private static string Format(object value)
         {
-            public static string ToString(object value, CultureInfo culture)
-            {
-                var bytes = value as byte[];
-                if (bytes != null)
-                    return string.Concat(bytes.Select(b => b.ToString("X2")));
-                return System.Convert.ToString(value, culture);
-            }
+            var bytes = value as byte[];
+            if (bytes != null)
+                return string.Concat(bytes.Select(b => b.ToString("X2")));
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }
 }

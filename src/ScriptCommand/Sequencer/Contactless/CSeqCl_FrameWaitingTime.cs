@@ -10,7 +10,6 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol.Sequencer;
-using MPSDK.Protocol.Sequencer.Contactless;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless

@@ -6,7 +6,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol.Sequencer;
-using MPSDK.Protocol.Sequencer.Contactless;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using MPSDK;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol.Sequencer;
-using MPSDK.Protocol.Sequencer.Contactless.Action;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;

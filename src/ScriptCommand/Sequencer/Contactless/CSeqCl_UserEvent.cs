@@ -8,8 +8,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Interfaces;
 using LanraRa.BusinessObjects;
-using MPSDK;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
 

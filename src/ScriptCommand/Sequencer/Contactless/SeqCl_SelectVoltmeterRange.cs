@@ -9,7 +9,6 @@ using LanraRa.ScriptCommand.PropertyParameters;
 
 using MPSDK;
 using MPSDK.MPCom.Enumeration.ContactLess;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
 using MPSDK.Coupler.CouplerType;

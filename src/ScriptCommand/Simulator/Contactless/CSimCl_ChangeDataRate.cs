@@ -8,7 +8,6 @@ using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol.Simulator;
-using MPSDK.Protocol.Simulator.Contactless;
 using MPSDK.Protocol.Simulator.Contactless.Action;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;

@@ -9,7 +9,6 @@ using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess.Vicinity;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
-using MPSDK.Protocol.Simulator.Contactless;
 using MPSDK.Protocol.Simulator.Contactless.Action;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;

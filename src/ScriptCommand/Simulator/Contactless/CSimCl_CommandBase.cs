@@ -8,11 +8,9 @@ using LanraRa.ScriptCommand.Bases;
 using MPSDK;
 using MPSDK.Coupler;
 using MPSDK.Coupler.CouplerType;
-using MPSDK.MPCom.Enumeration;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
 using MPSDK.Protocol.Simulator.Contactless;
-using MPSDK.Protocol.Simulator.Contactless.Action;
 
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless

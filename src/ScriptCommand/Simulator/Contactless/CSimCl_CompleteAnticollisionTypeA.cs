@@ -7,7 +7,6 @@ using LanraRa.BusinessObjects;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol.Simulator;
-using MPSDK.Protocol.Simulator.Contactless;
 using MPSDK.Protocol.Simulator.Contactless.Action;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
 using MPSDK;
 using MPSDK.Protocol.Simulator;
-using MPSDK.Protocol.Simulator.Contactless;
 using MPSDK.Protocol.Simulator.Contactless.Action;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;

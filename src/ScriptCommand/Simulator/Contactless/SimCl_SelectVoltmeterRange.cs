@@ -7,7 +7,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.MPCom.Enumeration.ContactLess;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
 using MPSDK.Protocol.Simulator.Contactless.Action;
 
