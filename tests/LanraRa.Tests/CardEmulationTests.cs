@@ -5,6 +5,7 @@ using LanraRa.ScriptCommand.Simulator.Contactless.DCLB;
 using MPSDK.Coupler;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess;
+using MPSDK.MPCom.Enumeration.ContactLess.NFC;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
 using MPSDK.Protocol.Simulator.Contactless;
@@ -58,6 +59,22 @@ namespace LanraRa.Tests
 
             Assert.False(result.Failed);
             Assert.Equal("SetLmaForCardEmulation(2500, 2500)", coupler.Journal.Last().ToString());
+        }
+
+        [Fact]
+        public void CardEmulationConfigureClosesWhatIsOpenAndSetsTheNfcLayer()
+        {
+            var coupler = new CouplerContactless("TCL3", EProtocolInterface.RNfc, EProtocolInterface.ContactlessSimulator,
+                EProtocolInterface.ContactlessSequencer) { CardEmulationAvailable = true };
+            var configure = new CSimCl_RNFC_Configure { DataRate = EClDataRateTx.NFC_Datarate_212 };
+
+            var result = Instrument.Run(configure, coupler, out _);
+
+            Assert.False(result.Failed);
+            var calls = coupler.Journal.Where(c => c.Member != "Timeout").ToList();
+            Assert.Equal(new[] { "CloseLastSimulator", "CloseLastSequence", "NfcConfigure" }, calls.Select(c => c.Member));
+            Assert.Equal(new object[] { EClNfcComMode.Card, EClNfcComType.TypeA, EClDataRateTx.EClTx212kbps }, calls[2].Arguments);
+            Assert.Equal(EClDataRateTx.EClTx212kbps, CPersistentContext.NativeNfcConfigureDataRate);
         }
 
         [Fact]
