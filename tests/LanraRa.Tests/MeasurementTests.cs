@@ -146,7 +146,7 @@ namespace LanraRa.Tests
             Assert.True(config.Enabled);
             Assert.Equal(ERfMeasureTrigger.ResponseStart, config.GlobalConfig.RfTrigger);
             Assert.Equal(250000, config.GlobalConfig.Delay);
-            Assert.Equal(new[] { "SelectInputImpedanceAnalogIn(Mohm1)", "SelectRange(VoltRange1000)", "StartVpStepMeasurement(200)", "StopVpStepMeasurement()" },
+            Assert.Equal(new[] { "SelectInputImpedanceAnalogIn(Mohm1)", "SelectRange(" + EVoltRange.Range1V + ")", "StartVpStepMeasurement(200)", "StopVpStepMeasurement()" },
                 calls.Skip(1).Select(c => c.ToString()));
         }
 

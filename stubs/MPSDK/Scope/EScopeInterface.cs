@@ -19,6 +19,8 @@ namespace MPSDK.Scope
         BurstClMeasure = 6,
         Burst_RsaAndCardEmulation = BurstClMeasure,
         TCL3Burst = BurstClMeasure,
-        One = BurstClMeasure
+        One = BurstClMeasure,
+        BurstClMeasure_3 = BurstClMeasure,
+        BurstCl = BurstClMeasure
     }
 }

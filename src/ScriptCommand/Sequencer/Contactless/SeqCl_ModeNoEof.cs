@@ -5,10 +5,8 @@ using LanraRa.Interfaces;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
-using MPSDK.Protocol.Sequencer.Contactless.Action.Property;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless
 {

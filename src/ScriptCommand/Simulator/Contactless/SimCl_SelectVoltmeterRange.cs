@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
@@ -8,10 +7,8 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.MPCom.Enumeration.ContactLess;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Simulator;
 using MPSDK.Protocol.Simulator.Contactless.Action;
-using MPSDK.Scope;
 
 namespace LanraRa.ScriptCommand.Simulator.Contactless
 {
