@@ -39,7 +39,7 @@ namespace LanraRa.Tests
 
             Instrument.Run(configure, coupler, out var log);
 
-            Assert.Equal("VicinityConfigure(eVCD_ONE_OUTOF_256, eDATA_RATE, eTWO_SUBCARRIERS)", coupler.Journal.Last().ToString());
+            Assert.Equal("VicinityConfigure(eVCD_ONE_OUTOF_256, " + EClVccDataRateRx.eDATA_RATE + ", " + EClVccSubCarrier.eTWO_SUBCARRIERS + ")", coupler.Journal.Last().ToString());
             Assert.Contains(log, line => line.StartsWith("Coding Mode: 1 out of 256 (1.65 kbit/s)"));
             Assert.Contains(log, line => line.StartsWith("Data Rate Rx: Low (6.67 kbit/s)"));
         }

@@ -1,15 +1,10 @@
 // Stand-in for a configuration group of the instrument (MPSDK.Config.IConfigInterface) and one of
-// its parameters (MPSDK.Config.CPhysicalParameter and IPhysicalParameter).
+// its parameters (MPSDK.Config.CPhysicalParameter).
 namespace MPSDK.Config
 {
     public interface IConfigInterface
     {
         CPhysicalParameter GetPhysicalParameter(EPhysicalParameter parameter);
-    }
-
-    public interface IPhysicalParameter
-    {
-        int ActualValue { get; }
     }
 
     public class CPhysicalParameter : IPhysicalParameter
@@ -18,5 +13,10 @@ namespace MPSDK.Config
         /// The value applied on the instrument.
         /// </summary>
         public int ActualValue { get; set; }
+
+        /// <summary>
+        /// The unit the value is counted in.
+        /// </summary>
+        public CPhysicalUnit Unit { get; set; } = new CPhysicalUnit();
     }
 }

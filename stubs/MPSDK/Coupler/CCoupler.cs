@@ -164,6 +164,10 @@ namespace MPSDK.Coupler
                     return new CRQiMobileDevice(this);
                 case EProtocolInterface.Sequencer:
                     return new CContactSequencer(this);
+                case EProtocolInterface.ContactlessSequencer:
+                    return new MPSDK.Protocol.Sequencer.Contactless.CContactlessSequencer(this);
+                case EProtocolInterface.ContactlessSimulator:
+                    return new MPSDK.Protocol.Simulator.Contactless.CContactlessSimulator(this);
                 case EScopeInterface.Spy:
                     return new CSpy();
                 case EProtocolInterface.RLlc:

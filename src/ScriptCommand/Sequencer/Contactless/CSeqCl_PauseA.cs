@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
@@ -7,7 +6,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol.Sequencer;
-using MPSDK.Protocol.Sequencer.Contactless;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contactless

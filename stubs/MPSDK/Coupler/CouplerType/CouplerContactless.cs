@@ -1,6 +1,7 @@
 // Stand-in for a contactless instrument (MPSDK.Coupler.CouplerType.CouplerContactless): the
 // instrument stand-in with the contactless features its creator gives it.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using MPSDK.Config.FeatureSupports.Contactless;
 using MPSDK.Config.FeatureSupports.Qi;
@@ -9,7 +10,7 @@ using MPSDK.MPCom.Enumeration;
 
 namespace MPSDK.Coupler.CouplerType
 {
-    public class CouplerContactless : CCoupler
+    public class CouplerContactless : CCoupler, ICouplerContactless
     {
         public CouplerContactless(string name, params Enum[] interfaces)
             : base(name, interfaces)
@@ -25,23 +26,6 @@ namespace MPSDK.Coupler.CouplerType
             CardEmulationTriggers = new List<ERfMeasureTrigger>();
             ProtocolFeliCaFeatureSupported = new CProtocolFeliCaFeature();
             ProtocolVicinityFeatureSupported = new CProtocolVicinityFeature();
-        }
-
-        /// <summary>
-        /// True when the instrument works in NFC active mode and emulates cards.
-        /// </summary>
-        public bool ActiveModeAvailable { get; set; }
-
-        public bool CardEmulationAvailable { get; set; }
-
-        /// <summary>
-        /// True when the instrument offers the ISO 15693:2016 fast data rates.
-        /// </summary>
-        public bool Iso15693_2016 { get; set; }
-
-        public bool Iso15693_2016Supported()
-        {
-            return Iso15693_2016;
         }
 
         public CProtocolFeliCaFeature ProtocolFeliCaFeatureSupported { get; private set; }
@@ -105,5 +89,52 @@ namespace MPSDK.Coupler.CouplerType
         public CRfGenerationFeature RfGenerationFeatureSupported { get; private set; }
 
         public CQiFeature QiFeatureSupported { get; private set; }
+
+        /// <summary>
+        /// True when the instrument can emulate a card, has an NFC antenna, and talks NFC in active
+        /// mode.
+        /// </summary>
+        public bool CardEmulationAvailable { get; set; }
+
+        public bool NfcAntennaAvailable { get; set; }
+
+        public bool ActiveModeAvailable { get; set; }
+
+        public bool CardEmulationSequencerWaitTrigInAvailable { get; set; }
+
+        /// <summary>
+        /// True when the instrument follows ISO/IEC 15693:2016.
+        /// </summary>
+        public bool Iso15693_2016 { get; set; }
+
+        /// <summary>
+        /// The data rates and card types of the card emulation, and the triggers it adds to the
+        /// RF capture's.
+        /// </summary>
+        public List<CClDataRateTx> AllowedDataRateCardEmulationTx { get; set; } = new List<CClDataRateTx>();
+
+        public List<CClDataRateRx> AllowedDataRateCardEmulationRx { get; set; } = new List<CClDataRateRx>();
+
+        public List<CClCardType> CardEmulationCardTypes { get; set; } = new List<CClCardType>();
+
+        public bool Iso15693_2016Supported()
+        {
+            return Iso15693_2016;
+        }
+
+        public List<CClDataRateTx> GetAllowedDataRateCardEmulationTx()
+        {
+            return AllowedDataRateCardEmulationTx;
+        }
+
+        public List<CClDataRateRx> GetAllowedDataRateCardEmulationRx()
+        {
+            return AllowedDataRateCardEmulationRx;
+        }
+
+        public IEnumerable GetCardEmulationCardType()
+        {
+            return CardEmulationCardTypes;
+        }
     }
 }

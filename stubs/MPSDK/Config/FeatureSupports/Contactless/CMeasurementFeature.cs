@@ -38,6 +38,8 @@ namespace MPSDK.Config.FeatureSupports.Contactless
 
         public List<EVoltRange> SupportedVoltRange { get; set; }
 
+        public bool BurstInSequencerSupported { get; set; }
+
         public bool SelectModulationGenerationAvalaible { get; set; }
 
         public List<EModulationGeneration> SupportedModulationGeneration { get; set; }

@@ -6,6 +6,7 @@ namespace MPSDK.MPCom.Enumeration.ContactLess.NFC
     public enum EClNfcComMode
     {
         Target = 0,
+        Card = Target,
         NfcPassiveInitiator = 1,
         /// <summary>
         /// The active mode, as initiator or as target.
@@ -17,6 +18,7 @@ namespace MPSDK.MPCom.Enumeration.ContactLess.NFC
     public enum EClNfcComType
     {
         Nfcip1Passive = 0,
+        TypeA = Nfcip1Passive,
         Initiator = 1,
         Target = 2,
         eTARGET = Target,
