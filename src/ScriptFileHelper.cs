@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Alphaleonis.Win32.Filesystem;
 using Ookii.Dialogs.Wpf;
-using MPModel.Resources;
 using LanraRa.BusinessObjects;
 using LanraRa.Controllers;
 using LanraRa.Interfaces;

@@ -20,8 +20,6 @@ namespace LanraRa.Controllers
     using LanraRa.ScriptCommand.Miscellaneous.R14443;
     using LanraRa.ScriptCommand.R14443;
     using LanraRa.ScriptCommand.R14443.FeliCa.Configure;
-    using LanraRa.ScriptCommand.R14443.Mifare.Configure;
-    using LanraRa.ScriptCommand.R14443.NfcTag.Configure;
     using LanraRa.ScriptCommand.R14443.TypeA;
     using LanraRa.ScriptCommand.R14443.TypeA.Configure;
     using LanraRa.ScriptCommand.R14443.TypeB;
@@ -33,8 +31,6 @@ namespace LanraRa.Controllers
     using MPSDK.MPCom.Enumeration.ContactLess;
     using MPSDK.Tools;
 
-    using MPModel.Enums;
-    using MPModel.MPCom.Protocol.PropagationModel;
     using MPModel.Resources;
     using MPModel.Tools;
     using MPModel.Tools.Wpf;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using Alphaleonis.Win32.Filesystem;
 using System.Xml;
-using MPModel.Resources;
 using MPModel.Tools;
 using MPModel.Tools.Wpf;
 using System.Globalization;
@@ -17,9 +15,7 @@ using MPManager.LanraRa.Converter;
 using System.Windows;
 using MPSDK.Protocol.Sequencer.Contactless.Action;
 using MPSDK.Protocol.Sequencer.Action;
-using MPModel.Enums;
 using MPSDK.Protocol.Sequencer;
-using MPSDK.Config;
 using FileMode = System.IO.FileMode;
 
 namespace LanraRa.Converter

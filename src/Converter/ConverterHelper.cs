@@ -1,4 +1,3 @@
-using System;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using SignalProcessing.ObjectModel;
 namespace LanraRa.Converter

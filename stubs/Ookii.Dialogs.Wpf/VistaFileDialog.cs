@@ -43,6 +43,18 @@ namespace Ookii.Dialogs.Wpf
             set { _dialog.CheckFileExists = value; }
         }
 
+        public string DefaultExt
+        {
+            get { return _dialog.DefaultExt; }
+            set { _dialog.DefaultExt = value; }
+        }
+
+        public bool AddExtension
+        {
+            get { return _dialog.AddExtension; }
+            set { _dialog.AddExtension = value; }
+        }
+
         /// <summary>
         /// True when the user chose a file.
         /// </summary>

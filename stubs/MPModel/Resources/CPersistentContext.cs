@@ -19,6 +19,11 @@ namespace MPModel.Resources
 
         public static string ScriptDirectory { get; set; }
 
+        /// <summary>
+        /// The version written into the script files the plug-in saves.
+        /// </summary>
+        public static string ScriptVersion { get; set; }
+
         public static StringCollection ScriptRecentFiles { get; set; }
 
         public static bool PromptForUnsaved { get; set; }

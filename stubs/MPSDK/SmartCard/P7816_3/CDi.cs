@@ -43,5 +43,13 @@ namespace MPSDK.SmartCard.P7816_3
         /// The sixteen codes in order.
         /// </summary>
         public static readonly CDi[] ListeDi = Factors.Select((factor, code) => new CDi((EDiValue)code, factor)).ToArray();
+
+        /// <summary>
+        /// The code of that factor, or null.
+        /// </summary>
+        public static CDi GetDi(int factor)
+        {
+            return ListeDi.FirstOrDefault(t => t.BaudRate == factor.ToString(CultureInfo.InvariantCulture));
+        }
     }
 }

@@ -43,5 +43,13 @@ namespace MPSDK.SmartCard.P7816_3
         /// The sixteen codes in order.
         /// </summary>
         public static readonly CFi[] ListeFi = Factors.Select((factor, code) => new CFi((EFiValue)code, factor)).ToArray();
+
+        /// <summary>
+        /// The code of that factor (372 gives code 1, the 5 MHz one), or null.
+        /// </summary>
+        public static CFi GetFi(int factor)
+        {
+            return ListeFi.LastOrDefault(t => t.ClockRate == factor.ToString(CultureInfo.InvariantCulture));
+        }
     }
 }

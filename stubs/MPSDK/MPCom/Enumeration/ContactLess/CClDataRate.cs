@@ -2,12 +2,21 @@
 // (MPSDK.MPCom.Enumeration.ContactLess.CClDataRateTx, CClDataRateRx, CClDataRateTxList and
 // CClDataRateRxList): one entry a rate, 106 kbit/s first.
 using System.Linq;
+using MPModel.Tools.Enums;
 
 namespace MPSDK.MPCom.Enumeration.ContactLess
 {
     public class CClDataRateTx
     {
         public EClDataRateTx DataRate { get; set; }
+
+        /// <summary>
+        /// The rate in kbit/s, as a legacy script names it: "106".
+        /// </summary>
+        public string Label
+        {
+            get { return EnumTypeConverter.GetDisplayName(DataRate).Split(' ')[0]; }
+        }
 
         /// <summary>
         /// The code of the rate in a PPS or ATTRIB: 0 for 106 kbit/s up to 3 for 848 kbit/s.
@@ -26,6 +35,14 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
     public class CClDataRateRx
     {
         public EClDataRateRx DataRate { get; set; }
+
+        /// <summary>
+        /// The rate in kbit/s, as a legacy script names it: "106".
+        /// </summary>
+        public string Label
+        {
+            get { return EnumTypeConverter.GetDisplayName(DataRate).Split(' ')[0]; }
+        }
 
         /// <summary>
         /// The code of the rate in a PPS or ATTRIB: 0 for 106 kbit/s up to 3 for 848 kbit/s.
@@ -51,6 +68,14 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         /// </summary>
         public static readonly CClDataRateTx[] ListClDataRateTxFeliCa = { ListClDataRateTx[1], ListClDataRateTx[2] };
 
+        /// <summary>
+        /// The rate of that label ("106"), or null.
+        /// </summary>
+        public static CClDataRateTx GetClDataRateTx(string label)
+        {
+            return ListClDataRateTx.FirstOrDefault(t => t.Label == label);
+        }
+
         public static CClDataRateTx GetClDataRateTxFeliCa(EClDataRateTx dataRate)
         {
             return ListClDataRateTxFeliCa.FirstOrDefault(t => t.DataRate == dataRate);
@@ -66,6 +91,14 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         /// The FeliCa rates, 212 kbit/s first.
         /// </summary>
         public static readonly CClDataRateRx[] ListClDataRateRxFeliCa = { ListClDataRateRx[1], ListClDataRateRx[2] };
+
+        /// <summary>
+        /// The rate of that label ("106"), or null.
+        /// </summary>
+        public static CClDataRateRx GetClDataRateRx(string label)
+        {
+            return ListClDataRateRx.FirstOrDefault(t => t.Label == label);
+        }
 
         public static CClDataRateRx GetClDataRateRxFeliCa(EClDataRateRx dataRate)
         {

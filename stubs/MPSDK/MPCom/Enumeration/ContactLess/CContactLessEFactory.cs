@@ -2,6 +2,7 @@
 // (MPSDK.MPCom.Enumeration.ContactLess.CContactLessEFactory, CClCardType, CClTriggerConfig and
 // CClTriggerOutId).
 using System.Linq;
+using MPModel.Tools.Enums;
 
 namespace MPSDK.MPCom.Enumeration.ContactLess
 {
@@ -63,6 +64,23 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         public CClCardType GetClCardTypeReaderSequencer(int code)
         {
             return ListClCardTypeReaderSequencer.FirstOrDefault(t => t.DataCode == code);
+        }
+
+        /// <summary>
+        /// The card type of a reader sequence at that place of the list (0 for Type A), or null.
+        /// </summary>
+        public CClCardType GetClCardType(int index)
+        {
+            return ListClCardTypeReaderSequencer.ElementAtOrDefault(index);
+        }
+
+        /// <summary>
+        /// The PICC response time action of that code, named by its display name.
+        /// </summary>
+        public CClPiccResponseTimeAction GetClPiccResponseTimeAction(int code)
+        {
+            var action = (EClPiccResponseTimeAction)code;
+            return new CClPiccResponseTimeAction(EnumTypeConverter.GetDisplayName(action), action, code);
         }
 
         /// <summary>

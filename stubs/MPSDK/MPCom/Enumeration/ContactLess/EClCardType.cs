@@ -23,7 +23,10 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         TYPE_SRIX4K = 11,
         FELICA1 = 12,
         FELICA2 = 13,
-        FELICA3 = 14
+        FELICA3 = 14,
+        TYPE_A_ISO14443_3A = TYPE_A,
+        TYPE_B_ISO14443_3B = TYPE_B,
+        TYPE_FELICA = FELICA
     }
 
     public static class EClCardTypeExtensions
