@@ -135,9 +135,12 @@ namespace LanraRa.Controllers
         private void Execute(List<IScriptCommand> commands, Int32 beginIndex, Int32 nbLoop, EExecMode mode)
         {
             // Blocks a second run while one is in progress. The flag is cleared only in
-            // OnScriptRunCompleted.
-            if (_executionRunning) return;
-            if (commands == null || commands.Count == 0) return;
+            // OnScriptRunCompleted. A run that does not start still releases a waiter.
+            if (_executionRunning || commands == null || commands.Count == 0)
+            {
+                ExecutionFinishReset.Set();
+                return;
+            }
             _executionRunning = true;
             _cancellationSource = new CancellationTokenSource();
             Task t = new Task(() =>
@@ -180,10 +183,9 @@ namespace LanraRa.Controllers
 
         void OnScriptRunCompleted(Task task)
         {
-            // LastScriptError is updated only when StopOnError is set. Otherwise it keeps its
-            // previous value.
-            if (_scriptModel.StopOnError)
-                _scriptModel.LastScriptError = _scriptModel.Engine.LastError;
+            // The run's error is reported only when StopOnError is set; otherwise none is, and
+            // none is kept from an older run.
+            _scriptModel.LastScriptError = _scriptModel.StopOnError ? _scriptModel.Engine.LastError : null;
             _scriptModel.Engine.State = EEngineState.Idle;
             // The chart view models are built through CrossThreadUtility instead of on this worker
             // thread.

@@ -232,7 +232,7 @@ namespace LanraRa.Controllers
                     }
                     return false;
                 }
-                filename = filename.Replace(".stim", "lanrara");
+                filename = filename.Replace(".stim", ".lanrara");
             }
             return LoadScriptFile(file, filename, true);
         }
@@ -292,11 +292,9 @@ namespace LanraRa.Controllers
                             {
                                 bool stop;
                                 bool isOk = ReadCommand(reader, commandList, out ok, out stop);
-                                // An unreadable command (isOk false) does not advance with
-                                // ReadToNextSibling, so the loop re-reads at the current position;
-                                // the reader has already moved past the element in ReadCommand, so
-                                // the next Command is picked up.
-                                fleg = !isOk || reader.ReadToNextSibling("Command");
+                                // The reader always moves on to the next Command, also after an
+                                // unreadable one, which ReadCommand has replaced by a comment.
+                                fleg = reader.ReadToNextSibling("Command");
                             }
                             while (fleg);
                         }
@@ -413,11 +411,10 @@ namespace LanraRa.Controllers
                                     {
                                         break;
                                     }
-                                    // When isOk is false the reader is not advanced here, since
-                                    // ReadSubtree plus Close in ReadCommand already left it past
-                                    // the failed element; advancing again would skip the following
-                                    // command.
-                                    fleg = !isOk || reader.ReadToNextSibling("Command");
+                                    // The reader always moves on to the next Command, also after
+                                    // an unreadable one, which ReadCommand has replaced by a
+                                    // comment.
+                                    fleg = reader.ReadToNextSibling("Command");
                                 }
                                 while (fleg);
                             }
