@@ -225,10 +225,10 @@ namespace LanraRa.Controllers
             catch (Exception)
             {
             }
-            // Unpausing comes before cancelling so that a worker blocked in WaitOne wakes, reaches
-            // the token check and returns instead of staying blocked.
-            Pause(false);
+            // Cancelling comes before unpausing so that a worker blocked in WaitOne wakes, reaches
+            // the token check and returns instead of staying blocked or running the next command.
             _cancellationSource.Cancel();
+            Pause(false);
         }
 
         public Boolean IsPaused()
