@@ -9,7 +9,7 @@ namespace LanraRa
     /// </summary>
     internal class LoadExistingScriptMessage
     {
-        public LoadExistingScriptMessage(IEnumerable<IScriptCommand> commands, string fileName)
+        public LoadExistingScriptMessage(List<IScriptCommand> commands, string fileName)
         {
             Commands = commands;
             FileName = fileName;
@@ -18,7 +18,7 @@ namespace LanraRa
             DisplayScript = true;
         }
 
-        public IEnumerable<IScriptCommand> Commands { get; set; }
+        public List<IScriptCommand> Commands { get; set; }
         public string FileName { get; set; }
         public bool DisplayScript { get; set; }
     }
