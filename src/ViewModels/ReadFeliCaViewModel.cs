@@ -1,4 +1,3 @@
-using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using LanraRa.ScriptCommand.R14443.FeliCa;
 using LanraRa.Views;

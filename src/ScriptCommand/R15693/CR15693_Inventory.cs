@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Xml.Serialization;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;

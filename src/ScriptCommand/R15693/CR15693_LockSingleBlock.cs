@@ -7,7 +7,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
-using MPModel.Enums;
 using MPSDK.SmartCard.P14443_3.TypeVicinity;
 
 

@@ -7,7 +7,6 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
-using MPSDK.MPCom.Enumeration.ContactLess.Vicinity;
 using MPSDK;
 
 namespace LanraRa.ScriptCommand.R15693

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using MPModel.Exceptions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
@@ -8,7 +7,6 @@ using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
-using MPSDK.Tools;
 
 namespace LanraRa.ScriptCommand.R15693
 {

@@ -1,6 +1,5 @@
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using MPSDK;
 using MPSDK.Protocol;
 using System.Xml.Serialization;
 

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using MPSDK;
-using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;

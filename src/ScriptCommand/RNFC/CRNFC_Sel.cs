@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.Windows.Controls;
 using System.Xml.Serialization;
 using MPSDK;
-using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;

@@ -4,11 +4,9 @@ using System.Xml.Serialization;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.Annotations;
 
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.MPCom.Enumeration;
 using MPSDK.MPCom.Enumeration.ContactLess.NFC;
 
 namespace LanraRa.ScriptCommand.RNFC

@@ -1,8 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.Annotations;
 using LanraRa.ScriptCommand.R14443.FeliCa.Configure;
 
 using MPSDK;

@@ -1,9 +1,7 @@
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.Tools;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Interfaces;
-using System;
 using System.Xml.Serialization;
 
 namespace LanraRa.ScriptCommand.RNFC

@@ -10,7 +10,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.Tools;
 using System.Xml.Serialization;
 using Property = LanraRa.ScriptCommand.PropertyParameters.PropertyHelper<LanraRa.ScriptCommand.RNFC.CRNFC_PollReq>;
 

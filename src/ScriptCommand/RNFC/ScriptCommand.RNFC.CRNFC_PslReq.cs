@@ -4,7 +4,6 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
-using MPSDK.Tools;
 using System;
 using System.Collections.Generic;
 using System.Linq;

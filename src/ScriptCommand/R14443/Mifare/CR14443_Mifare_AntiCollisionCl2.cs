@@ -6,7 +6,6 @@ using MPSDK.Protocol.RMifare;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using MPModel.Enums;
 using MPModel.Exceptions;
 
 namespace LanraRa.ScriptCommand.R14443.Mifare
