@@ -1,6 +1,6 @@
 // Stand-in for the SDK's answer to an ISO 15693 (Extended) Read Multiple Block
-// (MPSDK.SmartCard.P14443_3.TypeVicinity.ReadMultipleBlockResponse and DataReadBlock): each block
-// with its security status when the option flag asked for it.
+// (MPSDK.SmartCard.P14443_3.TypeVicinity.ReadMultipleBlockResponse): each block with its security
+// status when the option flag asked for it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,12 +23,5 @@ namespace MPSDK.SmartCard.P14443_3.TypeVicinity
                 (block.SecurityStatus.HasValue ? "Block Security Status = " + block.SecurityStatus.Value.ToString("X2") + ", " : string.Empty)
                 + "Data = " + block.DataRead));
         }
-    }
-
-    public class DataReadBlock
-    {
-        public string DataRead { get; set; }
-
-        public byte? SecurityStatus { get; set; }
     }
 }
