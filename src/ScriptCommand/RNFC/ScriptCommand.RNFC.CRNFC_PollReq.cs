@@ -1,21 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using MPModel.Conversions;
 using LanraRa.BusinessObjects;
-using LanraRa.Library;
 using LanraRa.Resources.Collections;
-using LanraRa.ResultAppendation;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.MPCom;
 using MPSDK.Protocol;
-using MPSDK.ReturnCode;
-using MPSDK.Tools;
 using System.Xml.Serialization;
 using Property = LanraRa.ScriptCommand.PropertyParameters.PropertyHelper<LanraRa.ScriptCommand.RNFC.CRNFC_PollReq>;
 

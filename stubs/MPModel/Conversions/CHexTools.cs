@@ -16,6 +16,22 @@ namespace MPModel.Conversions
             return value.ToString("X2", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Four hex digits, the two bytes of the value.
+        /// </summary>
+        public static string ShortToHex(short value)
+        {
+            return value.ToString("X4", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// At least four hex digits: 10 gives "000A".
+        /// </summary>
+        public static string IntTo4Hex(this int value)
+        {
+            return value.ToString("X4", CultureInfo.InvariantCulture);
+        }
+
         public static byte HexToByte(this string hex)
         {
             return ParseByte(hex, 0);
@@ -63,14 +79,6 @@ namespace MPModel.Conversions
             if (hex == null || !int.TryParse(hex.Trim(), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
                 throw new CMPException(EErrorCode.WrongData, "CHexTools", "HexToInt");
             return value;
-        }
-
-        /// <summary>
-        /// Four hex digits: 10 gives "000A".
-        /// </summary>
-        public static string IntTo4Hex(this int value)
-        {
-            return value.ToString("X4", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -10,7 +10,9 @@ namespace MPSDK.Config
         EnumConfigInterfaceR14443B = TYPE_B_CONFIG_FWT,
         EnumConfigInterfaceUltraLight_Mifare_Type2 = 3,
         EContactless = 4,
-        Contactless = EContactless
+        Contactless = EContactless,
+        /// <summary>The NFC settings.</summary>
+        CONFIG_ID_FU = 5
     }
 
     public enum EPhysicalParameter
@@ -30,6 +32,10 @@ namespace MPSDK.Config
         RxChannelState = 6,
         /// <summary>The RF field strength applied.</summary>
         RfFieldValue = 7,
-        RfFieldStrengthPPM = RfFieldValue
+        RfFieldStrengthPPM = RfFieldValue,
+        /// <summary>The NFC mode (see MPSDK.Protocol.NfcMode).</summary>
+        PHYSICAL_PARAM_NFC_MODE = 8,
+        /// <summary>The RF field strength of the NFC settings.</summary>
+        PHYSICAL_PARAM_RF_POWER = 9
     }
 }

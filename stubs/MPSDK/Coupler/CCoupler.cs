@@ -138,6 +138,12 @@ namespace MPSDK.Coupler
                     return new CR14443_TypeB(this);
                 case EProtocolInterface.RFeliCa:
                     return new MPSDK.Protocol.RFeliCa.CRFeliCa(this);
+                case EProtocolInterface.CONTACTLESS_MIFARE:
+                    return new MPSDK.Protocol.RMifare.CRMifare(this);
+                case EProtocolInterface.RNfc:
+                    return new CRNfc(this);
+                case EProtocolInterface.R15693:
+                    return new CR15693(this);
                 case EProtocolInterface.MISC:
                     return new CRMisc(this);
                 case EProtocolInterface.RCardDetect:
@@ -160,8 +166,6 @@ namespace MPSDK.Coupler
                     return new CContactSequencer(this);
                 case EProtocolInterface.ContactlessSequencer:
                     return new MPSDK.Protocol.Sequencer.Contactless.CContactlessSequencer(this);
-                case EProtocolInterface.RNfc:
-                    return new CRNfc(this);
                 case EProtocolInterface.ContactlessSimulator:
                     return new MPSDK.Protocol.Simulator.Contactless.CContactlessSimulator(this);
                 case EScopeInterface.Spy:

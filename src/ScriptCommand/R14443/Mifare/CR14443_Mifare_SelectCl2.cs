@@ -1,14 +1,11 @@
 using System;
 using System.Xml.Serialization;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RMifare;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using MPSDK.SmartCard.MifareClassic;
-using MPModel.Enums;
 using MPModel.Exceptions;
 
 namespace LanraRa.ScriptCommand.R14443.Mifare

@@ -24,7 +24,13 @@ namespace MPSDK.Coupler.CouplerType
             AllowedDataRateTx = new List<EClDataRateTx>();
             AllowedDataRateRx = new List<EClDataRateRx>();
             CardEmulationTriggers = new List<ERfMeasureTrigger>();
+            ProtocolFeliCaFeatureSupported = new CProtocolFeliCaFeature();
+            ProtocolVicinityFeatureSupported = new CProtocolVicinityFeature();
         }
+
+        public CProtocolFeliCaFeature ProtocolFeliCaFeatureSupported { get; private set; }
+
+        public CProtocolVicinityFeature ProtocolVicinityFeatureSupported { get; private set; }
 
         /// <summary>
         /// True when the instrument is built on the TCL2 platform.

@@ -30,6 +30,14 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         };
 
         /// <summary>
+        /// The NFC data rates: NFC-A at 106 kbit/s first, then NFC-F at 212 and 424 kbit/s.
+        /// </summary>
+        public CClDataRateTx[] ListEClNfcDataRateTx
+        {
+            get { return CClDataRateTxList.ListClDataRateTx.Take(3).ToArray(); }
+        }
+
+        /// <summary>
         /// The card types whose parameters can be forced, Type A first.
         /// </summary>
         /// <summary>
@@ -79,14 +87,6 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
                     new CClCardType { Label = "FeliCa", CardType = EClCardType.FELICA1, DataCode = 2 }
                 };
             }
-        }
-
-        /// <summary>
-        /// The reader data rates of NFC: 106, 212 and 424 kbit/s.
-        /// </summary>
-        public CClDataRateTx[] ListEClNfcDataRateTx
-        {
-            get { return CClDataRateTxList.ListClDataRateTx.Take(3).ToArray(); }
         }
 
         public CClCardType[] ListClCardType
