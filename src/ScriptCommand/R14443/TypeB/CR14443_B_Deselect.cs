@@ -1,12 +1,9 @@
-using System;
 using MPModel.Exceptions;
 using MPModel.Conversions;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
 using MPSDK;
-using MPSDK.Coupler.CouplerType;
 using MPSDK.Protocol;
-using MPSDK.Tools;
 using LanraRa.ScriptCommand.Interfaces;
 
 namespace LanraRa.ScriptCommand.R14443.TypeB
@@ -100,9 +97,6 @@ namespace LanraRa.ScriptCommand.R14443.TypeB
         /// <param name="args">Arguments passed during execution.</param>
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
         {
-            // Base execution runs before the deselect sequence is sent.
-            base.ExecuteNative(coupler, args, parent);
-
             var RfidTypeB = (IR14443_TypeB)coupler.GetProtocolInterface(MPSDK.Protocol.EProtocolInterface.RR14443TypeB);
 
             RfidTypeB.DeselectSequence();
