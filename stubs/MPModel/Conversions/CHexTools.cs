@@ -71,11 +71,30 @@ namespace MPModel.Conversions
         }
 
         /// <summary>
-        /// True when the text is an even number of hex digits.
+        /// Reads hex digits, in either case, as a number: "0A" and "A" give 10.
+        /// </summary>
+        public static int HexToInt(string hex)
+        {
+            int value;
+            if (hex == null || !int.TryParse(hex.Trim(), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
+                throw new CMPException(EErrorCode.WrongData, "CHexTools", "HexToInt");
+            return value;
+        }
+
+        /// <summary>
+        /// Four hex digits: 10 gives "000A".
+        /// </summary>
+        public static string IntTo4Hex(this int value)
+        {
+            return value.ToString("X4", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// True when the text is made of hex digits only, at least one.
         /// </summary>
         public static bool IsHexString(this string text)
         {
-            return text != null && text.Length % 2 == 0 && text.All(Uri.IsHexDigit);
+            return !string.IsNullOrEmpty(text) && text.All(Uri.IsHexDigit);
         }
 
         private static byte ParseByte(string hex, int index)
