@@ -1,4 +1,4 @@
-// Stand-in for the SDK's unit names (MPSDK.Protocol.UnitConverter).
+// Stand-in for the SDK's unit symbols (MPSDK.Protocol.UnitConverter).
 using MPModel.Tools.Enums;
 
 namespace MPSDK.Protocol
@@ -6,7 +6,7 @@ namespace MPSDK.Protocol
     public static class UnitConverter
     {
         /// <summary>
-        /// The symbol of the unit: "µs".
+        /// The symbol of the unit, e.g. "µs" for EUnit.Microsecond.
         /// </summary>
         public static string GetName(EUnit unit)
         {

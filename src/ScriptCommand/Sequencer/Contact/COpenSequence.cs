@@ -2,11 +2,8 @@ using System.Xml.Serialization;
 using MPSDK.Protocol;
 using LanraRa.BusinessObjects;
 using LanraRa.Interfaces;
-using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
-using MPSDK.ExceptionModel;
 using LanraRa.SourceGenerator;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact

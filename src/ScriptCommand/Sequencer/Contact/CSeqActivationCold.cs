@@ -1,14 +1,12 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using MPSDK;
-using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using LanraRa.BusinessObjects;
 using LanraRa.Resources.Collections;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Interfaces;
-using LanraRa.SourceGenerator;
 
 namespace LanraRa.ScriptCommand.Sequencer.Contact
 {

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MPModel.Tools.Enums;
-using LanraRa.BusinessObjects;
-using LanraRa.Interfaces;
-using LanraRa.Resources.Collections;
-using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol.Sequencer.Action;
