@@ -27,7 +27,7 @@ namespace MPModel.Conversions
         /// <summary>
         /// At least four hex digits: 10 gives "000A".
         /// </summary>
-        public static string IntTo4Hex(int value)
+        public static string IntTo4Hex(this int value)
         {
             return value.ToString("X4", CultureInfo.InvariantCulture);
         }
@@ -79,14 +79,6 @@ namespace MPModel.Conversions
             if (hex == null || !int.TryParse(hex.Trim(), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
                 throw new CMPException(EErrorCode.WrongData, "CHexTools", "HexToInt");
             return value;
-        }
-
-        /// <summary>
-        /// Four hex digits: 10 gives "000A".
-        /// </summary>
-        public static string IntTo4Hex(this int value)
-        {
-            return value.ToString("X4", CultureInfo.InvariantCulture);
         }
 
         /// <summary>
