@@ -22,7 +22,7 @@ namespace LanraRa.ViewModels.Interfaces
             {
                 // Only a ClockSTOP image gets a view. Any other image type gets an empty
                 // FrameworkElement, which shows nothing.
-                return (customPropertyField != null) && (customPropertyField.ImageTypeSelected == ImageType.ClockSTOP)
+                return (customPropertyField != null) && (customPropertyField.ImageTypeSelected == ImageType.ClockStopImage)
                     ? new ClockStopImagePropertyView()
                     : (FrameworkElement) new FrameworkElement();
             }

@@ -3,11 +3,11 @@ using System.Windows.Controls;
 namespace LanraRa.Views
 {
     /// <summary>
-    /// Editor of a FeliCa write.
+    /// Read-only display of a parameter.
     /// </summary>
-    public partial class WriteFelica : UserControl
+    public partial class TextBlockProperty : UserControl
     {
-        public WriteFelica()
+        public TextBlockProperty()
         {
             InitializeComponent();
         }
