@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Globalization;
 using System.Xml.Serialization;
 using MPModel.Tools.ExtensionMethods;

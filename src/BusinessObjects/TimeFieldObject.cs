@@ -1,9 +1,7 @@
 using System;
 using MPSDK.Protocol;
 using MPModel.Tools.Enums;
-using System.Xml.Serialization;
 using System.Globalization;
-using System.Linq;
 
 namespace LanraRa.BusinessObjects
 {

@@ -1,7 +1,5 @@
 using System.Windows;
-using LanraRa.Messages;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ViewModels.Interfaces;
 using LanraRa.Views;
 
 namespace LanraRa.ViewModels

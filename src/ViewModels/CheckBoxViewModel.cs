@@ -1,7 +1,5 @@
-using System;
 using System.Windows;
 using LanraRa.ScriptCommand.PropertyParameters;
-using LanraRa.ViewModels.Interfaces;
 using LanraRa.Views;
 
 namespace LanraRa.ViewModels

@@ -3,7 +3,6 @@ using System.Collections;
 using LanraRa.ScriptCommand.PropertyParameters;
 using System.Linq;
 using System.Windows;
-using LanraRa.ViewModels.Interfaces;
 using LanraRa.Views;
 
 namespace LanraRa.ViewModels

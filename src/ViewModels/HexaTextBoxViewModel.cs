@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using MPModel.Conversions;
 using LanraRa.ScriptCommand.PropertyParameters;

@@ -1,4 +1,3 @@
-using GalaSoft.MvvmLight;
 using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.Views;
 using System.Windows;

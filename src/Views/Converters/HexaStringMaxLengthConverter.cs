@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Markup;
-using LanraRa.Views;
 using WPFControls.Tools;
 
 namespace LanraRa.Views.Converters
