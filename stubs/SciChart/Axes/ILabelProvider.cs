@@ -2,10 +2,9 @@
 namespace Abt.Controls.SciChart.Visuals.Axes
 {
     /// <summary>
-    /// Turns an axis value into the text of its label.
+    /// Formats the labels of an axis; the plug-in only hands one to a chart.
     /// </summary>
     public interface ILabelProvider
     {
-        string FormatLabel(System.IComparable dataValue);
     }
 }
