@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace LanraRa.Views
 {
     /// <summary>
-    /// Display of a parameter held as one of a list of named values.
+    /// Check box of a parameter whose checked and unchecked states are named values.
     /// </summary>
     public partial class CheckBoxWithTextBlockProperty : UserControl
     {
