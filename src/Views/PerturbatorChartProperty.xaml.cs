@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace LanraRa.Views
 {
     /// <summary>
-    /// Preview of an RF perturbation: the field envelope of its DataSeries.
+    /// Chart of the points of an RF perturbation.
     /// </summary>
     public partial class PerturbatorChartProperty : UserControl
     {
