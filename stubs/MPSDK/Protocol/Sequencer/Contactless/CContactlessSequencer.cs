@@ -1,69 +1,20 @@
 // Part of the instrument stand-in: its contactless reader sequencer (the SDK's
-// IContactlessSequencer). Each sequence opened gets the next id and keeps the actions added to it,
-// in order; opening, adding, running and closing are written into the instrument's journal.
-using System;
-using System.Collections.Generic;
-using System.Linq;
+// IContactlessSequencer). It keeps its sequences as the contact sequencer does; each action added
+// is written as its description.
 using MPSDK.Coupler;
 
 namespace MPSDK.Protocol.Sequencer.Contactless
 {
-    public class CContactlessSequencer : IContactlessSequencer
+    public class CContactlessSequencer : CContactSequencer, IContactlessSequencer
     {
-        private readonly CCoupler _coupler;
-        private readonly Dictionary<int, List<string>> _sequences = new Dictionary<int, List<string>>();
-        private int _lastId;
-
         public CContactlessSequencer(CCoupler coupler)
+            : base(coupler)
         {
-            _coupler = coupler;
-            AvailableCommands = new List<ESeqAction>();
-        }
-
-        /// <summary>
-        /// None until the creator of the instrument adds the actions it plays.
-        /// </summary>
-        public ICollection<ESeqAction> AvailableCommands { get; private set; }
-
-        public int OpenSequence()
-        {
-            var id = ++_lastId;
-            _sequences[id] = new List<string>();
-            _coupler.Record("OpenSequence", id);
-            return id;
-        }
-
-        public void CloseLastSequence()
-        {
-            _coupler.Record("CloseLastSequence");
-            if (_sequences.Count > 0)
-                _sequences.Remove(_sequences.Keys.Max());
-        }
-
-        public void CloseSequence(int sequenceId)
-        {
-            _coupler.Record("CloseSequence", sequenceId);
-            _sequences.Remove(sequenceId);
         }
 
         public void AddToSequence(int sequenceId, ISequenceAction action)
         {
-            var text = CActionText.Describe(action);
-            _coupler.Record("AddToSequence", sequenceId, text);
-            GetSequence(sequenceId).Add(text);
-        }
-
-        public void ExecuteSequence(int sequenceId, int timeout)
-        {
-            _coupler.Record("ExecuteSequence", sequenceId, timeout, string.Join("; ", GetSequence(sequenceId)));
-        }
-
-        private List<string> GetSequence(int sequenceId)
-        {
-            List<string> sequence;
-            if (!_sequences.TryGetValue(sequenceId, out sequence))
-                throw new InvalidOperationException("Sequence " + sequenceId + " is not open");
-            return sequence;
+            AddToSequence(sequenceId, CActionText.Describe(action));
         }
     }
 }
