@@ -208,6 +208,15 @@ namespace LanraRa.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Vertical range of the spy&apos;s analog measurement.
+        /// </summary>
+        internal static string SELECTVOLTRANGE_TOOLTIP {
+            get {
+                return ResourceManager.GetString("SELECTVOLTRANGE_TOOLTIP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to <commandscript version=&quot;2.0&quot;/>.
         /// </summary>
         internal static string TPL_CommandScript {

@@ -1,5 +1,6 @@
 // Stand-in for the SDK's string helpers (MPSDK.Tools.CStringTools).
 using System;
+using System.Text;
 
 namespace MPSDK.Tools
 {
@@ -21,6 +22,21 @@ namespace MPSDK.Tools
                     return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Keeps the hex digits of the text, upper case, and drops the separators: "3b 8f-01" gives
+        /// "3B8F01".
+        /// </summary>
+        public static string ConvertToValidHexString(string text)
+        {
+            var hex = new StringBuilder();
+            foreach (char c in text ?? string.Empty)
+            {
+                if (Uri.IsHexDigit(c))
+                    hex.Append(char.ToUpperInvariant(c));
+            }
+            return hex.ToString();
         }
     }
 }

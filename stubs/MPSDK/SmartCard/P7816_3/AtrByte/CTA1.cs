@@ -2,7 +2,7 @@
 // (high nibble) and Di (low nibble), as in an ATR or in PPS1.
 namespace MPSDK.SmartCard.P7816_3.AtrByte
 {
-    public class CTA1
+    public class CTA1 : IAtrByte
     {
         public CTA1(EFiValue fi, EDiValue di)
         {
