@@ -1,7 +1,14 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using LanraRa.Utils.ModulationStrategy;
 using LanraRa.ViewModels.ATR;
+using MPModel.Tools.MpatFormat;
+using SignalProcessing.EstimatorFunctions;
+using SignalProcessing.EstimatorFunctions.ObjectModel;
+using SignalProcessing.ObjectModel;
+using SignalProcessing.ObjectModel.SpectralAnalysis;
 using Xunit;
 
 namespace LanraRa.Tests
@@ -69,6 +76,70 @@ namespace LanraRa.Tests
             Assert.Empty(Analyse("3B 15 95 80", out general));
             Assert.Empty(Analyse("3B", out general));
             Assert.Equal("", general);
+        }
+
+        /// <summary>
+        /// A field envelope recorded every 10 ns, straight between the corners given as µs and V.
+        /// </summary>
+        private static List<Point> Envelope(params double[] corners)
+        {
+            var points = new List<Point>();
+            for (int n = 0, c = 0; n * 0.01 <= corners[corners.Length - 2] + 1e-9; n++)
+            {
+                double t = n * 0.01;
+                while (t > corners[c + 2] + 1e-9) c += 2;
+                double y = corners[c + 1] + (t - corners[c]) / (corners[c + 2] - corners[c]) * (corners[c + 3] - corners[c + 1]);
+                points.Add(new Point { X = t * 1e-6, Y = y });
+            }
+            return points;
+        }
+
+        /// <summary>
+        /// The figures the waveform editor measures on the signal.
+        /// </summary>
+        private static IModulation Capture(List<Point> signal, EDataRate dataRate)
+        {
+            return WaveformEstimator.AnalyzeSignal(signal, new SignalAnalyzerTransformation
+            {
+                SamplingRate = 100000000, CardType = EModulationType.Unknown, DataRate = dataRate
+            });
+        }
+
+        private static string[] Rows(AModulationStrategy strategy)
+        {
+            return strategy.GetSignalListItem().Select(i => i.Title + " = " + Math.Round(i.Value, 3) + " " + i.Unit).ToArray();
+        }
+
+        // A Type A pause: 1 V, down to nothing in 0.2 µs, back after 2 µs with a 10 % overshoot.
+        private static readonly double[] PauseA = { 0, 1, 1, 1, 1.2, 0, 3, 0, 3.5, 1.1, 3.7, 1, 5, 1 };
+
+        [Fact]
+        public void TypeAFiguresOfAPauseTheSignalHolds()
+        {
+            var strategy = ModulationStrategyFactory.GetModulationStrategy(Capture(Envelope(PauseA), EDataRate.dr106kbps));
+
+            Assert.Equal(EModulationType.A, strategy.GetModulationType());
+            Assert.Equal(new[] { "V1 = 1000 mV", "t1 = 2.003 µs", "t2 = 1.833 µs", "t3 = 0.386 µs", "t4 = 0.25 µs", "Ringing Level = 0 %", "Overshoot = 0 %" },
+                         Rows(strategy));
+            Assert.Equal("T1: 2.003 µs", strategy.GetModulationCharacteristicsString()[1]);
+            Assert.Empty(strategy.GetSignalCursorsPairs());
+            Assert.True(strategy.CheckModulation(Capture(Envelope(PauseA), EDataRate.dr106kbps)));
+            // The field back 0.2 µs later: t1 and t2 are out of the 0.1 µs tolerance.
+            Assert.False(strategy.CheckModulation(Capture(Envelope(0, 1, 1, 1, 1.2, 0, 3.2, 0, 3.7, 1.1, 3.9, 1, 5, 1), EDataRate.dr106kbps)));
+        }
+
+        [Fact]
+        public void HighDataRateAndTypeBFiguresOfTheirSignals()
+        {
+            var highRate = ModulationStrategyFactory.GetModulationStrategy(Capture(Envelope(PauseA), EDataRate.dr848kbps));
+            // A 10 % step: 1 V down to 0.82 V with an 0.02 V overshoot, back after 4 µs.
+            var typeB = ModulationStrategyFactory.GetModulationStrategy(Capture(Envelope(0, 1, 1, 1, 1.2, 0.8, 1.3, 0.82, 5, 0.82, 5.3, 1, 7, 1), EDataRate.dr106kbps));
+
+            Assert.Equal(EModulationType.Type0, highRate.GetModulationType());
+            Assert.Equal(new[] { "T1: 2.003 µs", "T5: 0.17 µs", "T6: 0.386 µs", "Overshoot: 0 %", "Undershoot: 0 %" }, highRate.GetModulationCharacteristicsString());
+            Assert.Equal(EModulationType.B, typeB.GetModulationType());
+            Assert.Equal(new[] { "V1 = 1000 mV", "Tf = 0.144 µs", "Tr = 0.24 µs", "Overshoot after falling = 11.111 %", "undershoot after falling = 0 %",
+                                 "Overshoot after rising = 0 %", "undershoot after rising = 0 %", "Undershootafter rising = 0 %" }, Rows(typeB));
         }
     }
 }

@@ -2,10 +2,6 @@ namespace LanraRa.Utils.ModulationStrategy
 {
     using System.Collections.Generic;
 
-    using LanraRa.Utils.Helpers;
-
-    using MPSDK.Tools;
-
     using SignalComponentModules.ModulationFinder.ManualModulationFinderControl.ViewModel;
 
     using SignalProcessing.EstimatorFunctions.ObjectModel;

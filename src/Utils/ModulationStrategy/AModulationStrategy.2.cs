@@ -59,6 +59,15 @@ namespace LanraRa.Utils.ModulationStrategy
 		}
 
 		/// <summary>
+		/// The figures are durations, not the instants on the signal that cursors would mark, so
+		/// no pair is given.
+		/// </summary>
+		public override List<CursorsPair> GetSignalCursorsPairs()
+		{
+			return new List<CursorsPair>();
+		}
+
+		/// <summary>
 		/// Passes the raw property values on, without the scaling used for the display rows.
 		/// </summary>
 		public override List<WaveformCharacteristics> GetSignalWaveformCharacteristicseList()

@@ -2,8 +2,6 @@ namespace LanraRa.Utils.ModulationStrategy
 {
     using System.Collections.Generic;
 
-    using MPModel.Tools.MpatFormat;
-
     using SignalComponentModules.ModulationFinder.ManualModulationFinderControl.ViewModel;
 
     using SignalProcessing.EstimatorFunctions.ObjectModel;

@@ -51,6 +51,15 @@ namespace LanraRa.Utils.ModulationStrategy
 			return ret;
 		}
 
+		/// <summary>
+		/// The figures are durations, not the instants on the signal that cursors would mark, so
+		/// no pair is given.
+		/// </summary>
+		public override List<CursorsPair> GetSignalCursorsPairs()
+		{
+			return new List<CursorsPair>();
+		}
+
 		public override List<WaveformCharacteristics> GetSignalWaveformCharacteristicseList()
 		{
 			var modulation = Modulation as AModulation;
