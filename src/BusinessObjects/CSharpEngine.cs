@@ -7,7 +7,6 @@ using FileInfo = Alphaleonis.Win32.Filesystem.FileInfo;
 using Path = Alphaleonis.Win32.Filesystem.Path;
 using LanraRa.Converter;
 using LanraRa.EventsArgs;
-using LanraRa.Controllers;
 using LanraRa.Enums;
 using MPSDK;
 using LanraRa.Interfaces;
@@ -19,7 +18,6 @@ using MPModel.Config;
 using MPModel.Enums;
 using MPModel.Exceptions;
 using GalaSoft.MvvmLight.Messaging;
-using MPModel;
 using MPModel.EventsArgs.Plugins;
 
 namespace LanraRa.BusinessObjects
@@ -394,7 +392,7 @@ namespace LanraRa.BusinessObjects
 		{
 			// Template expansion: usings first, then the command code, so the user code can use
 			// those namespaces.
-			var source = new StringBuilder(Resources.TPL_CommandScript);
+			var source = new StringBuilder(Properties.Resources.TPL_CommandScript);
 
 			var using_buffer = new StringBuilder();
 			foreach (var usingAssemblyName in UsingAssemblies)
