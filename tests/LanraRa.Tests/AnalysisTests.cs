@@ -1,10 +1,18 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Resources;
+using System.Xml.Serialization;
+using LanraRa.Libraries.ApduLibrary;
+using LanraRa.Libraries.HcpLibrary;
 using LanraRa.Utils.ModulationStrategy;
 using LanraRa.ViewModels.ATR;
+using MPModel.Exceptions;
 using MPModel.Tools.MpatFormat;
+using MPSDK.SmartCard.P7816_4;
+using MPSDK.SmartCard.PHcp;
 using SignalProcessing.EstimatorFunctions;
 using SignalProcessing.EstimatorFunctions.ObjectModel;
 using SignalProcessing.ObjectModel;
@@ -140,6 +148,65 @@ namespace LanraRa.Tests
             Assert.Equal(EModulationType.B, typeB.GetModulationType());
             Assert.Equal(new[] { "V1 = 1000 mV", "Tf = 0.144 µs", "Tr = 0.24 µs", "Overshoot after falling = 11.111 %", "undershoot after falling = 0 %",
                                  "Overshoot after rising = 0 %", "undershoot after rising = 0 %", "Undershootafter rising = 0 %" }, Rows(typeB));
+        }
+
+        /// <summary>
+        /// Writes the library in the form SaveApduLibrary/SaveHcpLibrary gives a file and reads it
+        /// back as CreateApduLibrary/CreateHcpLibrary do (the file calls themselves go through
+        /// AlphaFS, which needs Windows).
+        /// </summary>
+        private static T ReadBack<T>(T library)
+        {
+            var serializer = new XmlSerializer(typeof(T));
+            var file = new MemoryStream();
+            serializer.Serialize(file, library);
+            file.Position = 0;
+            return (T)serializer.Deserialize(file);
+        }
+
+        /// <summary>
+        /// The default library file the plug-in writes into the library directory.
+        /// </summary>
+        private static T ReadDefault<T>(string resource)
+        {
+            var bytes = (byte[])new ResourceManager("LanraRa.Properties.Resources", typeof(CApduLibrary).Assembly).GetObject(resource);
+            return (T)new XmlSerializer(typeof(T)).Deserialize(new MemoryStream(bytes));
+        }
+
+        [Fact]
+        public void ApduLibraryEntriesReadBackSortedByName()
+        {
+            var library = new CApduLibrary("my.apdu");
+            library.ApduList.Add(new CExtApdu(new CCApdu(0x00, 0xB0, 0x00, 0x00, null, 16), new CExpRApdu(true, false, new CRApdu(new byte[0], 0, 0x90, 0x00)), "Read binary"));
+            library.ApduList.Add(new CExtApdu(new CCApdu(0x00, 0xA4, 0x04, 0x00, new byte[] { 0xA0, 0x00, 0x00, 0x00, 0x03 }, 0), new CExpRApdu(), "Select AID"));
+
+            var read = ReadBack(library);
+            read.Sort();
+
+            Assert.Equal(new[] { "Read binary", "Select AID" }, read.ApduList.Select(a => a.Name));
+            Assert.Equal("00A4040005A00000000300", read.ApduList[1].ApduCommand.Frame.Aggregate("", (h, b) => h + b.ToString("X2")));
+            Assert.True(read.Equals(library));
+            Assert.True(read.Contains("Select AID"));
+            Assert.False(read.Contains("Verify"));
+            Assert.Throws<CMPException>(() => read.Contains(null));
+            Assert.Empty(ReadDefault<CApduLibrary>("DefaultApdu").ApduList);
+        }
+
+        [Fact]
+        public void HcpLibraryEntriesReadBackInFileOrder()
+        {
+            var library = new CHcpLibrary("my.hcp");
+            library.HcpList.Add(new CHcp(1, 0x01, CHcp.EType.COMMAND, 0x02, new byte[] { 0x01 }) { Name = "Get parameter" });
+            library.HcpList.Add(new CHcp(1, 0x01, CHcp.EType.EVENT, 0x10, new byte[0]) { Name = "Event hot plug" });
+
+            var read = ReadBack(library);
+
+            Assert.Equal(new[] { "Get parameter", "Event hot plug" }, read.HcpList.Select(h => h.Name));
+            Assert.Equal(new byte[] { 0x81, 0x50 }, read.HcpList[1].Frame);
+            Assert.True(read.Equals(library));
+            read.HcpList[0].Ins = 0x01;
+            Assert.False(read.Equals(library));
+            Assert.Empty(ReadDefault<CHcpLibrary>("DefaultHcp").HcpList);
         }
     }
 }

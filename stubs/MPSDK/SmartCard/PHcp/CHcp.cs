@@ -83,5 +83,13 @@ namespace MPSDK.SmartCard.PHcp
         {
             get { return Frame; }
         }
+
+        /// <summary>
+        /// True for a packet of the same name and bytes.
+        /// </summary>
+        public bool Equals(CHcp other)
+        {
+            return other != null && Name == other.Name && Frame.SequenceEqual(other.Frame);
+        }
     }
 }
