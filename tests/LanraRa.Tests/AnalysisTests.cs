@@ -144,7 +144,7 @@ namespace LanraRa.Tests
             var typeB = ModulationStrategyFactory.GetModulationStrategy(Capture(Envelope(0, 1, 1, 1, 1.2, 0.8, 1.3, 0.82, 5, 0.82, 5.3, 1, 7, 1), EDataRate.dr106kbps));
 
             Assert.Equal(EModulationType.Type0, highRate.GetModulationType());
-            Assert.Equal(new[] { "T1: 2.003 µs", "T5: 0.17 µs", "T6: 0.386 µs", "Overshoot: 0 %", "Undershoot: 0 %" }, highRate.GetModulationCharacteristicsString());
+            Assert.Equal(new[] { "t1 = 2002.727 ns", "t5 = 170 ns", "t6 = 386.364 ns", "Ringing Duration = NaN %" }, Rows(highRate).Take(4));
             Assert.Equal(EModulationType.B, typeB.GetModulationType());
             Assert.Equal(new[] { "V1 = 1000 mV", "Tf = 0.144 µs", "Tr = 0.24 µs", "Overshoot after falling = 11.111 %", "undershoot after falling = 0 %",
                                  "Overshoot after rising = 0 %", "undershoot after rising = 0 %", "Undershootafter rising = 0 %" }, Rows(typeB));

@@ -8,7 +8,8 @@ namespace LanraRa.Utils.ModulationStrategy
     using SignalProcessing.EstimatorFunctions.ObjectModel;
     #pragma warning disable 1591
     /// <summary>
-    /// The checks and text of the high data rate strategy, with the tolerances of the A-type one.
+    /// The checks and text of the high data rate strategy, with the tolerances of the A-type one; its
+    /// times are held in ms.
     /// </summary>
     public partial class AHighDataRateModulationAHighDataRateStrategy
     {
@@ -22,8 +23,8 @@ namespace LanraRa.Utils.ModulationStrategy
         }
 
         /// <summary>
-        /// True when t1, t5 and t6 are within 1E-7 s and the shoots after the edges within 2 of the
-        /// other capture's; a capture of another type throws at the cast.
+        /// True when t1, t5 and t6 are within 1E-4 ms (0.1 µs) and the shoots after the edges within 2
+        /// of the other capture's; a capture of another type throws at the cast.
         /// </summary>
         public override bool CheckModulation(IModulation modulation)
         {
@@ -32,11 +33,11 @@ namespace LanraRa.Utils.ModulationStrategy
             var bMod = (AHighDataRateModulation)modulation;
             var cMod = (AHighDataRateModulation)Modulation;
 
-            ret &= (Math.Abs(cMod.T1 - bMod.T1) <= 10E-8);
+            ret &= (Math.Abs(cMod.T1 - bMod.T1) <= 10E-5);
 
-            ret &= (Math.Abs(cMod.T5 - bMod.T5) <= 10E-8);
+            ret &= (Math.Abs(cMod.T5 - bMod.T5) <= 10E-5);
 
-            ret &= (Math.Abs(cMod.T6 - bMod.T6) <= 10E-8);
+            ret &= (Math.Abs(cMod.T6 - bMod.T6) <= 10E-5);
 
             ret &= (Math.Abs(cMod.OvershootAfterFallingEdge - bMod.OvershootAfterFallingEdge) <= 2.0f);
 
@@ -46,7 +47,7 @@ namespace LanraRa.Utils.ModulationStrategy
         }
 
         /// <summary>
-        /// The times in µs to three decimals, then the shoots.
+        /// The times in ns, as the display rows show them, then the shoots.
         /// </summary>
         public override List<string> GetModulationCharacteristicsString()
         {
@@ -54,9 +55,9 @@ namespace LanraRa.Utils.ModulationStrategy
 
             return new List<string>
             {
-                "T1: " + Math.Round(mod.T1 * 1000000, 3) + " µs",
-                "T5: " + Math.Round(mod.T5 * 1000000, 3) + " µs",
-                "T6: " + Math.Round(mod.T6 * 1000000, 3) + " µs",
+                "T1: " + Math.Round(mod.T1 * 1e6d) + " ns",
+                "T5: " + Math.Round(mod.T5 * 1e6d) + " ns",
+                "T6: " + Math.Round(mod.T6 * 1e6d) + " ns",
                 "Overshoot: " + Math.Round(mod.OvershootAfterFallingEdge, 3) + " %",
                 "Undershoot: " + Math.Round(mod.UndershootAfterRisingEdge, 3) + " %"
             };

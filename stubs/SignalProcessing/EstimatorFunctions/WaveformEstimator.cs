@@ -3,7 +3,8 @@
 // recorded field envelope (X in s, Y in V). The unmodulated level H is the first sample, the low
 // level the median of the samples below the middle of the step. A deep pause (low under H/2) is
 // Type A (t1 = 90 % falling to 5 % rising, t2 = time under 5 %, t3 and t4 = rise from 5 % to 90 % and
-// to 60 % of H; above 106 kbit/s t5 and t6 are the fall from 90 % to 5 % and the rise from 5 % to 90 %),
+// to 60 % of H; above 106 kbit/s t5 and t6 are the fall from 90 % to 5 % and the rise from 5 % to 90 %,
+// these three in ms),
 // or ISO/IEC 15693 for an ASK tag; a shallow one is Type B (tf, tr from 90 % to 10 % of the step and
 // back, modulation index (H - low) / (H + low)). Shoots are in percent of the step.
 using System;
@@ -79,9 +80,9 @@ namespace SignalProcessing.EstimatorFunctions
                 case EModulationType.Type0:
                     return new AHighDataRateModulation
                     {
-                        T1 = Rise(points, iMin, 0.05 * high) - Fall(points, 0.9 * high),
-                        T5 = Fall(points, 0.05 * high) - Fall(points, 0.9 * high),
-                        T6 = Rise(points, iMin, 0.9 * high) - Rise(points, iMin, 0.05 * high),
+                        T1 = (Rise(points, iMin, 0.05 * high) - Fall(points, 0.9 * high)) * 1e3,
+                        T5 = (Fall(points, 0.05 * high) - Fall(points, 0.9 * high)) * 1e3,
+                        T6 = (Rise(points, iMin, 0.9 * high) - Rise(points, iMin, 0.05 * high)) * 1e3,
                         OvershootAfterFallingEdge = overFall,
                         OvershootAfterRisingEdge = overRise,
                         UndershootAfterRisingEdge = underRise

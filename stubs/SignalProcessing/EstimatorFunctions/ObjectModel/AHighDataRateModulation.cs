@@ -1,6 +1,6 @@
 // Stand-in for the measured pause of an ISO/IEC 14443 Type A field above 106 kbit/s
 // (SignalProcessing.EstimatorFunctions.ObjectModel.AHighDataRateModulation): the times t1, t5, t6
-// (s) and the shoots (% of the step).
+// in ms (the plug-in multiplies them by 1e6 to show ns) and the shoots (% of the step).
 namespace SignalProcessing.EstimatorFunctions.ObjectModel
 {
     public class AHighDataRateModulation : IModulation
