@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
-using LanraRa.EventsArgs;
 using LanraRa.Views;
 using Ookii.Dialogs.Wpf;
 using MPSDK.SignalGeneration;
