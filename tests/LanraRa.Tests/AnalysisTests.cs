@@ -70,11 +70,11 @@ namespace LanraRa.Tests
             string general;
             var rows = Analyse("3F-A0-80-50-10-0A", out general);
 
-            Assert.Equal(new[] { "TS=3F: Inverse convention|", "T0=A0: TA1 is absent|TB1 is present|TC1 is absent|TD1 is present|0 historical bytes.|",
+            Assert.Equal(new[] { "TS=3F: Inverse convention|",
+                                 "T0=A0: TA1 is absent. F=372 and D=1|TB1 is present|TC1 is absent. No extra guard time.|TD1 is present|0 historical bytes.|",
                                  "TB1=80: Deprecated|", "TD1=50: TA2 is present|TB2 is absent|TC2 is present|TD2 is absent.|T=0 protocol.|",
                                  "TA2=10: Specific mode|Parameters implicitly defined|Capable to change the mode of operation|T = 0|",
-                                 "TC2=0A: Work waiting integer = 10 (Work waiting time = 9600 etu)|" },
-                         rows.Select(r => r.Replace("TA1 is absent. F=372 and D=1", "TA1 is absent").Replace("TC1 is absent. No extra guard time.", "TC1 is absent")));
+                                 "TC2=0A: Work waiting integer = 10 (Work waiting time = 9600 etu)|" }, rows);
         }
 
         [Fact]
