@@ -208,7 +208,7 @@ namespace LanraRa.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Set the vertical range in volt of the analog acquisition.
+        ///   Looks up a localized string similar to Vertical range of the spy&apos;s analog measurement.
         /// </summary>
         internal static string SELECTVOLTRANGE_TOOLTIP {
             get {
