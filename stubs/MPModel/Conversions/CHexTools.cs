@@ -24,6 +24,14 @@ namespace MPModel.Conversions
             return value.ToString("X4", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// At least four hex digits: 10 gives "000A".
+        /// </summary>
+        public static string IntTo4Hex(this int value)
+        {
+            return value.ToString("X4", CultureInfo.InvariantCulture);
+        }
+
         public static byte HexToByte(this string hex)
         {
             return ParseByte(hex, 0);
@@ -71,14 +79,6 @@ namespace MPModel.Conversions
             if (hex == null || !int.TryParse(hex.Trim(), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
                 throw new CMPException(EErrorCode.WrongData, "CHexTools", "HexToInt");
             return value;
-        }
-
-        /// <summary>
-        /// Four hex digits: 10 gives "000A".
-        /// </summary>
-        public static string IntTo4Hex(this int value)
-        {
-            return value.ToString("X4", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

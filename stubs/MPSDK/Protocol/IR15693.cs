@@ -1,3 +1,5 @@
+// Stand-in for the SDK's ISO 15693 protocol layer (MPSDK.Protocol.IR15693); the commands here
+// only ask whether the instrument offers it.
 // Stand-in for the SDK's ISO 15693 (vicinity) protocol layer (MPSDK.Protocol.IR15693). A command
 // the card answers with its error flag set throws CMP300Exception 434; GetLastErrorCode then
 // gives the card's error code.

@@ -3,6 +3,7 @@
 // instrument plays as a reader.
 using System.Collections.Generic;
 
+// Stand-in for the SDK's contactless reader sequencer (MPSDK.Protocol.Sequencer.Contactless.IContactlessSequencer).
 namespace MPSDK.Protocol.Sequencer.Contactless
 {
     public interface IContactlessSequencer

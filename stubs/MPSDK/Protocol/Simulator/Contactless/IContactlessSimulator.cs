@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using MPSDK.MPCom.Enumeration.ContactLess;
 
+// Stand-in for the SDK's contactless card simulator (MPSDK.Protocol.Simulator.Contactless.IContactlessSimulator).
 namespace MPSDK.Protocol.Simulator.Contactless
 {
     public interface IContactlessSimulator

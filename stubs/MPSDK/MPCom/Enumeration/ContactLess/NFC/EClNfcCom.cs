@@ -7,11 +7,11 @@ namespace MPSDK.MPCom.Enumeration.ContactLess.NFC
     {
         Target = 0,
         Card = Target,
-        NfcPassiveInitiator = 1,
+        NfcActiveInitiator = 1,
+        NfcPassiveInitiator = 2,
         /// <summary>
         /// The active mode, as initiator or as target.
         /// </summary>
-        NfcActiveInitiator = 2,
         eACTIVE_MODE = NfcActiveInitiator
     }
 
