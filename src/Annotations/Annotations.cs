@@ -45,4 +45,12 @@ namespace LanraRa.Annotations
     public sealed class UsedImplicitlyAttribute : Attribute
     {
     }
+
+    /// <summary>
+    /// Marks a parameter or value that must never be null.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field)]
+    public sealed class NotNullAttribute : Attribute
+    {
+    }
 }

@@ -7,7 +7,6 @@ using Ookii.Dialogs.Wpf;
 using MPSDK.SignalGeneration;
 using MPModel.Tools.Serialization;
 using Alphaleonis.Win32.Filesystem;
-using MPModel.Resources;
 using GalaSoft.MvvmLight.Command;
 
 namespace LanraRa.ViewModels

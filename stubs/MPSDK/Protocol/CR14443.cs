@@ -119,6 +119,16 @@ namespace MPSDK.Protocol
             _coupler.Record("SetFeliCaDutyCycle", firstPart, secondPart);
         }
 
+        public void SetModulationShape(int fallingEdgeCount, int risingEdgeCount, string fallingEdge, string risingEdge)
+        {
+            _coupler.Record("SetModulationShape", fallingEdgeCount, risingEdgeCount, fallingEdge, risingEdge);
+        }
+
+        public void SetPauseWidth(int pauseWidth)
+        {
+            _coupler.Record("SetPauseWidth", pauseWidth);
+        }
+
         /// <summary>
         /// The frame as sent back by the card.
         /// </summary>

@@ -97,6 +97,11 @@ namespace MPSDK.Protocol
             return Lock(block);
         }
 
+        public void SetPauseWidthVicinity(int pauseWidth)
+        {
+            _coupler.Record("SetPauseWidthVicinity", pauseWidth);
+        }
+
         private ReadMultipleBlockResponse Read(int firstBlock, int additionalBlocks, bool optionFlag)
         {
             var blocks = Enumerable.Range(firstBlock, additionalBlocks + 1).Select(block => new DataReadBlock

@@ -73,5 +73,16 @@ namespace MPSDK.Protocol
         /// The lengths of the two parts of a FeliCa bit, in carrier cycles.
         /// </summary>
         void SetFeliCaDutyCycle(int firstPart, int secondPart);
+
+        /// <summary>
+        /// Loads the modulation shape: the number of values of the falling and of the rising
+        /// edge, then each edge's values joined by spaces.
+        /// </summary>
+        void SetModulationShape(int fallingEdgeCount, int risingEdgeCount, string fallingEdge, string risingEdge);
+
+        /// <summary>
+        /// The width of the modulation pause, in ns.
+        /// </summary>
+        void SetPauseWidth(int pauseWidth);
     }
 }

@@ -37,5 +37,10 @@ namespace MPSDK.Protocol
         LockSingleBlockResponse LockSingleBlock(byte block, bool selectFlag, bool addressFlag, bool optionFlag);
 
         LockSingleBlockResponse ExtendedLockSingleBlock(ushort block, bool selectFlag, bool addressFlag, bool optionFlag);
+
+        /// <summary>
+        /// The width of the vicinity modulation pause, in ns.
+        /// </summary>
+        void SetPauseWidthVicinity(int pauseWidth);
     }
 }

@@ -44,6 +44,8 @@ namespace MPSDK.Config.FeatureSupports.Contactless
 
         public List<EModulationGeneration> SupportedModulationGeneration { get; set; }
 
+        public bool ModulationShapeAvalaible { get; set; }
+
         public IEnumerable<EClDataRateRx> GetSupportedDataRate(EClCardType cardType)
         {
             List<EClDataRateRx> dataRates;

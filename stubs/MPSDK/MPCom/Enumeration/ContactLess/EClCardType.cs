@@ -26,7 +26,16 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         FELICA3 = 14,
         TYPE_A_ISO14443_3A = TYPE_A,
         TYPE_B_ISO14443_3B = TYPE_B,
-        TYPE_FELICA = FELICA
+        TYPE_FELICA = FELICA,
+        ClTypeB = TYPE_B,
+        ISO15693_VICINITY = ISOPCDA,
+        eDefault = 40,
+        eCard = 41,
+        eTag = 42,
+        eNfcTag = 43,
+        Ev1 = 44,
+        Ev2 = 45,
+        iClass = 46
     }
 
     public static class EClCardTypeExtensions
