@@ -57,6 +57,9 @@ namespace LanraRa.ViewModels
             // The command view model gets the setup passed in, not one from the library file
             // loaded next.
             CommandViewModel = new WavesformPropertyViewModel(_selectedSetup);
+            // The parameters panel shows the view the command view model draws its chart in.
+            _wavesformView = (WavesformProperty)CommandViewModel.View;
+            _wavesformView.DataContext = CommandViewModel;
 
             // A missing last file is silently skipped and leaves the list empty.
             if (File.Exists(_fileName))
