@@ -17,12 +17,10 @@ using MPModel.Interfaces;
 using MPModel.Interfaces.Plugins;
 using MPModel.Messages;
 using MPModel.Messages.Scope;
-using MPModel.MPManager;
 using MPModel.Resources;
 using MPModel.Tools;
 using MPModel.Tools.Wpf;
 using LanraRa.BusinessObjects;
-using LanraRa.Command;
 using LanraRa.Controllers;
 using LanraRa.Enums;
 using LanraRa.EventsArgs;
@@ -30,7 +28,6 @@ using LanraRa.Interfaces;
 using LanraRa.Messages;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.Tools.Wpf;
 using LanraRa.Utils;
 using LanraRa.ViewModels;
 using MPSDK;
@@ -416,7 +413,7 @@ namespace LanraRa
 
 			CrossThreadUtility.InvokeAction<object>(this.GetPluginView);
 
-			this.Coupler = args.Coupler;
+			Coupler = args.Coupler;
             var isEnabled = CPersistentContext.MpConnectedDeviceInfo != null ? Coupler != null && Coupler.IsPluginScriptEnable && CPersistentContext.MpConnectedDeviceInfo != null && CPersistentContext.MpConnectedDeviceInfo.IsAuthenticate : false;
             OnPluginEnableChanged(new EnablePluginEventArgs(isEnabled));
 			Model.Engine.Coupler = Coupler;

@@ -9,7 +9,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
-using AlroLix.Tools.UndoRedo.Memento;
+using MPModel.Tools.UndoRedo.Memento;
 using LanraRa.Controllers;
 using LanraRa.EventsArgs;
 using LanraRa.Messages;

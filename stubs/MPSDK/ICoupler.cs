@@ -24,6 +24,13 @@ namespace MPSDK
 
         bool IsVirtual { get; }
 
+        bool IsConnected { get; }
+
+        /// <summary>
+        /// Whether the instrument's licence allows the Script plug-in.
+        /// </summary>
+        bool IsPluginScriptEnable { get; }
+
         /// <summary>
         /// The daughter board fitted, or null.
         /// </summary>

@@ -37,6 +37,18 @@ namespace Ookii.Dialogs.Wpf
             set { _dialog.FileName = value; }
         }
 
+        public string DefaultExt
+        {
+            get { return _dialog.DefaultExt; }
+            set { _dialog.DefaultExt = value; }
+        }
+
+        public bool AddExtension
+        {
+            get { return _dialog.AddExtension; }
+            set { _dialog.AddExtension = value; }
+        }
+
         public bool CheckFileExists
         {
             get { return _dialog.CheckFileExists; }
@@ -54,9 +66,28 @@ namespace Ookii.Dialogs.Wpf
 
     public class VistaOpenFileDialog : VistaFileDialog
     {
+        private readonly OpenFileDialog _openDialog;
+
         public VistaOpenFileDialog()
-            : base(new OpenFileDialog())
+            : this(new OpenFileDialog())
         {
+        }
+
+        private VistaOpenFileDialog(OpenFileDialog dialog)
+            : base(dialog)
+        {
+            _openDialog = dialog;
+        }
+
+        public bool Multiselect
+        {
+            get { return _openDialog.Multiselect; }
+            set { _openDialog.Multiselect = value; }
+        }
+
+        public string[] FileNames
+        {
+            get { return _openDialog.FileNames; }
         }
     }
 

@@ -19,6 +19,11 @@ namespace MPModel.Resources
 
         public static string ScriptDirectory { get; set; }
 
+        /// <summary>
+        /// The folder where the host keeps the layout files of its docking panels.
+        /// </summary>
+        public static string DocPanelsDirectory { get; set; }
+
         public static StringCollection ScriptRecentFiles { get; set; }
 
         public static bool PromptForUnsaved { get; set; }

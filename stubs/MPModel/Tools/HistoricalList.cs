@@ -2,6 +2,7 @@
 // recent item first, at most Capacity items.
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 
 namespace MPModel.Tools
 {
@@ -15,6 +16,28 @@ namespace MPModel.Tools
         }
 
         public int Capacity { get; private set; }
+
+        /// <summary>
+        /// The list of the host's saved recent files, most recent first.
+        /// </summary>
+        public static HistoricalList<string> CreateHistoricalList(StringCollection items, int capacity)
+        {
+            var list = new HistoricalList<string>(capacity);
+            for (int i = items.Count - 1; i >= 0; i--)
+                list.AddRecentItem(items[i]);
+            return list;
+        }
+
+        /// <summary>
+        /// The items as the host saves them, most recent first.
+        /// </summary>
+        public StringCollection ToStringCollection()
+        {
+            var collection = new StringCollection();
+            foreach (var item in _items)
+                collection.Add(item.ToString());
+            return collection;
+        }
 
         /// <summary>
         /// Puts the item first, removing an older occurrence and the items past the capacity.

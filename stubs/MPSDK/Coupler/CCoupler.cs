@@ -42,6 +42,13 @@ namespace MPSDK.Coupler
 
         public bool IsVirtual { get; set; }
 
+        public bool IsConnected { get; set; }
+
+        /// <summary>
+        /// The licence answer: false until whoever creates the instrument sets it.
+        /// </summary>
+        public bool IsPluginScriptEnable { get; set; }
+
         public CDaughterBoard DaughterBoard { get; set; }
 
         public Dictionary<EPin, List<EPinState>> PinStateAvailable { get; set; }

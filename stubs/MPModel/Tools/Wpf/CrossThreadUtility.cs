@@ -11,5 +11,10 @@ namespace MPModel.Tools.Wpf
         {
             action();
         }
+
+        public static T InvokeAction<T>(Func<T> function)
+        {
+            return function();
+        }
     }
 }

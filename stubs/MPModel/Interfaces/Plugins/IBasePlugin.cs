@@ -1,7 +1,0 @@
-// Stand-in for the host's plug-in contract (MPModel.Interfaces.Plugins.IBasePlugin).
-namespace MPModel.Interfaces.Plugins
-{
-    public interface IBasePlugin
-    {
-    }
-}

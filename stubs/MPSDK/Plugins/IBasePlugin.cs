@@ -1,0 +1,15 @@
+// Stand-in for the host's plug-in contract (MPModel.Interfaces.Plugins.IBasePlugin): what the host
+// calls on a plug-in it has found. It hands in the SDK's ICoupler, so it is built with the SDK
+// stand-in, like CouplerEventArgs.
+using MPModel.EventsArgs;
+
+namespace MPModel.Interfaces.Plugins
+{
+    public interface IBasePlugin : IWpfPlugin
+    {
+        /// <summary>
+        /// The host hands in the connected instrument; null arguments when it was disconnected.
+        /// </summary>
+        void ConnectionChangedCallback(object sender, CouplerEventArgs args);
+    }
+}
