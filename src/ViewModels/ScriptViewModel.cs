@@ -182,7 +182,7 @@ namespace LanraRa.ViewModels
             UndoCommand = new RelayCommand(Undo, CanUndo);
             RedoCommand = new RelayCommand(Redo, CanRedo);
             StopCommand = new RelayCommand(StopScript);
-            StopOnErrorCommand = new RelayCommand(() => StopOnError = StopOnError);
+            StopOnErrorCommand = new RelayCommand(() => StopOnError = !StopOnError);
 
             // Navigation command
             SelectPreviousScriptCommand = new RelayCommand(SelectPreviousCommand);
