@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Globalization;
@@ -9,30 +8,23 @@ using System.Windows;
 using System.Xml;
 using Alphaleonis.Win32.Filesystem;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Win32;
 using MPModel.Enums;
 using MPModel.EventsArgs;
 using MPModel.EventsArgs.Plugins;
-using MPModel.Interfaces;
 using MPModel.Interfaces.Plugins;
 using MPModel.Messages;
 using MPModel.Messages.Scope;
-using MPModel.Resources;
 using MPModel.Tools;
 using MPModel.Tools.Wpf;
 using LanraRa.BusinessObjects;
 using LanraRa.Controllers;
 using LanraRa.Enums;
 using LanraRa.EventsArgs;
-using LanraRa.Interfaces;
 using LanraRa.Messages;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
-using LanraRa.Utils;
 using LanraRa.ViewModels;
-using MPSDK;
 using Ookii.Dialogs.Wpf;
-using Resources=LanraRa.Resources;
 
 namespace LanraRa
 {

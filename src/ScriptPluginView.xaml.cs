@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;
 using MPModel.Tools;
 using MPModel.Tools.Wpf;
@@ -16,7 +15,6 @@ using Xceed.Wpf.AvalonDock;
 using Xceed.Wpf.AvalonDock.Layout;
 using Xceed.Wpf.AvalonDock.Layout.Serialization;
 using System.ComponentModel;
-using MPModel.Enums;
 using System.Globalization;
 using WPFControls.logs.Views;
 

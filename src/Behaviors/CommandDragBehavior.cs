@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interactivity;
 using MPModel.Tools.ExtensionMethods;
-using MPModel.Tools.Wpf;
 using LanraRa.ViewModels;
 
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Interactivity;
 using System.Windows.Media;
 using LanraRa.ViewModels;
-using System.Windows.Media.Media3D;
 
 namespace LanraRa.Behaviors
 {

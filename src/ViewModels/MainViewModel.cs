@@ -7,7 +7,6 @@ using System.Windows;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using MPModel;
-using MPModel.Resources;
 using MPModel.Tools;
 using MPModel.Tools.ExtensionMethods;
 using LanraRa.BusinessObjects;

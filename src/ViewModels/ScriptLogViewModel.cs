@@ -1,6 +1,5 @@
 using System.Linq;
 using GalaSoft.MvvmLight.Threading;
-using MPModel.Resources;
 using LanraRa.Converter;
 using LanraRa.Logs;
 using LanraRa.Messages;

@@ -16,7 +16,6 @@ using LanraRa.Messages;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ViewModels.Mementos;
 using LanraRa.Views.Tools;
-using Alphaleonis.Win32.Filesystem;
 using FileInfo = Alphaleonis.Win32.Filesystem.FileInfo;
 
 namespace LanraRa.ViewModels

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Xml.Serialization;
 using Alphaleonis.Win32.Filesystem;
 using GalaSoft.MvvmLight.Messaging;
-using MPModel.Enums;
 using MPModel.Exceptions;
 using MPModel.Messages.Scope;
-using MPModel.Resources;
 using LanraRa.BusinessObjects;
-using LanraRa.Controllers;
 using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
