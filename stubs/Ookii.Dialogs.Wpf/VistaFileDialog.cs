@@ -37,6 +37,12 @@ namespace Ookii.Dialogs.Wpf
             set { _dialog.FileName = value; }
         }
 
+        public bool CheckFileExists
+        {
+            get { return _dialog.CheckFileExists; }
+            set { _dialog.CheckFileExists = value; }
+        }
+
         public string DefaultExt
         {
             get { return _dialog.DefaultExt; }
@@ -47,12 +53,6 @@ namespace Ookii.Dialogs.Wpf
         {
             get { return _dialog.AddExtension; }
             set { _dialog.AddExtension = value; }
-        }
-
-        public bool CheckFileExists
-        {
-            get { return _dialog.CheckFileExists; }
-            set { _dialog.CheckFileExists = value; }
         }
 
         /// <summary>

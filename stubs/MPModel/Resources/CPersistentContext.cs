@@ -19,11 +19,6 @@ namespace MPModel.Resources
 
         public static string ScriptDirectory { get; set; }
 
-        /// <summary>
-        /// The folder where the host keeps the layout files of its docking panels.
-        /// </summary>
-        public static string DocPanelsDirectory { get; set; }
-
         public static StringCollection ScriptRecentFiles { get; set; }
 
         public static bool PromptForUnsaved { get; set; }
@@ -39,6 +34,11 @@ namespace MPModel.Resources
         public static string SetupSapLastFilename { get; set; }
 
         public static string SpyTraceDirectory { get; set; }
+
+        /// <summary>
+        /// The folder where the host keeps the layout files of its docking panels.
+        /// </summary>
+        public static string DocPanelsDirectory { get; set; }
 
         /// <summary>
         /// The file the result of a script run from a remote client is logged to.
