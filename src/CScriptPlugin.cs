@@ -5,7 +5,6 @@ using MPModel.EventsArgs;
 using MPModel.EventsArgs.Plugins;
 using MPModel.Interfaces.Plugins;
 using LanraRa.BusinessObjects;
-using LanraRa.Enums;
 using MPSDK;
 namespace LanraRa
 {

@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interactivity;
 using LanraRa.ViewModels;

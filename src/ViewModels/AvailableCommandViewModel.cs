@@ -8,7 +8,6 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Threading;
 using LanraRa.Views.Tools;
 
 namespace LanraRa.ViewModels

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml.Serialization;
 using Alphaleonis.Win32.Filesystem;
 using GalaSoft.MvvmLight.Messaging;
-using MPModel.Exceptions;
 using MPModel.Messages.Scope;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.Bases;
