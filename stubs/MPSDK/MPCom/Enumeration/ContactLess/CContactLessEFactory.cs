@@ -2,6 +2,7 @@
 // (MPSDK.MPCom.Enumeration.ContactLess.CContactLessEFactory, CClCardType, CClTriggerConfig and
 // CClTriggerOutId).
 using System.Linq;
+using MPModel.Tools.Enums;
 
 namespace MPSDK.MPCom.Enumeration.ContactLess
 {
@@ -38,9 +39,6 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         }
 
         /// <summary>
-        /// The card types whose parameters can be forced, Type A first.
-        /// </summary>
-        /// <summary>
         /// The card type a reader sequence and a card emulation start with.
         /// </summary>
         public static readonly CClCardType TYPE_A_SEQUENCER = new CClCardType { Label = "Type A", CardType = EClCardType.TYPE_A, DataCode = 0 };
@@ -69,6 +67,23 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
         }
 
         /// <summary>
+        /// The card type of a reader sequence at that place of the list (0 for Type A), or null.
+        /// </summary>
+        public CClCardType GetClCardType(int index)
+        {
+            return ListClCardTypeReaderSequencer.ElementAtOrDefault(index);
+        }
+
+        /// <summary>
+        /// The PICC response time action of that code, named by its display name.
+        /// </summary>
+        public CClPiccResponseTimeAction GetClPiccResponseTimeAction(int code)
+        {
+            var action = (EClPiccResponseTimeAction)code;
+            return new CClPiccResponseTimeAction(EnumTypeConverter.GetDisplayName(action), action, code);
+        }
+
+        /// <summary>
         /// The current card type of the same kind as one saved by an older version.
         /// </summary>
         public CClCardType UpdateClCardTypeVersion(CClCardType cardType)
@@ -89,6 +104,9 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
             }
         }
 
+        /// <summary>
+        /// The card types whose parameters can be forced, Type A first.
+        /// </summary>
         public CClCardType[] ListClCardType
         {
             get
