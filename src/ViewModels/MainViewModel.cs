@@ -195,7 +195,7 @@ namespace LanraRa.ViewModels
         {
             // A message with no commands is ignored, so no empty script tab is ever created from
             // it.
-            if (obj.Commands == null || obj.Commands.Count() < 1)
+            if (obj.Commands == null || obj.Commands.Count < 1)
             {
                 return;
             }
