@@ -1,4 +1,6 @@
 using System.Windows.Controls;
+using System.Windows.Input;
+using LanraRa.ViewModels;
 
 namespace LanraRa.Views
 {
@@ -11,6 +13,13 @@ namespace LanraRa.Views
         public AvailableCommandList()
         {
             InitializeComponent();
+        }
+
+        private void OnCommandDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            var main = DataContext as MainViewModel;
+            if (main != null && CommandTree.SelectedItem is AvailableCommandViewModel)
+                main.AddCommandToScriptCommand.Execute(CommandTree.SelectedItem);
         }
     }
 }
