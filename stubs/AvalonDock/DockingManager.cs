@@ -1,7 +1,6 @@
 // Stand-in for AvalonDock's docking manager (Xceed.Wpf.AvalonDock.DockingManager): shows its layout
 // as a grid of panels, each pane a tab control whose tabs follow the pane's contents.
 using System;
-using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -88,6 +87,11 @@ namespace Xceed.Wpf.AvalonDock
                     {
                         var tab = tabs.Items.OfType<TabItem>().FirstOrDefault(t => t.Tag == old);
                         tabs.Items.Remove(tab);
+                        if (Equals(_activeContent, old.Content))
+                        {
+                            var selected = tabs.SelectedItem as TabItem;
+                            ActiveContent = selected != null && selected.Tag is LayoutDocument ? ((LayoutDocument)selected.Tag).Content : null;
+                        }
                         if (old is LayoutDocument)
                             DocumentClosed?.Invoke(this, new DocumentClosedEventArgs((LayoutDocument)old));
                     }
