@@ -9,14 +9,13 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
-using AlroLix.Tools.UndoRedo.Memento;
+using MPModel.Tools.UndoRedo.Memento;
 using LanraRa.Controllers;
 using LanraRa.EventsArgs;
 using LanraRa.Messages;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ViewModels.Mementos;
 using LanraRa.Views.Tools;
-using Alphaleonis.Win32.Filesystem;
 using FileInfo = Alphaleonis.Win32.Filesystem.FileInfo;
 
 namespace LanraRa.ViewModels
@@ -182,7 +181,7 @@ namespace LanraRa.ViewModels
             UndoCommand = new RelayCommand(Undo, CanUndo);
             RedoCommand = new RelayCommand(Redo, CanRedo);
             StopCommand = new RelayCommand(StopScript);
-            StopOnErrorCommand = new RelayCommand(() => StopOnError = StopOnError);
+            StopOnErrorCommand = new RelayCommand(() => StopOnError = !StopOnError);
 
             // Navigation command
             SelectPreviousScriptCommand = new RelayCommand(SelectPreviousCommand);

@@ -41,6 +41,11 @@ namespace MPModel.Resources
         public static string SpyTraceDirectory { get; set; }
 
         /// <summary>
+        /// The folder where the host keeps the layout files of its docking panels.
+        /// </summary>
+        public static string DocPanelsDirectory { get; set; }
+
+        /// <summary>
         /// The file the result of a script run from a remote client is logged to.
         /// </summary>
         public static string LogScriptFilename { get; set; }
