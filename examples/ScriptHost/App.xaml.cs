@@ -25,6 +25,7 @@ namespace ScriptHost
             var folder = AppDomain.CurrentDomain.BaseDirectory;
             CPersistentContext.DocPanelsDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ScriptHost")).FullName;
             CPersistentContext.ScriptDirectory = folder;
+            CPersistentContext.LibraryDirectory = CPersistentContext.DocPanelsDirectory;
 
             var container = new CompositionContainer(new DirectoryCatalog(folder, "LanraRa.dll"));
             container.ComposeParts(this);

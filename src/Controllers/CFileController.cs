@@ -1004,13 +1004,13 @@ namespace LanraRa.Controllers
         public List<KeyValuePair<string, string>> ExportProject(XmlReader reader, string newProjectPath)
         {
             var ret = new List<KeyValuePair<string, string>>();
-            var serializer = new XmlSerializer(typeof(CScriptModel));
-            var model = serializer.Deserialize(reader) as CScriptModel;
+            var serializer = new XmlSerializer(typeof(ScriptState));
+            var model = serializer.Deserialize(reader) as ScriptState;
             if (model != null)
             {
                 string ProjectDirectorypath = newProjectPath + "Script";
                 Directory.CreateDirectory(ProjectDirectorypath);
-                foreach (string relativeOrigPath in model.RelativeFileList)
+                foreach (string relativeOrigPath in model.OpenedFilesList)
                 {
                     string absoluteOrigPath;
                     // A path without ':' is relative and is resolved against the project's

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using MPModel.Tools.UndoRedo.Memento;
@@ -596,7 +596,7 @@ namespace LanraRa.ViewModels
             { return null; }
 
             // The icon key comes from the second-to-last element of Arborescence.
-            var icons = command.Arborescence != null && command.Arborescence.Length>0 ? IconFinder.FindIcon(command.Arborescence[(command.Arborescence.Length) - 2].Trim()) : String.Empty;
+            var icons = command.Arborescence != null && command.Arborescence.Length>1 ? IconFinder.FindIcon(command.Arborescence[(command.Arborescence.Length) - 2].Trim()) : String.Empty;
 
             ScriptCommandViewModel scriptCommandViewModel =
                 AddCommandInScriptNextTo(command, Commands.LastOrDefault(), true, ColorTools.GetCommandGroupBrush(command.Name), (Brush)Application.Current.TryFindResource(icons), isLoadedFile);
