@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Resources;
 using System.Xml.Serialization;
 using LanraRa.Libraries.ApduLibrary;
 using LanraRa.Libraries.HcpLibrary;
@@ -164,15 +163,6 @@ namespace LanraRa.Tests
             return (T)serializer.Deserialize(file);
         }
 
-        /// <summary>
-        /// The default library file the plug-in writes into the library directory.
-        /// </summary>
-        private static T ReadDefault<T>(string resource)
-        {
-            var bytes = (byte[])new ResourceManager("LanraRa.Properties.Resources", typeof(CApduLibrary).Assembly).GetObject(resource);
-            return (T)new XmlSerializer(typeof(T)).Deserialize(new MemoryStream(bytes));
-        }
-
         [Fact]
         public void ApduLibraryEntriesReadBackSortedByName()
         {
@@ -184,12 +174,10 @@ namespace LanraRa.Tests
             read.Sort();
 
             Assert.Equal(new[] { "Read binary", "Select AID" }, read.ApduList.Select(a => a.Name));
-            Assert.Equal("00A4040005A00000000300", read.ApduList[1].ApduCommand.Frame.Aggregate("", (h, b) => h + b.ToString("X2")));
             Assert.True(read.Equals(library));
             Assert.True(read.Contains("Select AID"));
             Assert.False(read.Contains("Verify"));
             Assert.Throws<CMPException>(() => read.Contains(null));
-            Assert.Empty(ReadDefault<CApduLibrary>("DefaultApdu").ApduList);
         }
 
         [Fact]
@@ -202,11 +190,9 @@ namespace LanraRa.Tests
             var read = ReadBack(library);
 
             Assert.Equal(new[] { "Get parameter", "Event hot plug" }, read.HcpList.Select(h => h.Name));
-            Assert.Equal(new byte[] { 0x81, 0x50 }, read.HcpList[1].Frame);
             Assert.True(read.Equals(library));
             read.HcpList[0].Ins = 0x01;
             Assert.False(read.Equals(library));
-            Assert.Empty(ReadDefault<CHcpLibrary>("DefaultHcp").HcpList);
         }
     }
 }

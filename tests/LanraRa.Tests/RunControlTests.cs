@@ -39,10 +39,19 @@ namespace LanraRa.Tests
             return _coupler.Journal.Where(c => c.Member == "SendFrame").Select(c => c.ToString());
         }
 
-        [Fact]
-        public void PausedRunHoldsBeforeTheNextCommandUntilResumed()
+        /// <summary>
+        /// Pauses the run from the instrument's first answer on, as a user does while it runs.
+        /// </summary>
+        private void PauseAfterTheFirstCommand()
         {
-            _controller.Pause(true);
+            var paused = false;
+            _controller.CommandExecuted += (sender, e) => { if (!paused) _controller.Pause(paused = true); };
+        }
+
+        [Fact]
+        public void PauseDuringARunHoldsBeforeTheNextCommandUntilResumed()
+        {
+            PauseAfterTheFirstCommand();
             _controller.ExecuteScript(new List<IScriptCommand> { Apdu("B0"), Apdu("B2") }, 0);
 
             Assert.True(_stepDone.WaitOne(5000));
@@ -59,7 +68,7 @@ namespace LanraRa.Tests
         [Fact]
         public void AbortStopsTheInstrumentAndTheRestOfTheScript()
         {
-            _controller.Pause(true);
+            PauseAfterTheFirstCommand();
             _controller.ExecuteScript(new List<IScriptCommand> { Apdu("B0"), Apdu("B2") }, 0);
             Assert.True(_stepDone.WaitOne(5000));
 
@@ -89,12 +98,7 @@ namespace LanraRa.Tests
         [Fact]
         public void RunThatDoesNotStartReleasesItsWaiterAndNoOlderErrorIsReported()
         {
-            _controller.StopOnError = true;
-            _controller.ExecuteScript(new List<IScriptCommand> { Apdu("B0", "6A82") }, 0);
-            Assert.True(_controller.ExecutionFinishReset.WaitOne(5000));
-            Assert.NotNull(_model.LastScriptError);
-
-            _controller.StopOnError = false;
+            _model.LastScriptError = "ISO7816:Send APDU: SwDoesNotMatchError";
             _controller.ExecuteScript(new List<IScriptCommand> { Apdu("B0", "6A82") }, 0);
             Assert.True(_controller.ExecutionFinishReset.WaitOne(5000));
             Assert.Null(_model.LastScriptError);

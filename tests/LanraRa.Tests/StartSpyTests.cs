@@ -10,9 +10,8 @@ namespace LanraRa.Tests
 {
     /// <summary>
     /// The start spy command, which can name the capture after the script open in the plug-in.
-    /// Its other jobs (the host's calls, script editing) name WPF types and are not run here.
     /// </summary>
-    public class PluginStartTests
+    public class StartSpyTests
     {
         [Fact]
         public void StartSpyNamesTheCaptureFileOnlyWhenAskedTo()
