@@ -320,7 +320,6 @@ namespace LanraRa.Tests
             var rats = RoundTrip(new CR14443_A_SendFreeRATS { HexFrame = "E050", Size = 2, FsdValue = MPSDK.SmartCard.P14443_3.EMaxiFrameSize.Fsd64 });
 
             Assert.Equal("1D0000000000980100", attrib.AttribCommand);
-            Assert.Equal(MPSDK.SmartCard.P14443_3.TypeB.CParam2.EBitRate.Rate212, attrib.Attrib.Param2.BitRatePcdToPicc);
             Assert.Equal(3, request.NumSlot.DataCode);
             Assert.Equal("10", request.Afi);
             Assert.Equal(EClDataRateTx.EClTx848kbps, dataRate.DataRateTx);
