@@ -51,6 +51,18 @@ namespace LanraRa.RI2C
             }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+            {
+                return false;
+            }
+
+            IRI2c iri2c = coupler.GetProtocolInterface(EProtocolInterface.ProtocolI2c) as IRI2c;
+
+            return !(iri2c == null);
+        }
+
         /// <summary>
         /// MouseOver name on editor
         /// </summary>
@@ -115,7 +127,6 @@ namespace LanraRa.RI2C
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, LanraRa.ScriptCommand.Interfaces.INativeCommandParent parent)
         {
             base.ExecuteNative(coupler, args, parent);
-            // A direct cast: a coupler without an I²C interface throws before anything is sent.
             IRI2c iri2c = (IRI2c)coupler.GetProtocolInterface(EProtocolInterface.ProtocolI2c);
 
             // Both buffers are flushed first, and the finally block makes sure Activate still runs

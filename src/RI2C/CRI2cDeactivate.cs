@@ -50,6 +50,18 @@ namespace LanraRa.RI2C
             }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+            {
+                return false;
+            }
+
+            IRI2c iri2c = coupler.GetProtocolInterface(EProtocolInterface.ProtocolI2c) as IRI2c;
+
+            return !(iri2c == null);
+        }
+
         /// <summary>
         /// MouseOver name on editor
         /// </summary>

@@ -124,6 +124,18 @@ namespace LanraRa.RI2C
             get { return string.Empty; }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+            {
+                return false;
+            }
+
+            IRI2c iri2c = coupler.GetProtocolInterface(EProtocolInterface.I2C) as IRI2c;
+
+            return !(iri2c == null);
+        }
+
         public override string ToolTipText
         {
             get { return "Send I²C frame"; }

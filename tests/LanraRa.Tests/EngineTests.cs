@@ -1,7 +1,10 @@
 using System.Linq;
 using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand;
+using LanraRa.ScriptCommand.Measurement;
 using LanraRa.ScriptCommand.Miscellaneous;
+using LanraRa.ScriptCommand.RLlc;
+using LanraRa.ScriptCommand.RSWP;
 using MPSDK.Coupler;
 using MPSDK.Protocol;
 using Xunit;
@@ -45,6 +48,23 @@ namespace LanraRa.Tests
             Assert.True(result.Failed);
             Assert.Contains("ERRSCRIPT_BAD_RETURN_CODE", result.Result);
             Assert.Equal("Delay: ERRSCRIPT_BAD_RETURN_CODE", engine.LastError);
+        }
+
+        [Fact]
+        public void CommandsOfALayerTheInstrumentDoesNotOfferAreRefused()
+        {
+            var coupler = new CCoupler("MP65", EProtocolInterface.R7816);
+            Instrument.Connect(coupler);
+
+            var llc = Instrument.Run(new CRLlcActivate(), coupler, out _);
+            var swp = Instrument.Run(new CRSwpActivate(), coupler, out _);
+            var voltage = Instrument.Run(new CVoltageMeasureOnePin(), coupler, out _);
+
+            Assert.Contains("Command LLC:Activate not valid for the MP65 coupler", llc.Result);
+            Assert.Contains("Command SWP:Activate not valid for the MP65 coupler", swp.Result);
+            Assert.Contains("Command Measurement:Static Voltage Measure not valid for the MP65 coupler", voltage.Result);
+            Assert.True(llc.Failed && swp.Failed && voltage.Failed);
+            Assert.Empty(coupler.Journal);
         }
     }
 }

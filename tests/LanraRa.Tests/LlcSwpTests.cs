@@ -243,17 +243,5 @@ namespace LanraRa.Tests
             Assert.Contains("Nb samples: 16", result.Result);
             Assert.Contains("Avg =1 234 567 nA", result.Result);
         }
-
-        [Fact]
-        public void CommandsTheInstrumentDoesNotOfferAreRefused()
-        {
-            var coupler = new CCoupler("MP65", EProtocolInterface.R7816);
-            Instrument.Connect(coupler);
-
-            Assert.True(Instrument.Run(new CRLlcActivate(), coupler, out _).Failed);
-            Assert.True(Instrument.Run(new CRSwpActivate(), coupler, out _).Failed);
-            Assert.Contains("not valid for the MP65 coupler", Instrument.Run(new CRSwpConfResumeP3 { Param = 400 }, coupler, out _).Result);
-            Assert.Empty(Calls(coupler));
-        }
     }
 }

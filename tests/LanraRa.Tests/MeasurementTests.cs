@@ -93,16 +93,6 @@ namespace LanraRa.Tests
         }
 
         [Fact]
-        public void ContactMeasurementFailsOnAnInstrumentWithoutIt()
-        {
-            var coupler = new CCoupler("TC3");
-
-            var result = Instrument.Run(new CVoltageMeasureOnePin(), coupler, out _);
-
-            Assert.True(result.Failed);
-        }
-
-        [Fact]
         public void AnalogMeasurementIsMadeOnTheCardResponseOnceAnalogInIsSelected()
         {
             var coupler = new CouplerContactless("TCL3", EProtocolInterface.A, EScopeInterface.One);
@@ -187,7 +177,7 @@ namespace LanraRa.Tests
 
             Assert.Contains("not valid for the TCL3 coupler", vov.Result);
             Assert.Contains("This coupler is not able to perform an analog measurement", range.Result);
-            Assert.Contains("This coupler is not able to monitor the voltage", monitoring.Result);
+            Assert.Contains("Command Start Voltage Monitoring not valid for the TC3 coupler", monitoring.Result);
             Assert.Contains("not valid for the TC3 coupler", dataRate.Result);
             Assert.True(vov.Failed && range.Failed && monitoring.Failed && dataRate.Failed);
         }

@@ -13,6 +13,8 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.Miscellaneous;
 using LanraRa.ScriptCommand.R14443;
 using LanraRa.ScriptCommand.R7816;
+using LanraRa.ScriptCommand.RLlc;
+using LanraRa.ScriptCommand.RSWP;
 using MPSDK.Coupler;
 using MPSDK.Protocol;
 using Xunit;
@@ -153,15 +155,18 @@ namespace LanraRa.Tests
             var palette = new CCommandChoiceController(model);
             // The palette made once from every command of the plug-in (a scan of the assembly, which
             // Mono cannot load whole) is filtered again for each instrument connected.
-            var made = new List<IScriptCommand> { new CRTempo(), new CR14443_PowerOn(), new CR7816SendApdu(), new CComment() };
+            var made = new List<IScriptCommand> { new CRTempo(), new CR14443_PowerOn(), new CR7816SendApdu(), new CComment(), new CRLlcActivate(), new CRSwpActivate() };
             typeof(CCommandChoiceController).GetField("_allCommands", Private).SetValue(palette, made);
 
             palette.ChangeCoupler(new CCoupler("TC3", EProtocolInterface.R7816));
-            var offered = model.AvailableCommandList.Select(c => c.CommandType).ToList();
+            var iso7816 = model.AvailableCommandList.Select(c => c.CommandType).ToList();
+            palette.ChangeCoupler(new CCoupler("TC3", EProtocolInterface.RLlc));
+            var llc = model.AvailableCommandList.Select(c => c.CommandType).ToList();
             palette.ChangeCoupler(null);
 
-            // In the palette's order: ISO7816 before Miscellaneous.
-            Assert.Equal(new[] { typeof(CR7816SendApdu), typeof(CComment), typeof(CRTempo) }, offered);
+            // In the palette's order: ISO7816 or LLC before Miscellaneous.
+            Assert.Equal(new[] { typeof(CR7816SendApdu), typeof(CComment), typeof(CRTempo) }, iso7816);
+            Assert.Equal(new[] { typeof(CRLlcActivate), typeof(CComment), typeof(CRTempo) }, llc);
             Assert.Empty(model.AvailableCommandList);
         }
     }

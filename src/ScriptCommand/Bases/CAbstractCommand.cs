@@ -721,13 +721,7 @@ namespace LanraRa.ScriptCommand.Bases
             CPersistentContext.NativeLastClTypeVar = EClCardType.PICOPASS.Name();
         }
 
-        /// <summary>
-        /// A command without a condition of its own runs on any connected coupler.
-        /// </summary>
-        public virtual bool Exists(ICoupler coupler)
-        {
-            return coupler != null;
-        }
+        public abstract bool Exists(ICoupler coupler);
 
         protected void AddResultMultipleLines(string response)
         {

@@ -39,6 +39,14 @@ namespace LanraRa.ScriptCommand.Measurement
             get { return string.Empty; }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var scope = coupler.GetScopeInterface(EScopeInterface.CurrentMeasure) as ILowFreqMeasureCurrent;
+            return scope != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Current Measure (to use after a Start Current Measure)"; }

@@ -155,6 +155,14 @@ namespace LanraRa.ScriptCommand.Measurement
         }
 
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var scope = coupler.GetScopeInterface(EScopeInterface.CurrentMeasure) as ILowFreqMeasureCurrent;
+            return scope != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Current Measure (1 Measure)"; }

@@ -396,6 +396,14 @@ namespace LanraRa.ScriptCommand.Measurement
         }
 
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var scope = coupler.GetScopeInterface(EScopeInterface.LowFreqMeasureCurrent) as ILowFreqMeasureCurrent;
+            return scope != null;
+        }
+
         /// <summary>
         /// Gets the tool tip text.
         /// </summary>
@@ -471,8 +479,6 @@ namespace LanraRa.ScriptCommand.Measurement
                 // A count of 0 leaves the trigger value unchanged.
                 startTrigger |= (uint)StartingChar;
             }
-            // A direct cast, so a coupler that does not provide this interface throws
-            // InvalidCastException, and a null result throws at StartMeasure.
             var dynamicCurrentMeasure = (ILowFreqMeasureCurrent)coupler.GetScopeInterface(EScopeInterface.LowFreqMeasureCurrent);
             dynamicCurrentMeasure.StartMeasure(SelectedPin, CurrentRange, startTrigger, DelayUs, NbSamples, PeriodUs);
         }

@@ -144,6 +144,14 @@ namespace LanraRa.ScriptCommand.Measurement
 			get { return string.Empty; }
 		}
 
+		public override bool Exists(ICoupler coupler)
+		{
+			if (coupler == null)
+				return false;
+			var scope = coupler.GetScopeInterface(EScopeInterface.LowFreqMeasureCurrent) as ILowFreqMeasureCurrent;
+			return scope != null;
+		}
+
 		/// <summary>
 		/// Gets the tool tip text.
 		/// </summary>

@@ -50,6 +50,14 @@ namespace LanraRa.ScriptCommand.Measurement
 			get { return string.Empty; }
 		}
 
+		public override bool Exists(ICoupler coupler)
+		{
+			if (coupler == null)
+				return false;
+			var scope = coupler.GetScopeInterface(EScopeInterface.LowFreqMeasureVoltage) as ILowFreqMeasureVoltage;
+			return scope != null;
+		}
+
 		/// <summary>
 		/// Gets the tool tip text.
 		/// </summary>

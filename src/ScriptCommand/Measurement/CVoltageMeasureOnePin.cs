@@ -108,6 +108,14 @@ namespace LanraRa.ScriptCommand.Measurement
 			field.DefaultValue = SelectedPin.GetDisplayName();
 		}
 
+		public override bool Exists(ICoupler coupler)
+		{
+			if (coupler == null)
+				return false;
+			var scope = coupler.GetScopeInterface(EScopeInterface.LowFreqMeasureVoltage) as ILowFreqMeasureVoltage;
+			return scope != null;
+		}
+
 		/// <summary>
 		/// Gets the tool tip text.
 		/// </summary>
@@ -157,7 +165,6 @@ namespace LanraRa.ScriptCommand.Measurement
 		{
 			base.ExecuteNative(coupler, args, parent);
 
-			// A direct cast, so an unsupported interface throws here.
 			var effectsScope = (ILowFreqMeasureVoltage)coupler.GetScopeInterface(EScopeInterface.LowFreqMeasureVoltage);
 			var vcc = effectsScope.GetVoltage(_selectedPin);
 			// Shown as mV with digit grouping, for example 3300 becomes "3 300 mV".

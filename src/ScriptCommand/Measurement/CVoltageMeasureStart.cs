@@ -352,6 +352,14 @@ namespace LanraRa.ScriptCommand.Measurement
             get { return string.Empty; }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var scope = coupler.GetScopeInterface(EScopeInterface.LowFreq_MeasureVoltage) as ILowFreqMeasureVoltage;
+            return scope != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Start voltage measure"; }
@@ -398,8 +406,6 @@ namespace LanraRa.ScriptCommand.Measurement
             if (StartingChar != 0)
                 typeTrigger = typeTrigger | (uint)StartingChar;
 
-            // A direct cast, so a coupler without a voltage scope interface causes a
-            // NullReferenceException at StartMeasure.
             ILowFreqMeasureVoltage voltageMeasure = (ILowFreqMeasureVoltage)coupler.GetScopeInterface(EScopeInterface.LowFreq_MeasureVoltage);
             voltageMeasure.StartMeasure(SelectedPin, typeTrigger, DelayUs, NbSamples, PeriodUs);
         }

@@ -101,6 +101,11 @@ namespace LanraRa.ScriptCommand.Miscellaneous
                 };
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            return coupler != null;
+        }
+
         /// <summary>
         /// Gets tool tip
         /// </summary>

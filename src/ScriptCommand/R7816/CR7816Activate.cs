@@ -80,6 +80,13 @@ namespace LanraRa.ScriptCommand.R7816
             }
         }
 
+        public override bool Exists(MPSDK.ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.PROTOCOL7816) as IR7816;
+            return p1 != null;
+        }
+
         public override string ToolTipText
         {
             get

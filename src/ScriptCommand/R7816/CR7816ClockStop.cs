@@ -168,6 +168,13 @@ namespace LanraRa.ScriptCommand.R7816
             get { return string.Empty; }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.EPI_R7816_LL) as IR7816Ll;
+            return p1 != null;
+        }
+
         #endregion Command Public Attributes of IScriptCommand
 
         #region Methods

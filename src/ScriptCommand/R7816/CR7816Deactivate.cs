@@ -43,6 +43,13 @@ namespace LanraRa.ScriptCommand.R7816
             get { return string.Empty; }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.EPI_R7816) as IR7816;
+            return p1 != null;
+        }
+
         #endregion Command Public Attributes of IScriptCommand
 
         #region Command Public IScriptCommand
@@ -86,8 +93,6 @@ namespace LanraRa.ScriptCommand.R7816
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
         {
             base.ExecuteNative(coupler, args, parent);
-            // This cast throws if the coupler returns no IR7816 interface, because no Exists check
-            // guards this command.
             var p1 = (IR7816)coupler.GetProtocolInterface(EProtocolInterface.EPI_R7816);
             p1.Deactivate();
         }

@@ -43,6 +43,13 @@ namespace LanraRa.ScriptCommand.R7816
             get { return string.Empty; }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.EPI_R7816) as IR7816;
+            return p1 != null;
+        }
+
         #endregion Command Public Attributes of IScriptCommand
 
         #region Command Public IScriptCommand
@@ -80,8 +87,7 @@ namespace LanraRa.ScriptCommand.R7816
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, INativeCommandParent parent)
         {
             base.ExecuteNative(coupler, args, parent);
-            // This uses the same IR7816 interface as full deactivation, and the cast throws if the
-            // coupler does not provide it.
+            // This uses the same IR7816 interface as full deactivation.
             var p1 = (IR7816)coupler.GetProtocolInterface(EProtocolInterface.EPI_R7816);
             p1.IsoDeactivate();
         }

@@ -100,6 +100,14 @@ namespace LanraRa.ScriptCommand.R7816
                                this) { Unit = CMeasureUnitValues.Etu }
                        };
         }
+
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816Ll) as IR7816Ll;
+            return p1 != null;
+        }
+
         /// <summary>
         ///   Gets the tool tip text that describes the menu name.
         /// </summary>

@@ -88,6 +88,14 @@ namespace LanraRa.ScriptCommand.R7816
                            new NumericUpDownField("Initial Etu Width ", "Set the initial etu when getting ATR", PropertyHelper<CR7816LlEtuWidthATR>.GetProperty(t => t.EtuWidth), FieldType.NumericUpDown, 0, int.MaxValue, this) { Unit = CMeasureUnitValues.Etu }
                        };
         }
+
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816Ll) as IR7816Ll;
+            return p1 != null;
+        }
+
         /// <summary>
         ///   Gets the tool tip text that describes the menu name.
         /// </summary>

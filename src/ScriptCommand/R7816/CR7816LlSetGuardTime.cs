@@ -124,6 +124,13 @@ namespace LanraRa.ScriptCommand.R7816
             return field;
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816Ll) as IR7816Ll;
+            return p1 != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Set GuardTime"; }

@@ -139,6 +139,13 @@ namespace LanraRa.ScriptCommand.R7816
             _wwtField.Enable = !InfiniteTimeout;
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816Ll) as IR7816Ll;
+            return p1 != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Set Work Waiting Time"; }

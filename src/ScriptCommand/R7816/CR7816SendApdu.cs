@@ -431,6 +431,13 @@ namespace LanraRa.ScriptCommand.R7816
 
         #region Overrides CAbstractCommand
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816) as IR7816;
+            return p1 != null;
+        }
+
         public override String ToolTipText
         {
             get { return "Send an C-APDU and receive a R-APDU."; }

@@ -230,6 +230,14 @@ namespace LanraRa.ScriptCommand.R7816
 
         private NumericUpDownField _numericUpDownField;
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816) as IR7816;
+            var p2 = coupler.GetProtocolInterface(EProtocolInterface.R7816Ll) as IR7816Ll;
+            return p1 != null && p2 != null;
+        }
+
         public override string ToolTipText { get { return "Send Receive"; } }
 
         public override string DescriptionText

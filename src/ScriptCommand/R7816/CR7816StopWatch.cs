@@ -110,6 +110,13 @@ namespace LanraRa.ScriptCommand.R7816
 			return sret;
 		}
 
+		public override bool Exists(ICoupler coupler)
+		{
+			if (coupler == null) return false;
+			var p1 = coupler.GetProtocolInterface(EProtocolInterface.Interface_ISO7816Ll) as IR7816Ll;
+			return p1 != null;
+		}
+
 		/// <summary>
 		///     Renvoi la description de la fonction
 		/// </summary>

@@ -202,6 +202,18 @@ namespace LanraRa.ScriptCommand.RI2C
             return cloned;
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+            {
+                return false;
+            }
+
+            IRI2c iri2c = coupler.GetProtocolInterface(EProtocolInterface.cCRi2c) as IRI2c;
+
+            return !(iri2c == null);
+        }
+
         public override string ToolTipText
         {
             get { return "Anti tearing"; }

@@ -39,6 +39,14 @@ namespace LanraRa.ScriptCommand.RLlc
             get { return string.Empty; }
         }
 
+        public override bool Exists(MPSDK.ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.PROT_RLLC) as IRLlc;
+            return protocol != null;
+        }
+
         public override string ToolTipText
         {
             get { return  "Deactivate LLC communication protocol."; }

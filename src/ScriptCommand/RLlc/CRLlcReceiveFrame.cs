@@ -99,6 +99,14 @@ namespace LanraRa.ScriptCommand.RLlc
             }
         }
 
+        public override bool Exists(MPSDK.ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.PROT_RLLC) as IRLlc;
+            return protocol != null;
+        }
+
         [XmlIgnore]
         public override string ToolTipText
         {

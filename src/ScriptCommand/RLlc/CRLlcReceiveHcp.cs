@@ -342,6 +342,14 @@ namespace LanraRa.ScriptCommand.RLlc
             }
         }
 
+        public override bool Exists(MPSDK.ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.PROT_RLLC) as IRLlc;
+            return protocol != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Wait for a HCI frame."; }

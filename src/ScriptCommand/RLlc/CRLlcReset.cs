@@ -233,6 +233,14 @@ namespace LanraRa.ScriptCommand.RLlc
             }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.LLC) as IRLlc;
+            return protocol != null;
+        }
+
         [XmlIgnore]
         public override string ToolTipText
         {

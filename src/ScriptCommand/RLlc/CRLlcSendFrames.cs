@@ -384,6 +384,14 @@ namespace LanraRa.ScriptCommand.RLlc
             }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.RLlc) as IRLlc;
+            return protocol != null;
+        }
+
         /// <summary>
         /// Gets the tool tip text
         /// </summary>

@@ -127,6 +127,14 @@ namespace LanraRa.ScriptCommand.RPinControl
 
         #endregion pinStates
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.PIN) as IRAsynchronous;
+            return protocol != null;
+        }
+
         [XmlIgnore]
         public override string ToolTipText
         {

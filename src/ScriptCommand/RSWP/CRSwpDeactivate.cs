@@ -51,6 +51,17 @@ namespace LanraRa.ScriptCommand.RSWP
 
         #region IScriptCommand Members
         
+        #region Exists
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.SWP) as IRSwp;
+            return protocol != null;
+        }
+
+        #endregion
+
         #region ToolTipText
 
         public override string ToolTipText

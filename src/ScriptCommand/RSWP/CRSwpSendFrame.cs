@@ -108,6 +108,17 @@ namespace LanraRa.ScriptCommand.RSWP
         }
         #endregion
 
+        #region Exists
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.SWP) as IRSwp;
+            return protocol != null;
+        }
+
+        #endregion
+
         #region ToolTipText
 
         public override string ToolTipText

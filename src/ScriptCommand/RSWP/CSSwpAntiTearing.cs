@@ -84,6 +84,13 @@ namespace LanraRa.ScriptCommand.RSWP {
             }
         }
 
+        public override bool Exists( MPSDK.ICoupler coupler ) {
+            if( coupler == null )
+                return false;
+            var protocol = coupler.GetProtocolInterface( EProtocolInterface.Swp ) as IRSwp;
+            return protocol != null;
+        }
+
         /// <summary>
         /// <see cref="ICommand.ToolTipText"/>
         /// </summary>

@@ -125,6 +125,13 @@ namespace LanraRa.ScriptCommand.RSpi
             return propertyFields;
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (null == coupler) return false;
+            var rspi = coupler.GetProtocolInterface(EProtocolInterface.CouplerCVCom_RSPI) as IRSpi;
+            return rspi != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Receive SPI frame"; }

@@ -115,6 +115,14 @@ However, enabling this measurement with a minimum value of Step may lead to some
             };
         }
         
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var scope = coupler.GetScopeInterface(MPSDK.Scope.EScopeInterface.TCL3Burst) as TCL3BurstClMeasure;
+            return scope != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Start the monitoring of the voltage present on the “ANALOG IN” input."; }

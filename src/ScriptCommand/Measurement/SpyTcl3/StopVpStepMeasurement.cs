@@ -53,6 +53,14 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
         }
 
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var scope = coupler.GetScopeInterface(MPSDK.Scope.EScopeInterface.TCL3Burst) as TCL3BurstClMeasure;
+            return scope != null;
+        }
+
         public override string ToolTipText
         {
             get

@@ -125,6 +125,13 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 			return sret;
 		}
 
+		public override bool Exists(ICoupler coupler)
+		{
+			if (coupler == null) return false;
+			var p1 = coupler.GetProtocolInterface(EProtocolInterface.Interface_ISO7816) as IR7816;
+			return p1 != null;
+		}
+
 		/// <summary>
 		///     Renvoi la description de la fonction
 		/// </summary>

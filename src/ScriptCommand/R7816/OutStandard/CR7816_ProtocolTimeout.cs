@@ -71,6 +71,13 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 
     private readonly string[] m_arborescence = new string[] { "ISO7816", "Configure", "Protocol Timeout" };
 
+    public override bool Exists(ICoupler coupler)
+    {
+      if (coupler == null) return false;
+      var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816) as IR7816;
+      return p1 != null;
+    }
+
     public override string ToolTipText
     {
       get { return "Protocol Timeout"; }

@@ -95,6 +95,13 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 
     private readonly string[] _arborescence = new string[] { "ISO7816", "Configure", "RGT" };
 
+    public override bool Exists(ICoupler coupler)
+    {
+      if (coupler == null) return false;
+      var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816) as IR7816;
+      return p1 != null;
+    }
+
     public override string ToolTipText
     {
       get { return "RGT"; }

@@ -102,6 +102,13 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
              };
     }
 
+    public override bool Exists(ICoupler coupler)
+    {
+      if (coupler == null) return false;
+      var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816) as IR7816;
+      return p1 != null;
+    }
+
     public override string ToolTipText
     {
       get { return "Sim ATR"; }

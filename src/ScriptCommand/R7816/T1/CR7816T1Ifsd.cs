@@ -75,6 +75,13 @@ namespace LanraRa.ScriptCommand.R7816.T1
             };
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null) return false;
+            var p1 = coupler.GetProtocolInterface(EProtocolInterface.R7816LLInterface) as IR7816Ll;
+            return p1 != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Change the Information Field Size for the interface Device. "; }

@@ -306,6 +306,14 @@ namespace LanraRa.ScriptCommand.RLlc.LLCConcurrentIO
             get { return String.Empty; }
         }
 
+        public override bool Exists(MPSDK.ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.Llc) as IRLlc;
+            return protocol != null;
+        }
+
         /// <summary>
         /// Tooltip
         /// </summary>

@@ -63,6 +63,14 @@ namespace LanraRa.ScriptCommand.RLlc.SHDLCConfigure
             get { return String.Empty; }
         }
 
+        public override bool Exists(MPSDK.ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(MPSDK.Protocol.EProtocolInterface.Llc) as MPSDK.Protocol.IRLlc;
+            return protocol != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Ack Time"; }

@@ -171,6 +171,14 @@ namespace LanraRa.ScriptCommand.RSWP.Configure
             _timeField.MaxValue = MaxTime;
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.Swp) as IRSwp;
+            return protocol != null;
+        }
+
         public override String ToolTipText
         {
             get

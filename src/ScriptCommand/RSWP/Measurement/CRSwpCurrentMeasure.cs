@@ -47,6 +47,13 @@ namespace LanraRa.ScriptCommand.RSWP.Measurement {
             }
         }
 
+        public override bool Exists( MPSDK.ICoupler coupler ) {
+            if( coupler == null )
+                return false;
+            var scope = coupler.GetScopeInterface( EScopeInterface.SwpLowFrequencyMeasure ) as ILowFreqMeasureSwpCurrent;
+            return scope != null;
+        }
+
         /// <summary>
         /// <see cref="ICommand.ToolTipText"/>
         /// </summary>

@@ -294,6 +294,14 @@ namespace LanraRa.ScriptCommand.RSWP.SWPConcurrentIO
 
 		}
 
+		public override bool Exists(MPSDK.ICoupler coupler)
+		{
+			if (coupler == null)
+				return false;
+			var protocol = coupler.GetProtocolInterface(EProtocolInterface.Swp) as IRSwp;
+			return protocol != null;
+		}
+
 		/// <summary>
 		/// <see cref="ICommand.ToolTipText"/>
 		/// </summary>

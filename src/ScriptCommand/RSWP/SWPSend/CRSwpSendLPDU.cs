@@ -112,6 +112,14 @@ namespace LanraRa.ScriptCommand.RSWP.SWPSend
             get { return string.Empty; }
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.RSWP) as IRSwp;
+            return protocol != null;
+        }
+
         public override string ToolTipText
         {
             get { return "Send a LPDU frame"; }

@@ -141,6 +141,14 @@ namespace LanraRa.ScriptCommand.RSWP.SWPSend
             } 
 	    }
 
+        public override bool Exists(MPSDK.ICoupler coupler)
+        {
+            if (coupler == null)
+                return false;
+            var protocol = coupler.GetProtocolInterface(EProtocolInterface.RSWP) as IRSwp;
+            return protocol != null;
+        }
+
         public override String ToolTipText
         {
             get { return "Send a Unnumbered frame"; }

@@ -77,6 +77,17 @@ namespace LanraRa.ScriptCommand.RUsb.ISO7816
 
         #endregion
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+            {
+                return false;
+            }
+
+            IRUsb usb = coupler.GetProtocolInterface(EProtocolInterface.Usb) as IRUsb;
+            return !(usb == null);
+        }
+
         #region IDescribable Members
 
         public override string ToolTipText
@@ -138,7 +149,6 @@ namespace LanraRa.ScriptCommand.RUsb.ISO7816
         {
             base.ExecuteNative(coupler, args, parent);
 
-            // Direct cast: a coupler without a USB interface fails here rather than being skipped.
             IRUsb lUsbProtocol = (IRUsb) coupler.GetProtocolInterface(EProtocolInterface.Usb);
 
             // Applied to the link setting and used at the next device enumeration, not

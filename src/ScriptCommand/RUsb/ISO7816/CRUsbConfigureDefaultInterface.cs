@@ -90,6 +90,17 @@ namespace LanraRa.ScriptCommand.RUsb.ISO7816
             return lProperties;
         }
 
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+            {
+                return false;
+            }
+
+            IRUsb usb = coupler.GetProtocolInterface(EProtocolInterface.Usb) as IRUsb;
+            return !(usb == null);
+        }
+
         #region IDescribable Members
 
         public override string ToolTipText
@@ -140,7 +151,6 @@ namespace LanraRa.ScriptCommand.RUsb.ISO7816
         {
             base.ExecuteNative(coupler, args, parent);
 
-            // Direct cast: a coupler without a USB interface fails here rather than being skipped.
             IRUsb lUsbProtocol = (IRUsb)coupler.GetProtocolInterface(EProtocolInterface.Usb);
 
             // Stored on the link and applied when the device next enumerates.

@@ -72,6 +72,17 @@ namespace LanraRa.ScriptCommand.RUsb.USBConfigure
             [XmlIgnore]
             public override string OutParameter { get { return string.Empty; } }
 
+            public override bool Exists(ICoupler coupler)
+            {
+                if (coupler == null)
+                {
+                    return false;
+                }
+
+                IRUsbLl usbll = coupler.GetProtocolInterface(EProtocolInterface.RUsbLl) as IRUsbLl;
+                return !(usbll == null);
+            }
+
             public override string ToolTipText { get { return "USB Retry Number"; } }
             public override string DescriptionText { get { return "Set the maximum retry number of USB packets"; } }
             public override string[] Arborescence { get { return _arborescence; } }
@@ -147,6 +158,18 @@ namespace LanraRa.ScriptCommand.RUsb.USBConfigure
         public override string InParameter { get { return "USB Timeout: " + Param; } }
         [XmlIgnore]
         public override string OutParameter { get { return string.Empty; } }
+
+        public override bool Exists(ICoupler coupler)
+        {
+            if (coupler == null)
+            {
+                return false;
+            }
+
+            IRUsbLl usbll = coupler.GetProtocolInterface(EProtocolInterface.RUsbLl) as IRUsbLl;
+            return !(usbll == null);
+        }
+
         public override string ToolTipText { get { return "USB Timeout"; } }
         public override string DescriptionText { get { return "Set the maximum duration for NACK packets reception."; } }
         public override string[] Arborescence { get { return _arborescence; } }
