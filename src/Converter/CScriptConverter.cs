@@ -464,7 +464,11 @@ namespace LanraRa.Converter
                                 writer.WriteValue(value);
                             }
                             else
+                            {
+                                // A missing key is only logged, and the value is skipped.
                                 GenerateLog(" Unknown parameter \"" + parameter + "\" in command \"" + apdu + "\"");
+                                continue;
+                            }
 
                             writer.WriteEndElement();
                         }
@@ -1731,9 +1735,10 @@ namespace LanraRa.Converter
                                 GenerateLog(" Unknown parameter \"" + parameter + "\" in command \"" + cmdAttribute + "\"");
                         }
                     }
-                    // These three closes pair with the wrapper label, the command-name element and
-                    // the Command element opened above.
-                    writer.WriteEndElement();
+                    // These closes pair with the wrapper label, when one was opened, the
+                    // command-name element and the Command element opened above.
+                    if (commandLabel != null)
+                        writer.WriteEndElement();
                     writer.WriteEndElement();
                     writer.WriteEndElement();
                     isOk = isOk;

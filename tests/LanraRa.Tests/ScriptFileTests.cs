@@ -13,8 +13,10 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.Miscellaneous;
 using LanraRa.ScriptCommand.R14443;
 using LanraRa.ScriptCommand.R7816;
+using LanraRa.ScriptCommand.Sequencer.Contact;
 using MPSDK.Coupler;
 using MPSDK.Protocol;
+using MPSDK.Protocol.Sequencer;
 using Xunit;
 
 namespace LanraRa.Tests
@@ -103,35 +105,76 @@ namespace LanraRa.Tests
             Assert.DoesNotContain(log, line => line.Contains("no type") || line.Contains("not a command"));
         }
 
-        [Fact]
-        public void StimLinesAreConvertedIntoCommandsAndUnknownOnesIntoComments()
+        /// <summary>
+        /// The text of a converted file: each legacy line (a LINE of a .stim file, or a SEQU of a
+        /// .seq file) written as a Command element by the converter's step for it. Reading and
+        /// writing the files goes through AlphaFS, so the lines are driven one by one.
+        /// </summary>
+        private static string ConvertLines(string legacy, string line, string convertStep, params object[] more)
         {
-            const string stim = "<MPSCOPE><LINE_ORDERS>" +
-                                "<LINE CMD=\"Apdu\" HEADER=\"00A40400h\" LC=\"02h\" LCDATA=\"3F00h\" SW=\"9000h\" RETCODE=\"0\"/>" +
-                                "<LINE CMD=\"PowerOn\" COMMENT=\"1\"/>" +
-                                "<LINE CMD=\"Teleport\"/>" +
-                                "</LINE_ORDERS></MPSCOPE>";
             var converter = typeof(CScriptConverter).GetProperty("Instance", Private).GetValue(null);
             typeof(CScriptConverter).GetField("_logBuilder", Private).SetValue(converter, new StringBuilder());
-            var convertCommand = typeof(CScriptConverter).GetMethod("ConvertCommand", Private);
             var output = new StringBuilder();
-
             using (var writer = XmlWriter.Create(output, new XmlWriterSettings { ConformanceLevel = ConformanceLevel.Fragment }))
             {
-                var reader = XmlReader.Create(new StringReader(stim));
-                reader.ReadToFollowing("LINE");
+                writer.WriteStartElement("LanraRa");
+                var reader = XmlReader.Create(new StringReader(legacy));
+                reader.ReadToFollowing(line);
                 do
                 {
-                    convertCommand.Invoke(converter, new object[] { reader, writer, null, null });
+                    typeof(CScriptConverter).GetMethod(convertStep, Private).Invoke(converter, new object[] { reader, writer, null, null }.Concat(more).ToArray());
                 }
-                while (reader.ReadToNextSibling("LINE"));
+                while (reader.ReadToNextSibling(line));
+                writer.WriteEndElement();
             }
+            return output.ToString();
+        }
 
-            Assert.Equal("<Command Type=\"Apdu2\"><Apdu2><ExpectedReturnCode>0</ExpectedReturnCode><Frame>00A40400023F00</Frame><SW>9000</SW></Apdu2></Command>" +
-                         "<Command Type=\"PowerOn\"><PowerOn><Commented>true</Commented></PowerOn></Command>" +
-                         "<Command Type=\"MPManager.LanraRa.ScriptCommand.CComment\"><CComment><Comment>Unknown command : Teleport</Comment></CComment></Command>",
-                         output.ToString());
+        [Fact]
+        public void ConvertedStimRunsAsTheProjectsCommandsAndUnknownLinesAsComments()
+        {
+            var coupler = new CCoupler("TC3", EProtocolInterface.R7816, EProtocolInterface.R14443_TypeA) { CouplerNumber = 7 };
+            Instrument.Connect(coupler);
+            const string stim = "<MPSCOPE><LINE_ORDERS>" +
+                                "<LINE CMD=\"Apdu\" HEADER=\"00A40400h\" LC=\"02h\" LCDATA=\"3F00h\" SW=\"9000h\" RETCODE=\"0\"/>" +
+                                "<LINE CMD=\"RCMD\" REMOTECMD=\"RESET CPL\" CPL=\"7\" REPREMOTE=\"0 RESET 7\"/>" +
+                                "<LINE CMD=\"ExchangeCommand\" COMMAND=\"5000\" LNG=\"4\"/>" +
+                                "<LINE CMD=\"Teleport\"/>" +
+                                "</LINE_ORDERS></MPSCOPE>";
+
+            var log = RunScriptText(ConvertLines(stim, "LINE", "ConvertCommand"), coupler);
+
+            Assert.Equal(new[] { "SendFrame(00A40400023F0000)", "SendCommand(RESET 7)", "ExchangeCommand(16, 5000)" },
+                         coupler.Journal.Where(c => c.Member == "SendFrame" || c.Member == "SendCommand" || c.Member == "ExchangeCommand").Select(c => c.ToString()));
+            Assert.DoesNotContain(log, line => line.Contains("Mismatch") || line.Contains("WrongStatusWord"));
+            Assert.Contains(log, line => line.Contains("Unknown command : Teleport"));
             Assert.Contains("Warning : unknown command \"Teleport\" while loading file", CScriptConverter.GetLog());
+            Assert.Contains("Unknown parameter \"CPL\" in command \"RCMD\"", CScriptConverter.GetLog());
+        }
+
+        [Fact]
+        public void ConvertedSeqFillsTheOpenSequenceWithItsActions()
+        {
+            var coupler = new CCoupler("TC3", EProtocolInterface.Sequencer);
+            foreach (var action in new[] { ESeqAction.ActivationCold, ESeqAction.PARAM_VCC, ESeqAction.ExchgSendIsoData, ESeqAction.MEASURE_BURST, ESeqAction.DecativationAction })
+                ((CContactSequencer)coupler.GetProtocolInterface(EProtocolInterface.Sequencer)).AvailableCommands.Add(action);
+            Instrument.Connect(coupler);
+            CPersistentContext.NativeSequenceId = null;
+            const string seq = "<MPSCOPE><SEQU_ORDERS>" +
+                               "<SEQU VALUE=\"ACTIVATION COLD 500 2\"/><SEQU VALUE=\"PARAMETER VCC 3000\"/>" +
+                               "<SEQU VALUE=\"EXCHG SEND 00A4040000\"/><SEQU VALUE=\"MEASURE BURST\"/>" +
+                               "<SEQU VALUE=\"DEACTIVATION 100 200 300\"/><SEQU VALUE=\"TELEPORT 1\"/>" +
+                               "</SEQU_ORDERS></MPSCOPE>";
+            Instrument.Run(new COpenSequence(), coupler, out _);
+
+            var log = RunScriptText(ConvertLines(seq, "SEQU", "ConvertSequencerCommand", 0), coupler);
+
+            Assert.Equal(new[] { "ACTIVATION_COLD Tb=500 NbAdditionalClockCycle=2", "VCC ParameterValue=3000", "EXCHG_SEND Characters=00A4040000",
+                                 "MEASURE_BURST Pin=VCC Range=CURRENT_RANGE_1A PinVoltage=VCC EnablePeriod=False Period=20 EnableSampleCount=False SampleCount=BURST_256K_SAMPLES",
+                                 "DEACTIVATION RstToClk=100 ClkToVpp=200 IoToVcc=300" },
+                         coupler.Journal.Where(c => c.Member == "AddToSequence").Select(c => c.Arguments[1]));
+            Assert.Contains(log, line => line.Contains("Unknown command : TELEPORT"));
+            Assert.Contains("Warning : unknown command \"TELEPORT\" while loading file", CScriptConverter.GetLog());
         }
 
         [Fact]

@@ -51,20 +51,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Activation&lt;/Title&gt;
-        ///      &lt;Type&gt;Cold Boot&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string ACTIVATIONCOLD {
-            get {
-                return ResourceManager.GetString("ACTIVATIONCOLD", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Cold Boot.
+        ///   Recherche une chaîne localisée semblable à Tb.
         /// </summary>
         internal static string ACTIVATIONCOLD_0 {
             get {
@@ -73,7 +60,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Cold Boot Activation.
+        ///   Recherche une chaîne localisée semblable à NbAdditionalClockCycle.
         /// </summary>
         internal static string ACTIVATIONCOLD_1 {
             get {
@@ -82,7 +69,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqActivationCold.
         /// </summary>
         internal static string ACTIVATIONCOLDseqcommand {
             get {
@@ -91,7 +78,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Open a SWP session.
+        ///   Recherche une chaîne localisée semblable à ActivationSwpActivate.
         /// </summary>
         internal static string ACTIVATIONSWP_IO {
             get {
@@ -100,7 +87,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqActivationSwpActivate.
         /// </summary>
         internal static string ACTIVATIONSWP_IOseqcommand {
             get {
@@ -109,20 +96,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Activation&lt;/Title&gt;
-        ///      &lt;Type&gt;SWP Reset&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string ACTIVATIONSWP_RESET {
-            get {
-                return ResourceManager.GetString("ACTIVATIONSWP_RESET", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à SWP Reset.
+        ///   Recherche une chaîne localisée semblable à ResetDuration.
         /// </summary>
         internal static string ACTIVATIONSWP_RESET_0 {
             get {
@@ -131,16 +105,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SWP Reset Activation.
-        /// </summary>
-        internal static string ACTIVATIONSWP_RESET_1 {
-            get {
-                return ResourceManager.GetString("ACTIVATIONSWP_RESET_1", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqActivationSwpReset.
         /// </summary>
         internal static string ACTIVATIONSWP_RESETseqcommand {
             get {
@@ -149,20 +114,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Activation&lt;/Title&gt;
-        ///      &lt;Type&gt;Warm Boot&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string ACTIVATIONWARM {
-            get {
-                return ResourceManager.GetString("ACTIVATIONWARM", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Warm Boot.
+        ///   Recherche une chaîne localisée semblable à Te.
         /// </summary>
         internal static string ACTIVATIONWARM_0 {
             get {
@@ -171,7 +123,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Warm Boot Activation.
+        ///   Recherche une chaîne localisée semblable à NbAdditionalClockCycle.
         /// </summary>
         internal static string ACTIVATIONWARM_1 {
             get {
@@ -180,7 +132,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqActivationWarm.
         /// </summary>
         internal static string ACTIVATIONWARMseqcommand {
             get {
@@ -189,7 +141,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Anticollision.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeA.CR14443_A_Anticollision.
         /// </summary>
         internal static string Anticollisioncommand {
             get {
@@ -212,15 +164,6 @@ namespace MPManager.LanraRa.Converter {
         internal static string Antitearing_TIME {
             get {
                 return ResourceManager.GetString("Antitearing_TIME", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à ATR Based.
-        /// </summary>
-        internal static string Antitearingcommand {
-            get {
-                return ResourceManager.GetString("Antitearingcommand", resourceCulture);
             }
         }
         
@@ -360,7 +303,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Apdu2.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R7816.CR7816SendApdu.
         /// </summary>
         internal static string Apdu2command {
             get {
@@ -378,7 +321,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Apdu.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R7816.CR7816SendApdu.
         /// </summary>
         internal static string APDUcommand {
             get {
@@ -396,42 +339,11 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Length.
-        /// </summary>
-        internal static string Attrib_LNG {
-            get {
-                return ResourceManager.GetString("Attrib_LNG", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à MAX FSD.
-        /// </summary>
-        internal static string Attrib_TXFRAME {
-            get {
-                return ResourceManager.GetString("Attrib_TXFRAME", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Attrib.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeB.CR14443_B_Attrib.
         /// </summary>
         internal static string Attribcommand {
             get {
                 return ResourceManager.GetString("Attribcommand", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Contact&lt;/Title&gt;
-        ///      &lt;Type&gt;CONTACT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string CONTACT {
-            get {
-                return ResourceManager.GetString("CONTACT", resourceCulture);
             }
         }
         
@@ -463,7 +375,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqContact.
         /// </summary>
         internal static string CONTACTseqcommand {
             get {
@@ -472,20 +384,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Contact&lt;/Title&gt;
-        ///      &lt;Type&gt;DEACTIVATION&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string DEACTIVATION {
-            get {
-                return ResourceManager.GetString("DEACTIVATION", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à DEACTIVATION.
+        ///   Recherche une chaîne localisée semblable à RstToClk.
         /// </summary>
         internal static string DEACTIVATION_0 {
             get {
@@ -494,7 +393,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à DEACTIVATION.
+        ///   Recherche une chaîne localisée semblable à ClkToVpp.
         /// </summary>
         internal static string DEACTIVATION_1 {
             get {
@@ -503,7 +402,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à IoToVcc.
         /// </summary>
         internal static string DEACTIVATION_2 {
             get {
@@ -512,7 +411,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqDeactivation.
         /// </summary>
         internal static string DEACTIVATIONseqcommand {
             get {
@@ -521,7 +420,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Close a SWP session.
+        ///   Recherche une chaîne localisée semblable à ActivationSwpDeactivate.
         /// </summary>
         internal static string DEACTIVATIONSWP_IO {
             get {
@@ -530,7 +429,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqActivationSwpDeactivate.
         /// </summary>
         internal static string DEACTIVATIONSWP_IOseqcommand {
             get {
@@ -581,7 +480,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Deselct.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.CR14443_Deselect.
         /// </summary>
         internal static string Deselectcommand {
             get {
@@ -626,7 +525,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à ExchangeCommand.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.CR14443_ExchangeCommand.
         /// </summary>
         internal static string ExchangeCommandcommand {
             get {
@@ -644,11 +543,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Exchange&lt;/Title&gt;
-        ///      &lt;Type&gt;EXCHANGE:RECEIVE&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Characters.
         /// </summary>
         internal static string EXCHGRECEIVE {
             get {
@@ -657,7 +552,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à EXCHANGE:RECEIVE.
+        ///   Recherche une chaîne localisée semblable à NbCharacters.
         /// </summary>
         internal static string EXCHGRECEIVE_0 {
             get {
@@ -666,7 +561,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqExchgReceive.
         /// </summary>
         internal static string EXCHGRECEIVEseqcommand {
             get {
@@ -675,11 +570,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Exchange&lt;/Title&gt;
-        ///      &lt;Type&gt;EXCHANGE:SEND&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Characters.
         /// </summary>
         internal static string EXCHGSEND {
             get {
@@ -688,7 +579,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à EXCHANGE:SEND.
+        ///   Recherche une chaîne localisée semblable à Characters.
         /// </summary>
         internal static string EXCHGSEND_0 {
             get {
@@ -697,7 +588,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqExchgSend.
         /// </summary>
         internal static string EXCHGSENDseqcommand {
             get {
@@ -706,11 +597,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Exchange&lt;/Title&gt;
-        ///      &lt;Type&gt;SWP EXCHANGE:RECEIVE&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Characters.
         /// </summary>
         internal static string EXCHGSWP_RECEIVE {
             get {
@@ -719,7 +606,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SWP EXCHANGE:RECEIVE.
+        ///   Recherche une chaîne localisée semblable à NbCharacters.
         /// </summary>
         internal static string EXCHGSWP_RECEIVE_0 {
             get {
@@ -728,7 +615,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqSwpExchgReceive.
         /// </summary>
         internal static string EXCHGSWP_RECEIVEseqcommand {
             get {
@@ -737,11 +624,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Exchange&lt;/Title&gt;
-        ///      &lt;Type&gt;SWP EXCHANGE:SEND&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Characters.
         /// </summary>
         internal static string EXCHGSWP_SEND {
             get {
@@ -750,7 +633,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SWP EXCHANGE:SEND.
+        ///   Recherche une chaîne localisée semblable à Characters.
         /// </summary>
         internal static string EXCHGSWP_SEND_0 {
             get {
@@ -759,11 +642,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Exchange&lt;/Title&gt;
-        ///      &lt;Type&gt;SWP EXCHANGE:SEND CRC&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Characters.
         /// </summary>
         internal static string EXCHGSWP_SEND_CRC {
             get {
@@ -772,7 +651,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SWP EXCHANGE:SEND CRC.
+        ///   Recherche une chaîne localisée semblable à Characters.
         /// </summary>
         internal static string EXCHGSWP_SEND_CRC_0 {
             get {
@@ -781,7 +660,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SWP EXCHANGE:SEND CRC.
+        ///   Recherche une chaîne localisée semblable à Crc.
         /// </summary>
         internal static string EXCHGSWP_SEND_CRC_1 {
             get {
@@ -790,7 +669,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqExchgSwpSendCrc.
         /// </summary>
         internal static string EXCHGSWP_SEND_CRCseqcommand {
             get {
@@ -799,7 +678,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqSwpExchgSend.
         /// </summary>
         internal static string EXCHGSWP_SENDseqcommand {
             get {
@@ -808,7 +687,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Felica Detection.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.FeliCa.CR14443_FelicaPollingCommand.
         /// </summary>
         internal static string FelicaPollingCommandcommand {
             get {
@@ -837,15 +716,6 @@ namespace MPManager.LanraRa.Converter {
         /// <summary>
         ///   Recherche une chaîne localisée semblable à GetATR.
         /// </summary>
-        internal static string GATRcommand {
-            get {
-                return ResourceManager.GetString("GATRcommand", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à GetATR.
-        /// </summary>
         internal static string GATRname {
             get {
                 return ResourceManager.GetString("GATRname", resourceCulture);
@@ -862,7 +732,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à HaltA.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeA.CR14443_A_Halt.
         /// </summary>
         internal static string HaltAcommand {
             get {
@@ -889,7 +759,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à HaltB.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeB.CR14443_B_Halt.
         /// </summary>
         internal static string HaltBcommand {
             get {
@@ -916,7 +786,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Size.
+        ///   Recherche une chaîne localisée semblable à IFS.
         /// </summary>
         internal static string IFS_SIZE {
             get {
@@ -925,7 +795,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à IFS.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R7816.T1.CR7816T1SendIfs.
         /// </summary>
         internal static string IFScommand {
             get {
@@ -961,20 +831,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///    &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///    &lt;Title&gt;EMD&lt;/Title&gt;
-        ///    &lt;Type&gt;MEASURE BURST&lt;/Type&gt;
-        ///  &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string MEASUREBURST {
-            get {
-                return ResourceManager.GetString("MEASUREBURST", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqMeasureBurst.
         /// </summary>
         internal static string MEASUREBURSTseqcommand {
             get {
@@ -1037,11 +894,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:BIT SAMPLING&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à BitSampling.
         /// </summary>
         internal static string PARAMETERBITSAMPLING {
             get {
@@ -1050,7 +903,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à BIT SAMPLING FREQ.
+        ///   Recherche une chaîne localisée semblable à AllBitSampling.
         /// </summary>
         internal static string PARAMETERBITSAMPLING_0 {
             get {
@@ -1059,7 +912,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqBitSampling.
         /// </summary>
         internal static string PARAMETERBITSAMPLINGseqcommand {
             get {
@@ -1068,11 +921,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:CLOCK SOURCE&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à ClockSource.
         /// </summary>
         internal static string PARAMETERCLOCKSOURCE {
             get {
@@ -1090,7 +939,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqClockSource.
         /// </summary>
         internal static string PARAMETERCLOCKSOURCEseqcommand {
             get {
@@ -1099,20 +948,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:CLOCK STOP&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string PARAMETERCLOCKSTOP {
-            get {
-                return ResourceManager.GetString("PARAMETERCLOCKSTOP", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à CLOCK STOP MODE.
+        ///   Recherche une chaîne localisée semblable à Tg.
         /// </summary>
         internal static string PARAMETERCLOCKSTOP_0 {
             get {
@@ -1121,7 +957,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Clock Stop Acitivation.
+        ///   Recherche une chaîne localisée semblable à Th.
         /// </summary>
         internal static string PARAMETERCLOCKSTOP_1 {
             get {
@@ -1130,7 +966,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqClockStop.
         /// </summary>
         internal static string PARAMETERCLOCKSTOPseqcommand {
             get {
@@ -1139,20 +975,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:DUTYCYCLE&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string PARAMETERDUTYCYCLE {
-            get {
-                return ResourceManager.GetString("PARAMETERDUTYCYCLE", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à DUTY CYCLE.
+        ///   Recherche une chaîne localisée semblable à ParameterValue.
         /// </summary>
         internal static string PARAMETERDUTYCYCLE_0 {
             get {
@@ -1161,7 +984,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqDutyCycle.
         /// </summary>
         internal static string PARAMETERDUTYCYCLEseqcommand {
             get {
@@ -1170,11 +993,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:ETU WIDTH&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à BitEtuWidth.
         /// </summary>
         internal static string PARAMETERETUWIDTH {
             get {
@@ -1192,7 +1011,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqBitEtuWitdh.
         /// </summary>
         internal static string PARAMETERETUWIDTHseqcommand {
             get {
@@ -1201,20 +1020,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:FREQUENCY&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string PARAMETERFREQUENCY {
-            get {
-                return ResourceManager.GetString("PARAMETERFREQUENCY", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à FREQUENCY (kHz).
+        ///   Recherche une chaîne localisée semblable à ParameterValue.
         /// </summary>
         internal static string PARAMETERFREQUENCY_0 {
             get {
@@ -1223,7 +1029,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqFreq.
         /// </summary>
         internal static string PARAMETERFREQUENCYseqcommand {
             get {
@@ -1232,20 +1038,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:GUARDTIME&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string PARAMETERGUARDTIME {
-            get {
-                return ResourceManager.GetString("PARAMETERGUARDTIME", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à GUARD TIME.
+        ///   Recherche une chaîne localisée semblable à GuardTimeValue.
         /// </summary>
         internal static string PARAMETERGUARDTIME_0 {
             get {
@@ -1254,7 +1047,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à GuardTime Activation.
+        ///   Recherche une chaîne localisée semblable à AdditionalTimeValue.
         /// </summary>
         internal static string PARAMETERGUARDTIME_1 {
             get {
@@ -1263,7 +1056,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqGuardTime.
         /// </summary>
         internal static string PARAMETERGUARDTIMEseqcommand {
             get {
@@ -1272,11 +1065,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:PARITY IN&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à ParityIn.
         /// </summary>
         internal static string PARAMETERPARITYIN {
             get {
@@ -1285,7 +1074,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PARITY TYPE.
+        ///   Recherche une chaîne localisée semblable à SamplingMoment.
         /// </summary>
         internal static string PARAMETERPARITYIN_0 {
             get {
@@ -1294,7 +1083,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PARITY TYPE.
+        ///   Recherche une chaîne localisée semblable à Delay.
         /// </summary>
         internal static string PARAMETERPARITYIN_1 {
             get {
@@ -1303,7 +1092,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à Iteration.
         /// </summary>
         internal static string PARAMETERPARITYIN_2 {
             get {
@@ -1312,7 +1101,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqParityIn.
         /// </summary>
         internal static string PARAMETERPARITYINseqcommand {
             get {
@@ -1321,11 +1110,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:PARITY OUT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à ParityOut.
         /// </summary>
         internal static string PARAMETERPARITYOUT {
             get {
@@ -1334,7 +1119,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PARITY TYPE.
+        ///   Recherche une chaîne localisée semblable à StartValue.
         /// </summary>
         internal static string PARAMETERPARITYOUT_0 {
             get {
@@ -1343,7 +1128,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PARITY TYPE.
+        ///   Recherche une chaîne localisée semblable à Duration.
         /// </summary>
         internal static string PARAMETERPARITYOUT_1 {
             get {
@@ -1352,7 +1137,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à Iteration.
         /// </summary>
         internal static string PARAMETERPARITYOUT_3 {
             get {
@@ -1361,7 +1146,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqParityOut.
         /// </summary>
         internal static string PARAMETERPARITYOUTseqcommand {
             get {
@@ -1370,11 +1155,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:PULL-UP&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à PullUp.
         /// </summary>
         internal static string PARAMETERPULLUP {
             get {
@@ -1383,7 +1164,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PULL UP - PUSH PULL.
+        ///   Recherche une chaîne localisée semblable à ParameterValue.
         /// </summary>
         internal static string PARAMETERPULLUP_0 {
             get {
@@ -1392,7 +1173,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CseqPullUp.
         /// </summary>
         internal static string PARAMETERPULLUPseqcommand {
             get {
@@ -1401,11 +1182,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:RGT1&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à ReturnGuardTime.
         /// </summary>
         internal static string PARAMETERRGT1 {
             get {
@@ -1414,7 +1191,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à RGT1 (in number of etu).
+        ///   Recherche une chaîne localisée semblable à ReturnGuardTimeValue.
         /// </summary>
         internal static string PARAMETERRGT1_0 {
             get {
@@ -1423,7 +1200,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à AdditionalValue.
         /// </summary>
         internal static string PARAMETERRGT1_1 {
             get {
@@ -1432,7 +1209,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqReturnGuardTime.
         /// </summary>
         internal static string PARAMETERRGT1seqcommand {
             get {
@@ -1441,11 +1218,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:DATA RATE&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à SwpbaudRate.
         /// </summary>
         internal static string PARAMETERSWP_BAUDRATE {
             get {
@@ -1454,7 +1227,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PULLUP SOURCE.
+        ///   Recherche une chaîne localisée semblable à BaudRateValue.
         /// </summary>
         internal static string PARAMETERSWP_BAUDRATE_0 {
             get {
@@ -1463,7 +1236,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqParametersSwpBaudRate.
         /// </summary>
         internal static string PARAMETERSWP_BAUDRATEseqcommand {
             get {
@@ -1472,11 +1245,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:MODULATION TIME&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à SwpModulation.
         /// </summary>
         internal static string PARAMETERSWP_MODULATION {
             get {
@@ -1485,7 +1254,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PARAMETER MODULATION TIME.
+        ///   Recherche une chaîne localisée semblable à State0Duration.
         /// </summary>
         internal static string PARAMETERSWP_MODULATION_0 {
             get {
@@ -1494,7 +1263,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à MODULATION TYPE.
+        ///   Recherche une chaîne localisée semblable à State1Duration.
         /// </summary>
         internal static string PARAMETERSWP_MODULATION_1 {
             get {
@@ -1503,16 +1272,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à MODULATION 1 FREQUENCY LOW LEVEL (kHz).
-        /// </summary>
-        internal static string PARAMETERSWP_MODULATION_2 {
-            get {
-                return ResourceManager.GetString("PARAMETERSWP_MODULATION_2", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqParametersSwpModulation.
         /// </summary>
         internal static string PARAMETERSWP_MODULATIONseqcommand {
             get {
@@ -1521,11 +1281,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:THRESHOLD&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à SwpThreshold.
         /// </summary>
         internal static string PARAMETERSWP_THRESHOLD {
             get {
@@ -1534,7 +1290,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PARAMETER THRESHOLD (mV).
+        ///   Recherche une chaîne localisée semblable à ThresholdValue.
         /// </summary>
         internal static string PARAMETERSWP_THRESHOLD_0 {
             get {
@@ -1543,7 +1299,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqParametersSwpThresHold.
         /// </summary>
         internal static string PARAMETERSWP_THRESHOLDseqcommand {
             get {
@@ -1552,11 +1308,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:VCC&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Vcc.
         /// </summary>
         internal static string PARAMETERVCC {
             get {
@@ -1565,7 +1317,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à VCC VOLTAGE (V).
+        ///   Recherche une chaîne localisée semblable à ParameterValue.
         /// </summary>
         internal static string PARAMETERVCC_0 {
             get {
@@ -1574,7 +1326,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqVcc.
         /// </summary>
         internal static string PARAMETERVCCseqcommand {
             get {
@@ -1583,11 +1335,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:VIL/VIH&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à VilVih.
         /// </summary>
         internal static string PARAMETERVILVIH {
             get {
@@ -1596,7 +1344,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à VIL/VIH LEVEL.
+        ///   Recherche une chaîne localisée semblable à VilValue.
         /// </summary>
         internal static string PARAMETERVILVIH_0 {
             get {
@@ -1605,7 +1353,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à VIL/VIH (x10 V).
+        ///   Recherche une chaîne localisée semblable à VihValue.
         /// </summary>
         internal static string PARAMETERVILVIH_1 {
             get {
@@ -1614,7 +1362,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqVilVih.
         /// </summary>
         internal static string PARAMETERVILVIHseqcommand {
             get {
@@ -1623,11 +1371,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;PARAMETER:VOL/VOH&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à VolVoh.
         /// </summary>
         internal static string PARAMETERVOLVOH {
             get {
@@ -1636,7 +1380,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à VOL/VOH LEVEL.
+        ///   Recherche une chaîne localisée semblable à VolValue.
         /// </summary>
         internal static string PARAMETERVOLVOH_0 {
             get {
@@ -1645,7 +1389,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à VOL/VOH (x10 V).
+        ///   Recherche une chaîne localisée semblable à VohValue.
         /// </summary>
         internal static string PARAMETERVOLVOH_1 {
             get {
@@ -1654,7 +1398,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqVolVoh.
         /// </summary>
         internal static string PARAMETERVOLVOHseqcommand {
             get {
@@ -1701,15 +1445,6 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
-        /// </summary>
-        internal static string PERTURBATIONGLITCHCLOCKseqcommand {
-            get {
-                return ResourceManager.GetString("PERTURBATIONGLITCHCLOCKseqcommand", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
         ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
         ///      &lt;Title&gt;Perturbation&lt;/Title&gt;
@@ -1742,20 +1477,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
-        /// </summary>
-        internal static string PERTURBATIONGLITCHVCCseqcommand {
-            get {
-                return ResourceManager.GetString("PERTURBATIONGLITCHVCCseqcommand", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Perturbation&lt;/Title&gt;
-        ///      &lt;Type&gt;PARITY BIT IN&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Parity.
         /// </summary>
         internal static string PERTURBATIONPARITYIN {
             get {
@@ -1764,7 +1486,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqParity.
         /// </summary>
         internal static string PERTURBATIONPARITYINseqcommand {
             get {
@@ -1773,11 +1495,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Perturbation&lt;/Title&gt;
-        ///      &lt;Type&gt;PARITY BIT OUT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Parity.
         /// </summary>
         internal static string PERTURBATIONPARITYOUT {
             get {
@@ -1795,7 +1513,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqParity.
         /// </summary>
         internal static string PERTURBATIONPARITYOUTseqcommand {
             get {
@@ -1804,11 +1522,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Perturbation&lt;/Title&gt;
-        ///      &lt;Type&gt;SWP RAW FRAME&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à PerturbationSwpRawFrame.
         /// </summary>
         internal static string PERTURBATIONSWP_RAW_FRAME {
             get {
@@ -1817,7 +1531,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Type Of Frame.
+        ///   Recherche une chaîne localisée semblable à NbBit.
         /// </summary>
         internal static string PERTURBATIONSWP_RAW_FRAME_0 {
             get {
@@ -1826,7 +1540,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à (kbauds).
+        ///   Recherche une chaîne localisée semblable à Frame.
         /// </summary>
         internal static string PERTURBATIONSWP_RAW_FRAME_1 {
             get {
@@ -1835,7 +1549,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqPerturbationSwpRawFrame.
         /// </summary>
         internal static string PERTURBATIONSWP_RAW_FRAMEseqcommand {
             get {
@@ -1862,7 +1576,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PICC_RESPONSE_TIME.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.CR14443_PiccResponseTime.
         /// </summary>
         internal static string PICCResponseTimecommand {
             get {
@@ -1889,7 +1603,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PowerOff.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R7816.CR7816Deactivate.
         /// </summary>
         internal static string POFFcommand {
             get {
@@ -1916,7 +1630,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PowerOff.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R7816.CR7816Deactivate.
         /// </summary>
         internal static string PowerOffcommand {
             get {
@@ -1943,7 +1657,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PowerOn.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R7816.CR7816Activate.
         /// </summary>
         internal static string PowerOncommand {
             get {
@@ -1997,7 +1711,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à PPS.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R7816.CR7816SendPps.
         /// </summary>
         internal static string PPScommand {
             get {
@@ -2015,7 +1729,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Use DataRate.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.ParameterizedScriptCommand.R14443.TypeA.CR14443_A_SendPps.
         /// </summary>
         internal static string PPSRequestcommand {
             get {
@@ -2033,16 +1747,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à COMPLETION PATTERN.
-        /// </summary>
-        internal static string RCMD_CPL {
-            get {
-                return ResourceManager.GetString("RCMD_CPL", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à REMOTE COMMAND (TLV).
+        ///   Recherche une chaîne localisée semblable à RemoteCommand.
         /// </summary>
         internal static string RCMD_REMOTECMD {
             get {
@@ -2051,7 +1756,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à REPORT REMOTE COMMAND (TLV).
+        ///   Recherche une chaîne localisée semblable à ExpectedAnswer.
         /// </summary>
         internal static string RCMD_REPREMOTE {
             get {
@@ -2060,7 +1765,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à RemoteCommand.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.CRemoteCommand.
         /// </summary>
         internal static string RCMDcommand {
             get {
@@ -2087,7 +1792,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à RequestA.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeA.CR14443_A_Request.
         /// </summary>
         internal static string RequestAcommand {
             get {
@@ -2105,7 +1810,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à RequestATS.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeA.CR14443_A_SendFreeRATS.
         /// </summary>
         internal static string RequestATScommand {
             get {
@@ -2132,7 +1837,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à RequestB.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeB.CR14443_B_Request.
         /// </summary>
         internal static string RequestBcommand {
             get {
@@ -2150,11 +1855,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Bitrate&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:DO CHANGE:BIT RATE&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à DataRate.
         /// </summary>
         internal static string SCENARIODOCHANGE_DATA_RATE {
             get {
@@ -2163,7 +1864,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_DataRate.
         /// </summary>
         internal static string SCENARIODOCHANGE_DATA_RATEseqcommand {
             get {
@@ -2172,11 +1873,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Exchange&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:DO EXCHANGE&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Exchange.
         /// </summary>
         internal static string SCENARIODOEXCHANGE {
             get {
@@ -2185,7 +1882,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_Exchange.
         /// </summary>
         internal static string SCENARIODOEXCHANGEseqcommand {
             get {
@@ -2194,11 +1891,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Field Strength&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:DO CHANGE:FIELD STRENGTH&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à RfField.
         /// </summary>
         internal static string SCENARIODOFIELD_STRENGTH {
             get {
@@ -2207,7 +1900,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à ParameterValue.
         /// </summary>
         internal static string SCENARIODOFIELD_STRENGTH_0 {
             get {
@@ -2216,7 +1909,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_PowerOn.
         /// </summary>
         internal static string SCENARIODOFIELD_STRENGTHseqcommand {
             get {
@@ -2225,11 +1918,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parity Error&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:DO CHANGE:PARITY ERROR&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à ParityError.
         /// </summary>
         internal static string SCENARIODOPARITY_ERROR {
             get {
@@ -2238,7 +1927,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à ParameterValue.
         /// </summary>
         internal static string SCENARIODOPARITY_ERROR_0 {
             get {
@@ -2247,7 +1936,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_Perturbation.
         /// </summary>
         internal static string SCENARIODOPARITY_ERRORseqcommand {
             get {
@@ -2256,11 +1945,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Tempo&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:DO CHANGE:TEMPO&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à Delay.
         /// </summary>
         internal static string SCENARIODOTEMPO {
             get {
@@ -2278,7 +1963,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FrameDelayTime.
         /// </summary>
         internal static string SCENARIODOTEMPOseqcommand {
             get {
@@ -2287,11 +1972,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Trigger Out&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:DO CHANGE:TRIGGER OUT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à TriggerOut.
         /// </summary>
         internal static string SCENARIODOTRIGGER_OUT {
             get {
@@ -2300,7 +1981,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_TriggerOut.
         /// </summary>
         internal static string SCENARIODOTRIGGER_OUTseqcommand {
             get {
@@ -2309,11 +1990,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///       &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///       &lt;Title&gt;USER EVENT&lt;/Title&gt;
-        ///       &lt;Type&gt;SCENARIO:DO:USER EVENT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à UserEvent.
         /// </summary>
         internal static string SCENARIODOUSER_EVENT {
             get {
@@ -2322,7 +1999,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_UserEvent.
         /// </summary>
         internal static string SCENARIODOUSER_EVENTseqcommand {
             get {
@@ -2331,11 +2008,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Root sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:B1&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB1 {
             get {
@@ -2344,7 +2017,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB1seqcommand {
             get {
@@ -2353,11 +2026,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:B2&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB2 {
             get {
@@ -2366,7 +2035,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB2seqcommand {
             get {
@@ -2375,11 +2044,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:B3&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB3 {
             get {
@@ -2388,7 +2053,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB3seqcommand {
             get {
@@ -2397,11 +2062,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:B4&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB4 {
             get {
@@ -2410,7 +2071,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB4seqcommand {
             get {
@@ -2419,11 +2080,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:B5&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB5 {
             get {
@@ -2432,7 +2089,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB5seqcommand {
             get {
@@ -2441,11 +2098,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:B6&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB6 {
             get {
@@ -2454,7 +2107,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB6seqcommand {
             get {
@@ -2463,11 +2116,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:B7&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB7 {
             get {
@@ -2476,7 +2125,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB7seqcommand {
             get {
@@ -2485,11 +2134,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:B8&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB8 {
             get {
@@ -2498,7 +2143,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERB8seqcommand {
             get {
@@ -2507,11 +2152,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:CARD TYPE&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à ClCardType.
         /// </summary>
         internal static string SCENARIOPARAMETERCARD_TYPE {
             get {
@@ -2520,7 +2161,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_SelectCardType.
         /// </summary>
         internal static string SCENARIOPARAMETERCARD_TYPEseqcommand {
             get {
@@ -2529,11 +2170,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:EGT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETEREGT {
             get {
@@ -2542,7 +2179,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETEREGTseqcommand {
             get {
@@ -2551,11 +2188,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:EOF&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETEREOF {
             get {
@@ -2564,7 +2197,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETEREOFseqcommand {
             get {
@@ -2573,11 +2206,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:SOF_HIGH&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERSOF_HIGH {
             get {
@@ -2586,7 +2215,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERSOF_HIGHseqcommand {
             get {
@@ -2595,11 +2224,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:SOF_LOW&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERSOF_LOW {
             get {
@@ -2617,7 +2242,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERSOF_LOWseqcommand {
             get {
@@ -2626,11 +2251,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:START_BIT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERSTART_BIT {
             get {
@@ -2639,7 +2260,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERSTART_BITseqcommand {
             get {
@@ -2648,11 +2269,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;Parameters&lt;/Title&gt;
-        ///      &lt;Type&gt;SCENARIO:PARAMETER:STOP_BIT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERSTOP_BIT {
             get {
@@ -2661,7 +2278,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contactless.CSeqCl_FramingTypeB.
         /// </summary>
         internal static string SCENARIOPARAMETERSTOP_BITseqcommand {
             get {
@@ -2697,7 +2314,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SelectDataRate.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.CR14443_SelectDataRate.
         /// </summary>
         internal static string SelectDataRatecommand {
             get {
@@ -2724,7 +2341,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SelectTypeA.
+        ///   Recherche une chaîne localisée semblable à MPManager.LanraRa.ScriptCommand.R14443.CR14443_SelectType.
         /// </summary>
         internal static string SelectTypeAcommand {
             get {
@@ -2751,7 +2368,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SelectTypeB.
+        ///   Recherche une chaîne localisée semblable à MPManager.LanraRa.ScriptCommand.R14443.CR14443_SelectType.
         /// </summary>
         internal static string SelectTypeBcommand {
             get {
@@ -2778,7 +2395,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SelectTypeFelica.
+        ///   Recherche une chaîne localisée semblable à MPManager.LanraRa.ScriptCommand.R14443.CR14443_SelectType.
         /// </summary>
         internal static string SelectTypeFelicacommand {
             get {
@@ -2796,7 +2413,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Command.
+        ///   Recherche une chaîne localisée semblable à HexFrame.
         /// </summary>
         internal static string SendFrameProtocol_COMMAND {
             get {
@@ -2805,16 +2422,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à LNG.
-        /// </summary>
-        internal static string SendFrameProtocol_LNG {
-            get {
-                return ResourceManager.GetString("SendFrameProtocol_LNG", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Send Frame Protocol.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.CR14443_SendFrame.
         /// </summary>
         internal static string SendFrameProtocolcommand {
             get {
@@ -2832,20 +2440,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///    &lt;Text&gt;Signal&lt;/Text&gt;
-        ///    &lt;Title&gt;MDR&lt;/Title&gt;
-        ///    &lt;Type&gt;MDR&lt;/Type&gt;
-        ///  &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string SIGNALMDR {
-            get {
-                return ResourceManager.GetString("SIGNALMDR", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqSignalMDR.
         /// </summary>
         internal static string SIGNALMDRseqcommand {
             get {
@@ -2854,11 +2449,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Signal&lt;/Text&gt;
-        ///      &lt;Title&gt;Signal Trigger Out&lt;/Title&gt;
-        ///      &lt;Type&gt;SIGNAL TRIGGER OUT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à SignalTrigout.
         /// </summary>
         internal static string SIGNALTRIGOUT {
             get {
@@ -2867,7 +2458,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqSignalTrigout.
         /// </summary>
         internal static string SIGNALTRIGOUTseqcommand {
             get {
@@ -2876,20 +2467,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Signal&lt;/Text&gt;
-        ///      &lt;Title&gt;TTL&lt;/Title&gt;
-        ///      &lt;Type&gt;TTL 1&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string SIGNALTTL1 {
-            get {
-                return ResourceManager.GetString("SIGNALTTL1", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqSignalTTL1.
         /// </summary>
         internal static string SIGNALTTL1seqcommand {
             get {
@@ -2898,20 +2476,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Signal&lt;/Text&gt;
-        ///      &lt;Title&gt;TTL&lt;/Title&gt;
-        ///      &lt;Type&gt;TTL 2&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string SIGNALTTL2 {
-            get {
-                return ResourceManager.GetString("SIGNALTTL2", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqSignalTTL2.
         /// </summary>
         internal static string SIGNALTTL2seqcommand {
             get {
@@ -2920,20 +2485,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Signal&lt;/Text&gt;
-        ///      &lt;Title&gt;TTL&lt;/Title&gt;
-        ///      &lt;Type&gt;TTL 3&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
-        /// </summary>
-        internal static string SIGNALTTL3 {
-            get {
-                return ResourceManager.GetString("SIGNALTTL3", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqSignalTTL3.
         /// </summary>
         internal static string SIGNALTTL3seqcommand {
             get {
@@ -2942,7 +2494,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Slot Marker.
+        ///   Recherche une chaîne localisée semblable à SlotNumber.
         /// </summary>
         internal static string SlotMarker_SLOT {
             get {
@@ -2951,7 +2503,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Slot Marker.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeB.CR14443_B_SlotMarker.
         /// </summary>
         internal static string SlotMarkercommand {
             get {
@@ -2974,15 +2526,6 @@ namespace MPManager.LanraRa.Converter {
         internal static string StopWatch_PARAM {
             get {
                 return ResourceManager.GetString("StopWatch_PARAM", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à PICC_STOPWATCH_ACTIVATION.
-        /// </summary>
-        internal static string StopWatchcommand {
-            get {
-                return ResourceManager.GetString("StopWatchcommand", resourceCulture);
             }
         }
         
@@ -3014,7 +2557,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SwpOff.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.RSWP.CRSwpDeactivate.
         /// </summary>
         internal static string SwpOffcommand {
             get {
@@ -3041,7 +2584,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SwpOn.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.RSWP.CRSwpActivate.
         /// </summary>
         internal static string SwpOncommand {
             get {
@@ -3068,7 +2611,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SWP READ DATA.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.RSWP.Receive.CRSwpReceiveFrame.
         /// </summary>
         internal static string SwpReadDatacommand {
             get {
@@ -3095,7 +2638,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à DATA.
+        ///   Recherche une chaîne localisée semblable à HexFrame.
         /// </summary>
         internal static string SwpWriteData_DATA {
             get {
@@ -3104,16 +2647,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à SIZE.
-        /// </summary>
-        internal static string SwpWriteData_SIZE {
-            get {
-                return ResourceManager.GetString("SwpWriteData_SIZE", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Recherche une chaîne localisée semblable à SWPWRITEDATA.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.RSWP.CRSwpSendFrame.
         /// </summary>
         internal static string SwpWriteDatacommand {
             get {
@@ -3131,11 +2665,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;USER EVENT&lt;/Title&gt;
-        ///      &lt;Type&gt;USER EVENT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à UserEvent.
         /// </summary>
         internal static string USEREVENT {
             get {
@@ -3144,7 +2674,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqUserEvent.
         /// </summary>
         internal static string USEREVENTseqcommand {
             get {
@@ -3153,11 +2683,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;WAIT EVENT&lt;/Title&gt;
-        ///      &lt;Type&gt;WAIT EVENT&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à WaitEvent.
         /// </summary>
         internal static string WAITEVENT {
             get {
@@ -3166,7 +2692,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqWaitEvent.
         /// </summary>
         internal static string WAITEVENTseqcommand {
             get {
@@ -3175,11 +2701,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à &lt;Dialog Button=&quot;PopUp&quot;&gt;
-        ///      &lt;Text&gt;Sequence&lt;/Text&gt;
-        ///      &lt;Title&gt;WAIT TIME&lt;/Title&gt;
-        ///      &lt;Type&gt;WAIT TIME&lt;/Type&gt;
-        ///    &lt;/Dialog&gt;.
+        ///   Recherche une chaîne localisée semblable à WaitTime.
         /// </summary>
         internal static string WAITTIME {
             get {
@@ -3206,7 +2728,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à Root sequence.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.Sequencer.Contact.CSeqWaitTime.
         /// </summary>
         internal static string WAITTIMEseqcommand {
             get {
@@ -3224,7 +2746,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à WakeUpA.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeA.CR14443_A_WakeUp.
         /// </summary>
         internal static string WakeUpAcommand {
             get {
@@ -3260,7 +2782,7 @@ namespace MPManager.LanraRa.Converter {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à WakeUpB.
+        ///   Recherche une chaîne localisée semblable à LanraRa.ScriptCommand.R14443.TypeB.CR14443_B_WakeUp.
         /// </summary>
         internal static string WakeUpBcommand {
             get {
