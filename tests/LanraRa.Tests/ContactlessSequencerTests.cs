@@ -1,8 +1,10 @@
 using System.Linq;
 using LanraRa.ScriptCommand;
 using LanraRa.ScriptCommand.Interfaces;
+using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ScriptCommand.Sequencer.Contactless;
 using MPSDK.Coupler.CouplerType;
+using MPSDK.MPCom.Enumeration.ContactLess.Vicinity;
 using MPSDK.Protocol;
 using MPSDK.Protocol.Sequencer;
 using MPSDK.Protocol.Sequencer.Contactless;
@@ -56,6 +58,24 @@ namespace LanraRa.Tests
             Assert.StartsWith("ExecuteSequence(1, 3000, CClRfField", calls[6]);
             Assert.Equal("CloseSequence(1)", calls[7]);
             Assert.Null(CPersistentContext.NativeSequenceId);
+        }
+
+        [Fact]
+        public void VicinityModePickedInTheEditorIsAddedToTheSequence()
+        {
+            var coupler = new CouplerContactless("TCL3", EProtocolInterface.ContactlessSequencer, EProtocolInterface.R15693);
+            ((IContactlessSequencer)coupler.GetProtocolInterface(EProtocolInterface.ContactlessSequencer)).AvailableCommands.Add(ESeqAction.ClVicComMode);
+            Instrument.Connect(coupler);
+            var vicinity = new CSeqCl_ChangeVicinityCommunication();
+            var codingModes = ((ComboBoxPropertyField)vicinity.GetProperties().First()).PossibleValues;
+            vicinity.CodingMode = (EClVccCodingMode)codingModes["One out of 256 (1.65 kbit/s)"];
+
+            RunAll(coupler, new CSeqCl_OpenSequence());
+            var result = Instrument.Run(vicinity, coupler, out var log);
+
+            Assert.False(result.Failed, result.Result);
+            Assert.StartsWith("AddToSequence(1, CClChangeVicinityCommunication CodingMode=ClVccModeOneOutOf256 ", coupler.Journal.Last().ToString());
+            Assert.Contains("Coding Mode: One out of 256 (1.65 kbit/s) - Data Rate Rx: Low (6.62 kbit/s) - Sub Carrier: ClVicFourOverOne", log);
         }
 
         [Fact]

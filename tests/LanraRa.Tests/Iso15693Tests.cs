@@ -1,4 +1,5 @@
 using System.Linq;
+using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ScriptCommand.R15693;
 using MPSDK.Coupler.CouplerType;
 using MPSDK.MPCom.Enumeration.ContactLess.Vicinity;
@@ -35,13 +36,16 @@ namespace LanraRa.Tests
         public void ConfigurationReachesTheReader()
         {
             var coupler = Reader();
-            var configure = new CR15693_Configure { CodingMode = EClVccCodingMode.eVCD_ONE_OUTOF_256, SubCarrier = EClVccSubCarrier.eTWO_SUBCARRIERS, DataRateRx = EClVccDataRateRx.eDATA_RATE };
+            var configure = new CR15693_Configure { SubCarrier = EClVccSubCarrier.eTWO_SUBCARRIERS, DataRateRx = EClVccDataRateRx.eDATA_RATE };
+            var codingModes = ((ComboBoxPropertyField)configure.GetProperties().First()).PossibleValues;
+            configure.CodingMode = (EClVccCodingMode)codingModes["1 out of 256 (1.65 kbit/s)"];
 
             Instrument.Run(configure, coupler, out var log);
 
             Assert.Equal(new object[] { EClVccCodingMode.eVCD_ONE_OUTOF_256, EClVccDataRateRx.eDATA_RATE, EClVccSubCarrier.eTWO_SUBCARRIERS }, coupler.Journal.Last().Arguments);
             Assert.Contains(log, line => line.StartsWith("Coding Mode: 1 out of 256 (1.65 kbit/s)"));
             Assert.Contains(log, line => line.StartsWith("Data Rate Rx: Low (6.67 kbit/s)"));
+            Assert.Contains("Sub Carrier: eTWO_SUBCARRIERS", log);
         }
 
         [Fact]

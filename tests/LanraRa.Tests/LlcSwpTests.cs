@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using LanraRa.ScriptCommand.PropertyParameters;
 using LanraRa.ScriptCommand.RLlc;
 using LanraRa.ScriptCommand.RLlc.LLCConcurrentIO;
 using LanraRa.ScriptCommand.RLlc.SHDLCConfigure;
@@ -116,6 +117,40 @@ namespace LanraRa.Tests
             Assert.Equal(("03", "01", "AABB"), (receive.PID, receive.Ins, receive.HexMsg));
             Assert.False(received.Failed, received.Result);
             Assert.Contains("83-01-AA-BB", received.Result);
+        }
+
+        [Fact]
+        public void HcpPacketsOfEveryTypeTheEditorListsAreFramedAndTheirEchoesMatched()
+        {
+            var coupler = Reader();
+            // The editor lists both spellings of each type: the send command knows the capitals,
+            // the receive command the others.
+            foreach (var (send, receive) in new[] { ("COMMAND", "Command"), ("EVENT", "Event"), ("RESPONSE", "Resp"), ("NONE", "Unknown") })
+            {
+                Assert.False(Instrument.Run(new CRLlcSendHcp { CB = 1, PID = "23", Type = send, Ins = "12" }, coupler, out _).Failed, send);
+                var received = Instrument.Run(new CRLlcReceiveHcp { CB = 1, PID = "23", Type = receive, Ins = "12", EnableExpectedData = true }, coupler, out _);
+                Assert.False(received.Failed, receive + ": " + received.Result);
+            }
+            var empty = new CRLlcSendHcp { CB = 1, PID = "", Type = "EVENT", Ins = "" };
+            Instrument.Run(empty, coupler, out _);
+
+            Assert.Equal(new[] { "A312", "A352", "A392", "A3D2", "8040" }.Select(f => $"SendFrame({ELlcProtocol.SHDLC}, {f})"),
+                Calls(coupler).Where(c => c.StartsWith("SendFrame")));
+            Assert.Equal(("0", "0"), (empty.PID, empty.Ins));
+        }
+
+        [Fact]
+        public void FramesGoOverTheProtocolPickedInTheEditor()
+        {
+            var coupler = Reader();
+            var frames = new CRLlcSendFrames { Frame1 = "AA" };
+
+            var protocols = ((ComboBoxPropertyField)frames.GetProperties().First()).PossibleValues;
+            frames.Protocol = (string)protocols[ELlcProtocol.SWP.ToString()];
+            Instrument.Run(frames, coupler, out _);
+
+            Assert.Equal(new[] { ELlcProtocol.SHDLC.ToString(), ELlcProtocol.SWP.ToString() }, protocols.Keys);
+            Assert.Equal($"SendFrames({ELlcProtocol.SWP}, AA)", Calls(coupler).Single());
         }
 
         [Fact]

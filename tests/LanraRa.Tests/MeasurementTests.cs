@@ -112,7 +112,7 @@ namespace LanraRa.Tests
 
             var refused = Instrument.Run(measure, coupler, out _);
             Instrument.Run(new SelectExternalReception { SeparatedRx = ESeparatedRx.EnumESeparatedRxAnalogInRxOut, Adrx = true }, coupler, out _);
-            var measured = Instrument.Run(measure, coupler, out _);
+            var measured = Instrument.Run(measure, coupler, out var log);
 
             Assert.True(refused.Failed);
             Assert.Contains("External Rx channel is not selected", refused.Result);
@@ -122,6 +122,7 @@ namespace LanraRa.Tests
             Assert.Equal(new object[] { EAdvancedAnalogMeasurement.LoadModulationAmplitude, EClCardType.TYPE_B, EClDataRateRx.EClRx212kbps, false }, call.Arguments.Take(4));
             Assert.False(measured.Failed, measured.Result);
             Assert.Contains("<---Load modulation amplitude = 12.5", measured.Result);
+            Assert.Contains("Get Load modulation amplitude for TYPE_B at 212 kbit/s", log);
         }
 
         [Fact]
@@ -144,7 +145,7 @@ namespace LanraRa.Tests
             var calls = coupler.Journal.Where(c => c.Member != "Timeout").ToList();
             var config = (CBurstClConfig)calls[0].Arguments[0];
             Assert.True(config.Enabled);
-            Assert.Equal(ERfMeasureTrigger.ResponseStart, config.GlobalConfig.RfTrigger);
+            Assert.Equal(ERfMeasureTrigger.OtherCardStart, config.GlobalConfig.RfTrigger);
             Assert.Equal(250000, config.GlobalConfig.Delay);
             Assert.Equal(new[] { "SelectInputImpedanceAnalogIn(Mohm1)", "SelectRange(" + EVoltRange.Range1V + ")", "StartVpStepMeasurement(200)", "StopVpStepMeasurement()" },
                 calls.Skip(1).Select(c => c.ToString()));

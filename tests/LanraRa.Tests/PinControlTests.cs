@@ -27,6 +27,7 @@ namespace LanraRa.Tests
             var call = coupler.Journal[coupler.Journal.Count - 1];
             Assert.Equal(new object[] { EPin.C3, EPinState.HIGH }, call.Arguments);
             Assert.Contains("--->Pin Control:Write", log);
+            Assert.Contains("C3-HIGH", log);
         }
     }
 }

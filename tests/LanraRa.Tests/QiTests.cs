@@ -130,10 +130,13 @@ namespace LanraRa.Tests
                 new RQiWpidPacket { Wpid = "0123456789AB" },
                 new CRQiTPR { CustomTpr = true, Modulator = MDdk.EModulatorType.ModulatorType_FODExtension, Sw3 = true, Rcm = true, VrTarget = 5100 },
                 new RQiTimings { Timing = MDdk.EQiTimings.Twait, Value = 150 },
-                new CRQiRegulationPt { VrTarget = 5000, IrTarget = 400000 },
+                new CRQiRegulationPt { VrTarget = 7200, IrTarget = 650 },
                 new CRQiVr(),
+                new CRQiIr(),
                 new CRQiPpr(),
                 new CRQiCurrentGenerator { Activate = true, Current = 1000 },
+                new CRQiIr(),
+                new CRQiPpr(),
                 new MD.CRQiStart(),
                 new MD.CRQiStop(),
                 new MD.CRQiClose()
@@ -157,10 +160,13 @@ namespace LanraRa.Tests
             Assert.Contains("Modulation(ModulatorType_FODExtension)", journal);
             Assert.Contains("ModulationCircuit(QiMod_Sw3, QiMod_Rcm)", journal);
             Assert.Contains("SetTiming(Twait, 150000)", journal);
-            Assert.Equal(new[] { "VrTarget(5000)", "IrTarget(400000)", "Vr", "Ppr", "ActivateCurrentGenerator(1000)", "Start", "Stop", "Close" },
-                journal.Skip(journal.Count - 8));
-            Assert.Contains(log, l => l.Contains("Vr measured: 5 000 mV"));
-            Assert.Contains(log, l => l.Contains("PPR measured: 2 000 mW"));
+            Assert.Equal(new[] { "VrTarget(7200)", "IrTarget(650)", "Vr", "Ir", "Ppr", "ActivateCurrentGenerator(1000)", "Ir", "Ppr", "Start", "Stop", "Close" },
+                journal.Skip(journal.Count - 11));
+            Assert.Contains(log, l => l.Contains("Vr measured: 7 200 mV"));
+            Assert.Contains(log, l => l.Contains("Ir measured: 650 000 µA"));
+            Assert.Contains(log, l => l.Contains("PPR measured: 4 680 mW"));
+            Assert.Contains(log, l => l.Contains("Ir measured:1 000 000 µA"));
+            Assert.Contains(log, l => l.Contains("PPR measured: 7 200 mW"));
         }
 
         [Fact]

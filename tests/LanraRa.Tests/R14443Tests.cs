@@ -225,7 +225,8 @@ namespace LanraRa.Tests
             TypeA(coupler).Atqa = "0044";
             TypeA(coupler).Uid = "04A1B2C3D4E5F6";
             TypeA(coupler).Sak = "20";
-            var rats = new CR14443_A_SendFreeRATS { HexFrame = "E080", Size = 2, OutHexFrame = "E080", OutSize = 2 };
+            TypeA(coupler).Ats = "0578807002";
+            var rats = new CR14443_A_SendFreeRATS { HexFrame = "E080", Size = 2, OutHexFrame = "0578807002", OutSize = 5 };
             var pps = new CR14443_A_SendPps { CID = 1, DRIDataRate = EClDataRateTx.EClTx424kbps, DSIDataRate = EClDataRateRx.kDataRateRx_212 };
 
             var request = Instrument.Run(new CR14443_A_Request(), coupler, out _);
@@ -239,6 +240,7 @@ namespace LanraRa.Tests
             Assert.Contains("UID: 04A1B2C3D4E5F6", anticollision.Result);
             Assert.Contains("SAK: 20", anticollision.Result);
             Assert.False(ats.Failed, ats.Result);
+            Assert.Contains("ATS: 0578807002", ats.Result);
             Assert.Equal(new[]
             {
                 "RequestA()", "WakeUpA()", "AntiCollision()", "SendFreeRATS(2, E080)", "SendPps(1, 2, 1)", "HaltA()"

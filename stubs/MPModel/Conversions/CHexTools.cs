@@ -32,9 +32,14 @@ namespace MPModel.Conversions
             return value.ToString("X4", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Reads one or two hex digits, in either case: "A" and "0a" give 10.
+        /// </summary>
         public static byte HexToByte(this string hex)
         {
-            return ParseByte(hex, 0);
+            if (hex == null || hex.Length < 1 || hex.Length > 2)
+                throw new CMPException(EErrorCode.WrongData, "CHexTools", "HexToByte");
+            return ParseByte(hex.PadLeft(2, '0'), 0);
         }
 
         public static string ConvertBytesToHexString(this byte[] bytes)

@@ -46,15 +46,28 @@ namespace MPModel.Resources
         public static string DocPanelsDirectory { get; set; }
 
         /// <summary>
-        /// The file the result of a script run from a remote client is logged to.
+        /// The file the script log is written to, which a script run from a remote client sets
+        /// for its result; the same setting as LogScriptFileNameSetting.
         /// </summary>
         public static string LogScriptFilename { get; set; }
 
+        /// <summary>
+        /// Whether the script log is written to its file; the same setting as
+        /// LogScriptEnabledSetting.
+        /// </summary>
         public static bool EnabledLogScript { get; set; }
 
-        public static bool LogScriptEnabledSetting { get; set; }
+        public static bool LogScriptEnabledSetting
+        {
+            get { return EnabledLogScript; }
+            set { EnabledLogScript = value; }
+        }
 
-        public static string LogScriptFileNameSetting { get; set; }
+        public static string LogScriptFileNameSetting
+        {
+            get { return LogScriptFilename; }
+            set { LogScriptFilename = value; }
+        }
 
         public static bool MaxLogSizeEnabledSetting { get; set; }
 

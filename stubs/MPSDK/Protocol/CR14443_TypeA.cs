@@ -1,6 +1,6 @@
 // Part of the instrument stand-in: its ISO 14443 Type A layer (MPSDK.Protocol.CR14443_TypeA),
-// with a card of the UID and ATQA its creator gives it, that answers each APDU with the data it
-// was sent and 90 00, and each RATS with the frame it was sent.
+// with a card of the UID, ATQA, SAK and ATS its creator gives it, that answers each APDU with the
+// data it was sent and 90 00, and each RATS with its ATS.
 using MPSDK.Coupler;
 using MPSDK.MPCom.Enumeration.ContactLess;
 using MPSDK.SmartCard;
@@ -18,16 +18,19 @@ namespace MPSDK.Protocol
             Uid = string.Empty;
             Atqa = string.Empty;
             Sak = string.Empty;
+            Ats = string.Empty;
         }
 
         /// <summary>
-        /// The card's UID, ATQA and SAK, as hex.
+        /// The card's UID, ATQA, SAK and ATS, as hex.
         /// </summary>
         public string Uid { get; set; }
 
         public string Atqa { get; set; }
 
         public string Sak { get; set; }
+
+        public string Ats { get; set; }
 
         /// <summary>
         /// The value the instrument measures for each response time asked.
@@ -148,13 +151,13 @@ namespace MPSDK.Protocol
         public CFrame SendFreeRATS(int nbBytes, string hexFrame)
         {
             _coupler.Record("SendFreeRATS", nbBytes, hexFrame);
-            return Echo(hexFrame);
+            return Echo(Ats);
         }
 
         public string[] SendRATS()
         {
             _coupler.Record("SendRATS");
-            return new[] { "00000001", string.Empty };
+            return new[] { "00000001", Ats };
         }
 
         public void SendPps(int cid, int dri, int dsi)

@@ -1,13 +1,14 @@
 // Stand-in for the SDK's logic levels of a pin or an output (MPSDK.MPCom.Enumeration.EPinState
-// and EOnOffState). The spellings of one level share its value.
+// and EOnOffState). The commands print the level they hold by name, so each spelling has its own
+// value; the output command writes EnumPinStateOff and EnumPinStateOn as the levels 0 and 1.
 namespace MPSDK.MPCom.Enumeration
 {
     public enum EPinState
     {
         EnumPinStateOff = 0,
-        LOW = EnumPinStateOff,
         EnumPinStateOn = 1,
-        HIGH = EnumPinStateOn
+        LOW = 2,
+        HIGH = 3
     }
 
     public enum EOnOffState

@@ -97,27 +97,36 @@ namespace MPSDK.Protocol.RQiMobileDevice
         }
 
         /// <summary>
-        /// The current target, or the generator's current while it is on.
+        /// The current the receiver draws, in µA: the generator's current while it is on, else the
+        /// current target, both set in mA.
         /// </summary>
         public int Ir
         {
             get
             {
                 _coupler.Record("Ir");
-                var generator = Get<int>("Generator");
-                return generator != 0 ? generator : IrTarget;
+                return Current * 1000;
             }
         }
 
         /// <summary>
-        /// Vr (mV) times Ir (µA), in mW.
+        /// Vr (mV) times the current Ir reads (mA), in mW.
         /// </summary>
         public int Ppr
         {
             get
             {
                 _coupler.Record("Ppr");
-                return (int)((long)VrTarget * IrTarget / 1000000);
+                return (int)((long)VrTarget * Current / 1000);
+            }
+        }
+
+        private int Current
+        {
+            get
+            {
+                var generator = Get<int>("Generator");
+                return generator != 0 ? generator : IrTarget;
             }
         }
 

@@ -43,7 +43,7 @@ namespace MPSDK.Protocol.RQiMobileDevice
         ulong Wpid { get; set; }
 
         /// <summary>
-        /// Current generator, in µA.
+        /// Current generator, in mA.
         /// </summary>
         void ActivateCurrentGenerator(int current);
         void DeactivateCurrentGenerator();
@@ -63,6 +63,9 @@ namespace MPSDK.Protocol.RQiMobileDevice
         /// </summary>
         int Ppr { get; }
 
+        /// <summary>
+        /// Regulation point: Vr in mV, Ir in mA.
+        /// </summary>
         int VrTarget { get; set; }
         int IrTarget { get; set; }
 

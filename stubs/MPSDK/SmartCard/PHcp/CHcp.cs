@@ -10,18 +10,20 @@ namespace MPSDK.SmartCard.PHcp
     public class CHcp : CFrame
     {
         /// <summary>
-        /// The message types; the plug-in spells each in two ways.
+        /// The message types. The send command spells them in capitals, the receive command as
+        /// Command, Event, Resp and Unknown, and both match the name they are given; so each
+        /// spelling has its own value, whose two low bits are the type on the line.
         /// </summary>
         public enum EType
         {
             COMMAND = 0,
-            Command = COMMAND,
             EVENT = 1,
-            Event = EVENT,
             RESPONSE = 2,
-            Resp = RESPONSE,
             NONE = 3,
-            Unknown = NONE
+            Command = 4,
+            Event = 5,
+            Resp = 6,
+            Unknown = 7
         }
 
         public CHcp()
@@ -64,7 +66,7 @@ namespace MPSDK.SmartCard.PHcp
         {
             get
             {
-                var header = new[] { (byte)(((CB & 1) << 7) | (PipeId & 0x7F)), (byte)(((int)Type << 6) | (Ins & 0x3F)) };
+                var header = new[] { (byte)(((CB & 1) << 7) | (PipeId & 0x7F)), (byte)((((int)Type & 3) << 6) | (Ins & 0x3F)) };
                 return header.Concat(Message ?? new byte[0]).ToArray();
             }
             set
@@ -73,7 +75,8 @@ namespace MPSDK.SmartCard.PHcp
                     throw new CMPException(EErrorCode.WrongData, "CHcp", "Frame", null, "An HCP packet holds at least its packet and message headers");
                 CB = (byte)(value[0] >> 7);
                 PipeId = (byte)(value[0] & 0x7F);
-                Type = (EType)(value[1] >> 6);
+                // The type read keeps the spelling of the type the packet had.
+                Type = (EType)((value[1] >> 6) | ((int)Type & 4));
                 Ins = (byte)(value[1] & 0x3F);
                 Message = value.Skip(2).ToArray();
             }

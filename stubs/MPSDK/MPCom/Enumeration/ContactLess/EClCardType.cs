@@ -1,5 +1,8 @@
 // Stand-in for the SDK's contactless card types (MPSDK.MPCom.Enumeration.ContactLess.EClCardType).
-// The spellings of one type share its value.
+// The spellings of one type share its value: the commands compare a type spelled one way with the
+// same type spelled another. Its name is that of its first spelling.
+using System.Linq;
+
 namespace MPSDK.MPCom.Enumeration.ContactLess
 {
     public enum EClCardType
@@ -41,11 +44,12 @@ namespace MPSDK.MPCom.Enumeration.ContactLess
     public static class EClCardTypeExtensions
     {
         /// <summary>
-        /// The name under which the type is remembered as the last selected one.
+        /// The name under which the type is remembered as the last selected one and printed: its
+        /// first spelling, "TYPE_B" for every spelling of Type B.
         /// </summary>
         public static string Name(this EClCardType cardType)
         {
-            return cardType.ToString();
+            return typeof(EClCardType).GetFields().First(f => f.IsLiteral && cardType.Equals(f.GetValue(null))).Name;
         }
     }
 }

@@ -1,24 +1,29 @@
 // Stand-in for the SDK's ISO 15693 (vicinity) communication settings
 // (MPSDK.MPCom.Enumeration.ContactLess.Vicinity.EClVccCodingMode, EClVccSubCarrier,
-// EClVccDataRateRx, VicinityRx and VcdCodingMode). The reader and card-emulation commands spell
-// the settings in several ways; the spellings of one setting share its value.
+// EClVccDataRateRx, VicinityRx and VcdCodingMode). The reader, sequencer and card-emulation
+// commands spell the settings in several ways. The spellings of a data rate share its value; the
+// editors list every coding mode and print the subcarrier by name, so each of their spellings has
+// its own value, and the names below read the spellings of one setting alike.
 namespace MPSDK.MPCom.Enumeration.ContactLess.Vicinity
 {
     public enum EClVccCodingMode
     {
         ClVccModeOneOutOfFour = 0,
-        eVCD_ONE_OUTOF_4 = ClVccModeOneOutOfFour,
         ClVccModeOneOutOf256 = 1,
-        eVCD_ONE_OUTOF_256 = ClVccModeOneOutOf256
+        eVCD_ONE_OUTOF_4 = 2,
+        eVCD_ONE_OUTOF_256 = 3
     }
 
+    /// <summary>
+    /// The spellings of one subcarrier come first, those of two after them.
+    /// </summary>
     public enum EClVccSubCarrier
     {
         ClVicFourOverOne = 0,
-        ClVccOneSubcarrier = ClVicFourOverOne,
-        eONE_SUBCARRIER = ClVicFourOverOne,
-        ClVccTwoSubcarriers = 1,
-        eTWO_SUBCARRIERS = ClVccTwoSubcarriers
+        ClVccOneSubcarrier = 1,
+        eONE_SUBCARRIER = 2,
+        ClVccTwoSubcarriers = 3,
+        eTWO_SUBCARRIERS = 4
     }
 
     public enum EClVccDataRateRx
@@ -45,7 +50,7 @@ namespace MPSDK.MPCom.Enumeration.ContactLess.Vicinity
         /// </summary>
         public static string Name(this EClVccDataRateRx dataRate, EClVccSubCarrier subCarrier)
         {
-            var one = subCarrier == EClVccSubCarrier.eONE_SUBCARRIER;
+            var one = subCarrier < EClVccSubCarrier.ClVccTwoSubcarriers;
             switch (dataRate)
             {
                 case EClVccDataRateRx.eDATA_RATE:
@@ -62,9 +67,23 @@ namespace MPSDK.MPCom.Enumeration.ContactLess.Vicinity
 
     public static class VcdCodingMode
     {
+        /// <summary>
+        /// The reader's coding modes by their figures, the sequencer's in words, so that an
+        /// editor listing every value tells them apart: "1 out of 4 (26.48 kbit/s)".
+        /// </summary>
         public static string Name(this EClVccCodingMode codingMode)
         {
-            return codingMode == EClVccCodingMode.eVCD_ONE_OUTOF_4 ? "1 out of 4 (26.48 kbit/s)" : "1 out of 256 (1.65 kbit/s)";
+            switch (codingMode)
+            {
+                case EClVccCodingMode.eVCD_ONE_OUTOF_4:
+                    return "1 out of 4 (26.48 kbit/s)";
+                case EClVccCodingMode.eVCD_ONE_OUTOF_256:
+                    return "1 out of 256 (1.65 kbit/s)";
+                case EClVccCodingMode.ClVccModeOneOutOfFour:
+                    return "One out of four (26.48 kbit/s)";
+                default:
+                    return "One out of 256 (1.65 kbit/s)";
+            }
         }
     }
 }

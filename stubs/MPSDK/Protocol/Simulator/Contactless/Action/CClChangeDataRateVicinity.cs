@@ -6,14 +6,19 @@ namespace MPSDK.Protocol.Simulator.Contactless.Action
 {
     public class CClChangeDataRateVicinity : CSimActionBase
     {
+        /// <summary>
+        /// One subcarrier, spelled as the card-emulation commands spell it.
+        /// </summary>
         public CClChangeDataRateVicinity()
         {
+            Subcarrier = EClVccSubCarrier.ClVccOneSubcarrier;
         }
 
         /// <summary>
         /// The action with the limits of this instrument; the stand-in has one set of limits.
         /// </summary>
         public CClChangeDataRateVicinity(ICoupler coupler)
+            : this()
         {
         }
 
