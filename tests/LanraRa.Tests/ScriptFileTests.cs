@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,11 +25,10 @@ using Xunit;
 namespace LanraRa.Tests
 {
     /// <summary>
-    /// Script files run as one step (the macro command's job), legacy .stim import and the command
-    /// palette. Opening and saving a file go through AlphaFS, which needs Windows, and the loader's
-    /// per-command fixes name a command class that holds a WPF view model, which Mono cannot load;
-    /// so the WPF-free code that runs a file's commands is driven on the file's text, one Command
-    /// element after another.
+    /// Script files opened (the loader's per-command step), run as one step (the macro command's
+    /// job), legacy .stim and .seq import and the command palette. Reading and writing the files
+    /// go through AlphaFS, which needs Windows, so the steps are driven on the file's text, one
+    /// Command element after another.
     /// </summary>
     public class ScriptFileTests
     {
@@ -51,6 +51,20 @@ namespace LanraRa.Tests
             return text.Append("</LanraRa>").ToString();
         }
 
+        private static void ForEachCommand(string scriptText, Action<XmlReader> step)
+        {
+            var reader = XmlReader.Create(new StringReader(scriptText));
+            reader.ReadToFollowing("LanraRa");
+            if (reader.ReadToDescendant("Command"))
+            {
+                do
+                {
+                    step(reader);
+                }
+                while (reader.ReadToNextSibling("Command"));
+            }
+        }
+
         /// <summary>
         /// Runs the commands of a script file's text on the instrument one after another, as the
         /// macro command does with the file it names.
@@ -59,17 +73,46 @@ namespace LanraRa.Tests
         {
             var engine = new CNativeEngine(null, coupler);
             var executeCommand = typeof(CFileController).GetMethod("ExecuteCommandNative", Private);
-            var reader = XmlReader.Create(new StringReader(scriptText));
-            reader.ReadToFollowing("LanraRa");
-            if (reader.ReadToDescendant("Command"))
-            {
-                do
-                {
-                    executeCommand.Invoke(null, new object[] { reader, coupler, new ScriptCommandArgs(), engine });
-                }
-                while (reader.ReadToNextSibling("Command"));
-            }
+            ForEachCommand(scriptText, reader => executeCommand.Invoke(null, new object[] { reader, coupler, new ScriptCommandArgs(), engine }));
             return engine.LogText.ToList();
+        }
+
+        /// <summary>
+        /// Opens a script file's text as the loader does, with the palette's commands as those a
+        /// type name it can't load is looked up among.
+        /// </summary>
+        private static List<IScriptCommand> OpenScriptText(string scriptText, params Type[] palette)
+        {
+            var loader = new CFileController(new CScriptModel());
+            loader.LoadAvailableScriptCommands(palette);
+            var readCommand = typeof(CFileController).GetMethod("ReadCommand", Private);
+            var commands = new List<IScriptCommand>();
+            ForEachCommand(scriptText, reader => readCommand.Invoke(loader, new object[] { reader, commands, null, null }));
+            return commands;
+        }
+
+        /// <summary>
+        /// Each opened command as its type and the values it shows in the script.
+        /// </summary>
+        private static IEnumerable<string> Shown(IEnumerable<IScriptCommand> commands)
+        {
+            return commands.Select(c => c.GetType().Name + ": " + (c is CComment comment ? comment.Comment : c.InParameter));
+        }
+
+        [Fact]
+        public void OpenedScriptTakesMpm2NamesAndCommentsOutWhatTheInstrumentLacks()
+        {
+            Instrument.Connect(new CCoupler("TC3", EProtocolInterface.R7816));
+            var text = ScriptText(new CR7816SendApdu { Cla = "00", Ins = "B0", P1 = "00", P2 = "00", Le = 8 }, new CRLlcActivate())
+                .Replace("</LanraRa>", "<Command Type=\"MPManager.LanraRa.ScriptCommand.Miscellaneous.CRTempo, MPManager.LanraRa\"><CRTempo><Timeout>5</Timeout></CRTempo></Command>" +
+                         "<Command Type=\"LanraRa.ScriptCommand.CUnknownThing\"><CUnknownThing/></Command></LanraRa>");
+
+            var opened = OpenScriptText(text, typeof(CRTempo), typeof(CR7816SendApdu));
+
+            Assert.Equal(new[] { "CR7816SendApdu: Custom : 00B00000-08", "CComment: Command LLC:Activate not valid for the TC3 coupler. Please verify if the firmware version is compatible with the command, or if a license is required.",
+                                 "CRTempo: 5 ms", "CComment: Unable to load command : LanraRa.ScriptCommand.CUnknownThing" }, Shown(opened));
+            Assert.IsType<CRLlcActivate>(((CComment)opened[1]).CurrentReplacedCommand);
+            Assert.Equal(5, ((CRTempo)opened[2]).Tempo);
         }
 
         [Fact]
@@ -88,23 +131,6 @@ namespace LanraRa.Tests
             Assert.Equal(new[] { "SendFrame(00A40400023F0000)", "SendFrame(00C0000002)" },
                          coupler.Journal.Where(c => c.Member == "SendFrame").Select(c => c.ToString()));
             Assert.Contains(log, line => line.Contains("from MPM2"));
-        }
-
-        [Fact]
-        public void UnreadableEntriesAreSkippedAndTheRestRuns()
-        {
-            var coupler = new CCoupler("TC3", EProtocolInterface.R7816);
-            Instrument.Connect(coupler);
-            var text = ScriptText(new CR7816SendApdu { Cla = "00", Ins = "84", P1 = "00", P2 = "00", Le = 8 })
-                .Replace("StopOnError=\"False\">", "StopOnError=\"False\">" +
-                         "<Command Type=\"LanraRa.ScriptCommand.CUnknownThing\"><CUnknownThing/></Command>" +
-                         "<Command><CComment><Comment>no type</Comment></CComment></Command>" +
-                         "<Command Type=\"System.String\"><string>not a command</string></Command>");
-
-            var log = RunScriptText(text, coupler);
-
-            Assert.Equal("SendFrame(0084000008)", coupler.Journal.Single(c => c.Member == "SendFrame").ToString());
-            Assert.DoesNotContain(log, line => line.Contains("no type") || line.Contains("not a command"));
         }
 
         /// <summary>
@@ -133,10 +159,9 @@ namespace LanraRa.Tests
         }
 
         [Fact]
-        public void ConvertedStimRunsAsTheProjectsCommandsAndUnknownLinesAsComments()
+        public void ConvertedStimOpensAsTheProjectsCommandsAndUnknownLinesAsComments()
         {
-            var coupler = new CCoupler("TC3", EProtocolInterface.R7816, EProtocolInterface.R14443_TypeA) { CouplerNumber = 7 };
-            Instrument.Connect(coupler);
+            Instrument.Connect(new CCoupler("TC3", EProtocolInterface.R7816, EProtocolInterface.R14443_TypeA));
             const string stim = "<MPSCOPE><LINE_ORDERS>" +
                                 "<LINE CMD=\"Apdu\" HEADER=\"00A40400h\" LC=\"02h\" LCDATA=\"3F00h\" SW=\"9000h\" RETCODE=\"0\"/>" +
                                 "<LINE CMD=\"RCMD\" REMOTECMD=\"RESET CPL\" CPL=\"7\" REPREMOTE=\"0 RESET 7\"/>" +
@@ -144,38 +169,34 @@ namespace LanraRa.Tests
                                 "<LINE CMD=\"Teleport\"/>" +
                                 "</LINE_ORDERS></MPSCOPE>";
 
-            var log = RunScriptText(ConvertLines(stim, "LINE", "ConvertCommand"), coupler);
+            var opened = OpenScriptText(ConvertLines(stim, "LINE", "ConvertCommand"), typeof(CR7816SendApdu), typeof(CRemoteCommand), typeof(CR14443_ExchangeCommand), typeof(CComment));
 
-            Assert.Equal(new[] { "SendFrame(00A40400023F0000)", "SendCommand(RESET 7)", "ExchangeCommand(16, 5000)" },
-                         coupler.Journal.Where(c => c.Member == "SendFrame" || c.Member == "SendCommand" || c.Member == "ExchangeCommand").Select(c => c.ToString()));
-            Assert.DoesNotContain(log, line => line.Contains("Mismatch") || line.Contains("WrongStatusWord"));
-            Assert.Contains(log, line => line.Contains("Unknown command : Teleport"));
+            Assert.Equal(new[] { "CR7816SendApdu: Custom : 00A40400-02-3F00- 00", "CRemoteCommand: RESET CPL", "CR14443_ExchangeCommand: Bits Nb: 16 - Command: 5000",
+                                 "CComment: Unknown command : Teleport" }, Shown(opened));
+            Assert.Equal("9000", ((CR7816SendApdu)opened[0]).SW);
             Assert.Contains("Warning : unknown command \"Teleport\" while loading file", CScriptConverter.GetLog());
             Assert.Contains("Unknown parameter \"CPL\" in command \"RCMD\"", CScriptConverter.GetLog());
         }
 
         [Fact]
-        public void ConvertedSeqFillsTheOpenSequenceWithItsActions()
+        public void ConvertedSeqOpensAsTheSequencersActions()
         {
             var coupler = new CCoupler("TC3", EProtocolInterface.Sequencer);
             foreach (var action in new[] { ESeqAction.ActivationCold, ESeqAction.PARAM_VCC, ESeqAction.ExchgSendIsoData, ESeqAction.MEASURE_BURST, ESeqAction.DecativationAction })
                 ((CContactSequencer)coupler.GetProtocolInterface(EProtocolInterface.Sequencer)).AvailableCommands.Add(action);
             Instrument.Connect(coupler);
-            CPersistentContext.NativeSequenceId = null;
             const string seq = "<MPSCOPE><SEQU_ORDERS>" +
                                "<SEQU VALUE=\"ACTIVATION COLD 500 2\"/><SEQU VALUE=\"PARAMETER VCC 3000\"/>" +
                                "<SEQU VALUE=\"EXCHG SEND 00A4040000\"/><SEQU VALUE=\"MEASURE BURST\"/>" +
                                "<SEQU VALUE=\"DEACTIVATION 100 200 300\"/><SEQU VALUE=\"TELEPORT 1\"/>" +
                                "</SEQU_ORDERS></MPSCOPE>";
-            Instrument.Run(new COpenSequence(), coupler, out _);
 
-            var log = RunScriptText(ConvertLines(seq, "SEQU", "ConvertSequencerCommand", 0), coupler);
+            var opened = OpenScriptText(ConvertLines(seq, "SEQU", "ConvertSequencerCommand", 0), typeof(CSeqActivationCold), typeof(CSeqVcc), typeof(CSeqExchgSend), typeof(CSeqMeasureBurst), typeof(CSeqDeactivation), typeof(CComment));
 
-            Assert.Equal(new[] { "ACTIVATION_COLD Tb=500 NbAdditionalClockCycle=2", "VCC ParameterValue=3000", "EXCHG_SEND Characters=00A4040000",
-                                 "MEASURE_BURST Pin=VCC Range=CURRENT_RANGE_1A PinVoltage=VCC EnablePeriod=False Period=20 EnableSampleCount=False SampleCount=BURST_256K_SAMPLES",
-                                 "DEACTIVATION RstToClk=100 ClkToVpp=200 IoToVcc=300" },
-                         coupler.Journal.Where(c => c.Member == "AddToSequence").Select(c => c.Arguments[1]));
-            Assert.Contains(log, line => line.Contains("Unknown command : TELEPORT"));
+            Assert.Equal(new[] { "CSeqActivationCold: Activation Cold: 500 Additional: 2", "CSeqVcc: 3000 mV", "CSeqExchgSend: 00-A4-04-00-00",
+                                 "CSeqMeasureBurst: Current Measure on VCC - Current Range: 1A - Voltage Measure on VCC",
+                                 "CSeqDeactivation: Reset low to clock off: 100 ns  Clock off to IO Low: 200 ns I/O Off to Vcc Off: 300 ns", "CComment: Unknown command : TELEPORT" },
+                         Shown(opened));
             Assert.Contains("Warning : unknown command \"TELEPORT\" while loading file", CScriptConverter.GetLog());
         }
 
