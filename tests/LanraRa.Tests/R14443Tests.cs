@@ -178,7 +178,7 @@ namespace LanraRa.Tests
             Instrument.Run(new CR14443_ProtocolNBDeselect { NbDeselect = 2 }, coupler, out _);
             Instrument.Run(new CR14443_ProtocolStopTimeout { ProtocolTimeout = 6000 }, coupler, out _);
             Instrument.Run(new CR14443_ChangeCidNad { Nad = false }, coupler, out _);
-            Instrument.Run(new CR14443_PICCMax { MaxiFrameValue = MPSDK.SmartCard.P14443_3.EMaxiFrameSize.Fsd256 }, coupler, out _);
+            Instrument.Run(new CR14443_PICCMax { MaxiFrameValue = MPSDK.SmartCard.P14443_3.EMaxiFrameSize.size256 }, coupler, out _);
             Instrument.Run(new CR14443_PowerLevelIndication { PliEnabled = true, Pli = 20 }, coupler, out _);
             Instrument.Run(new CR14443_SelectDataRate { DataRateTx = EClDataRateTx.EClTx212kbps, DataRateRx = EClDataRateRx.kDataRateRx_424 }, coupler, out var log);
             var sBlock = Instrument.Run(sParameters, coupler, out _);
@@ -255,7 +255,7 @@ namespace LanraRa.Tests
             TypeB(coupler).Atqb = "5012345678AABBCCDD0081E1C3D2";
             var attrib = new CR14443_B_Attrib { AttribCommand = "1D0000000000980100" };
 
-            var request = Instrument.Run(new CR14443_B_Request { SlotNumberValue = MPSDK.SmartCard.P14443_3.TypeB.ESlotNumber.Four, Afi = "10" }, coupler, out _);
+            var request = Instrument.Run(new CR14443_B_Request { SlotNumberValue = MPSDK.SmartCard.P14443_3.TypeB.ESlotNumber.N_4, Afi = "10" }, coupler, out _);
             Instrument.Run(new CR14443_B_WakeUp(), coupler, out _);
             var slot = Instrument.Run(new CR14443_B_SlotMarker { SlotNumber = 3 }, coupler, out _);
             var attribResult = Instrument.Run(attrib, coupler, out _);
@@ -317,15 +317,15 @@ namespace LanraRa.Tests
         public void CommandsKeepTheirSettingsInTheirXmlForm()
         {
             var attrib = RoundTrip(new CR14443_B_Attrib { AttribCommand = "1D0000000000980100", ExpectedAttrib = "00" });
-            var request = RoundTrip(new CR14443_B_Request { SlotNumberValue = MPSDK.SmartCard.P14443_3.TypeB.ESlotNumber.Eight, Afi = "10" });
+            var request = RoundTrip(new CR14443_B_Request { SlotNumberValue = MPSDK.SmartCard.P14443_3.TypeB.ESlotNumber.N_8, Afi = "10" });
             var dataRate = RoundTrip(new CR14443_SelectDataRate { DataRateTx = EClDataRateTx.EClTx848kbps });
-            var rats = RoundTrip(new CR14443_A_SendFreeRATS { HexFrame = "E050", Size = 2, FsdValue = MPSDK.SmartCard.P14443_3.EMaxiFrameSize.Fsd64 });
+            var rats = RoundTrip(new CR14443_A_SendFreeRATS { HexFrame = "E050", Size = 2, FsdValue = MPSDK.SmartCard.P14443_3.EMaxiFrameSize.size64 });
 
             Assert.Equal("1D0000000000980100", attrib.AttribCommand);
             Assert.Equal(3, request.NumSlot.DataCode);
             Assert.Equal("10", request.Afi);
             Assert.Equal(EClDataRateTx.EClTx848kbps, dataRate.DataRateTx);
-            Assert.Equal(MPSDK.SmartCard.P14443_3.EMaxiFrameSize.Fsd64, rats.FsdValue);
+            Assert.Equal(MPSDK.SmartCard.P14443_3.EMaxiFrameSize.size64, rats.FsdValue);
         }
 
         private static T RoundTrip<T>(T command)

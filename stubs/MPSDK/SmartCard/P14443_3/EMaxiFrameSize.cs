@@ -7,19 +7,19 @@ namespace MPSDK.SmartCard.P14443_3
 {
     public enum EMaxiFrameSize
     {
-        [EnumDisplayName("16")] Fsd16 = 0,
-        [EnumDisplayName("24")] Fsd24 = 1,
-        [EnumDisplayName("32")] Fsd32 = 2,
-        [EnumDisplayName("40")] Fsd40 = 3,
-        [EnumDisplayName("48")] Fsd48 = 4,
-        [EnumDisplayName("64")] Fsd64 = 5,
-        [EnumDisplayName("96")] Fsd96 = 6,
-        [EnumDisplayName("128")] Fsd128 = 7,
-        [EnumDisplayName("256")] Fsd256 = 8,
-        [EnumDisplayName("512")] Fsd512 = 9,
-        [EnumDisplayName("1024")] Fsd1024 = 10,
-        [EnumDisplayName("2048")] Fsd2048 = 11,
-        [EnumDisplayName("4096")] Fsd4096 = 12
+        [EnumDisplayName("16")] size16 = 0,
+        [EnumDisplayName("24")] size24 = 1,
+        [EnumDisplayName("32")] size32 = 2,
+        [EnumDisplayName("40")] size40 = 3,
+        [EnumDisplayName("48")] size48 = 4,
+        [EnumDisplayName("64")] size64 = 5,
+        [EnumDisplayName("96")] size96 = 6,
+        [EnumDisplayName("128")] size128 = 7,
+        [EnumDisplayName("256")] size256 = 8,
+        [EnumDisplayName("512")] size512 = 9,
+        [EnumDisplayName("1024")] size1024 = 10,
+        [EnumDisplayName("2048")] size2048 = 11,
+        [EnumDisplayName("4096")] size4096 = 12
     }
 
     public class CMaxiFrameSize
@@ -53,7 +53,7 @@ namespace MPSDK.SmartCard.P14443_3
         /// </summary>
         public static CMaxiFrameSize GetDefaultValue()
         {
-            return new CMaxiFrameSize { MaxiFrameSize = EMaxiFrameSize.Fsd256 };
+            return new CMaxiFrameSize { MaxiFrameSize = EMaxiFrameSize.size256 };
         }
     }
 }

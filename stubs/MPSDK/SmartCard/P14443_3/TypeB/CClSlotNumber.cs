@@ -6,11 +6,11 @@ namespace MPSDK.SmartCard.P14443_3.TypeB
 {
     public enum ESlotNumber
     {
-        One = 0,
-        Two = 1,
-        Four = 2,
-        Eight = 3,
-        Sixteen = 4
+        N_1 = 0,
+        N_2 = 1,
+        N_4 = 2,
+        N_8 = 3,
+        N_16 = 4
     }
 
     public class CClSlotNumber

@@ -1,5 +1,7 @@
 // Stand-in for the SDK's reader sequencer action that sends a frame to the card and waits for its answer
 // (MPSDK.Protocol.Sequencer.Contactless.Action.CClExchange).
+using System.Xml.Serialization;
+
 namespace MPSDK.Protocol.Sequencer.Contactless.Action
 {
     public class CClExchange : CSeqActionBase
@@ -15,16 +17,17 @@ namespace MPSDK.Protocol.Sequencer.Contactless.Action
         {
         }
 
+        // A script file spells both flags EXCHANGE_ENABLE and EXCHANGE_DISABLE.
         public enum EPcdCrc
         {
-            Yes,
-            No
+            [XmlEnum("EXCHANGE_ENABLE")] Yes,
+            [XmlEnum("EXCHANGE_DISABLE")] No
         }
 
         public enum EWaitRx
         {
-            Yes,
-            No
+            [XmlEnum("EXCHANGE_ENABLE")] Yes,
+            [XmlEnum("EXCHANGE_DISABLE")] No
         }
 
         public string Frame { get; set; } = "";

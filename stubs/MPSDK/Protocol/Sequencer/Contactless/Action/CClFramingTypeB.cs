@@ -19,10 +19,13 @@ namespace MPSDK.Protocol.Sequencer.Contactless.Action
 
         public enum EType
         {
-            [EnumDisplayName("SOF low")] SofLow,
-            [EnumDisplayName("SOF high")] SofHigh,
-            [EnumDisplayName("EOF")] Eof,
-            [EnumDisplayName("Extra guard time")] Egt
+            [EnumDisplayName("SOF low")] SOF_Low,
+            [EnumDisplayName("SOF high")] SOF_High,
+            [EnumDisplayName("Start bit")] Start,
+            b0, b1, b2, b3, b4, b5, b6, b7,
+            [EnumDisplayName("Stop bit")] Stop,
+            [EnumDisplayName("Extra guard time")] EGT,
+            [EnumDisplayName("EOF")] EOF
         }
 
         public EType CommandType { get; set; }
