@@ -13,6 +13,7 @@ using LanraRa.ScriptCommand;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.Miscellaneous;
 using LanraRa.ScriptCommand.R14443;
+using LanraRa.ScriptCommand.R14443.TypeB;
 using LanraRa.ScriptCommand.R7816;
 using LanraRa.ScriptCommand.RLlc;
 using LanraRa.ScriptCommand.RSWP;
@@ -161,19 +162,21 @@ namespace LanraRa.Tests
         [Fact]
         public void ConvertedStimOpensAsTheProjectsCommandsAndUnknownLinesAsComments()
         {
-            Instrument.Connect(new CCoupler("TC3", EProtocolInterface.R7816, EProtocolInterface.R14443_TypeA));
+            Instrument.Connect(new CCoupler("TC3", EProtocolInterface.R7816, EProtocolInterface.R14443_TypeA, EProtocolInterface.R14443_TypeB));
             const string stim = "<MPSCOPE><LINE_ORDERS>" +
                                 "<LINE CMD=\"Apdu\" HEADER=\"00A40400h\" LC=\"02h\" LCDATA=\"3F00h\" SW=\"9000h\" RETCODE=\"0\"/>" +
                                 "<LINE CMD=\"RCMD\" REMOTECMD=\"RESET CPL\" CPL=\"7\" REPREMOTE=\"0 RESET 7\"/>" +
                                 "<LINE CMD=\"ExchangeCommand\" COMMAND=\"5000\" LNG=\"4\"/>" +
+                                "<LINE CMD=\"RequestB\" SLOT=\"4\"/>" +
                                 "<LINE CMD=\"Teleport\"/>" +
                                 "</LINE_ORDERS></MPSCOPE>";
 
-            var opened = OpenScriptText(ConvertLines(stim, "LINE", "ConvertCommand"), typeof(CR7816SendApdu), typeof(CRemoteCommand), typeof(CR14443_ExchangeCommand), typeof(CComment));
+            var opened = OpenScriptText(ConvertLines(stim, "LINE", "ConvertCommand"), typeof(CR7816SendApdu), typeof(CRemoteCommand), typeof(CR14443_ExchangeCommand), typeof(CR14443_B_Request), typeof(CComment));
 
             Assert.Equal(new[] { "CR7816SendApdu: Custom : 00A40400-02-3F00- 00", "CRemoteCommand: RESET CPL", "CR14443_ExchangeCommand: Bits Nb: 16 - Command: 5000",
-                                 "CComment: Unknown command : Teleport" }, Shown(opened));
+                                 "CR14443_B_Request: Slot number: 2 - AFI: 00", "CComment: Unknown command : Teleport" }, Shown(opened));
             Assert.Equal("9000", ((CR7816SendApdu)opened[0]).SW);
+            Assert.Equal(MPSDK.SmartCard.P14443_3.TypeB.ESlotNumber.N_4, ((CR14443_B_Request)opened[3]).SlotNumberValue);
             Assert.Contains("Warning : unknown command \"Teleport\" while loading file", CScriptConverter.GetLog());
             Assert.Contains("Unknown parameter \"CPL\" in command \"RCMD\"", CScriptConverter.GetLog());
         }
