@@ -66,6 +66,9 @@ namespace LanraRa.Behaviors
                 _alreadyRetrieve = true;
             }
 
+            if(_virtualizingStackPanel == null)
+                return;
+
             // A band of 10 units at the top and bottom edges triggers scrolling. Each DragOver
             // event moves the offset by 3, so scroll speed follows the rate of DragOver events.
             double tolerance = 10;
