@@ -131,10 +131,10 @@ namespace LanraRa.Behaviors
             // p must be in the control's coordinates.
             HitTestResult result = VisualTreeHelper.HitTest(control, p);
 
-            DependencyObject element = result.VisualHit;
+            DependencyObject element = result != null ? result.VisualHit : null;
             // Walks up to the first ItemContainer or to the visual root. If it reaches the root
             // without a match, the cast below yields null.
-            while(VisualTreeHelper.GetParent(element)!= null && !(element is ItemContainer))
+            while(element != null && VisualTreeHelper.GetParent(element)!= null && !(element is ItemContainer))
                 element = VisualTreeHelper.GetParent(element);
 
             var test = element as ItemContainer;
