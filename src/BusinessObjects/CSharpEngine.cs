@@ -278,9 +278,9 @@ namespace LanraRa.BusinessObjects
 						Messenger.Default.Send(new ApplyCurrentConfigMessage());
 					}
 				}
-				else // Special behavior when exact error is unknown
+				// Special behavior when exact error is unknown
 				{
-					// Reached only when the exception is not a CMPException; code 3901 resets
+					// Reached for every exception; a CMP300Exception with code 3901 resets
 					// communication with any failure ignored.
 					var convertToErrorCodeException = ex as CMP300Exception;
 					if (convertToErrorCodeException != null)
@@ -353,8 +353,8 @@ namespace LanraRa.BusinessObjects
                                                                 };
 
 		/// <summary>
-		/// Paths are relative to the application base directory, and the leading backslash is kept
-		/// as written.
+		/// Paths are relative to the application base directory; LoadAssemblies drops the leading
+		/// backslash before combining them.
 		/// </summary>
 		private static readonly string[] AssemblyNames = new string[7] 
 																	{
@@ -379,7 +379,7 @@ namespace LanraRa.BusinessObjects
 				// missing file throws and stops the remaining loads.
 				CSScriptLibrary.CSScript.Evaluator.ReferenceAssembly(Assembly.LoadFrom(Path.Combine(
 					AppDomain.CurrentDomain.BaseDirectory,
-					assemblyName)));
+					assemblyName.TrimStart('\\'))));
 			}
 		}
 
