@@ -83,6 +83,7 @@ namespace LanraRa
             NativeUIDMiFareCl3 = null;
             NativeProtocolType = 0x00;
             NativeNfcId2 = null;
+            NativeNfcId3 = null;
             NativeNfcConfigureMode = EClNfcComMode.Target;
             NativeNfcConfigureType = EClNfcComType.Nfcip1Passive;
             NativeNfcConfigureDataRate = EClDataRateTx.kbps106;
