@@ -183,6 +183,8 @@ namespace LanraRa.Controllers
 
         void OnScriptRunCompleted(Task task)
         {
+            if (task.IsFaulted && task.Exception != null)
+                _scriptModel.Engine.LastError = task.Exception.GetBaseException().Message;
             // The run's error is reported only when StopOnError is set; otherwise none is, and
             // none is kept from an older run.
             _scriptModel.LastScriptError = _scriptModel.StopOnError ? _scriptModel.Engine.LastError : null;
@@ -204,9 +206,10 @@ namespace LanraRa.Controllers
             if (_cancellationSource == null || !_executionRunning) return;
             if (noRecovery)
             {
-                // Only the token is signalled. The coupler is not aborted and the pause state is
-                // left as it is.
+                // Only the token is signalled. The coupler is not aborted. The pause is then
+                // released so that a worker blocked in WaitOne wakes and sees the token.
                 _cancellationSource.Cancel();
+                Pause(false);
 
             }
             else
