@@ -195,9 +195,9 @@ namespace LanraRa.RI2C
                 }
 
                 // Characters 'x' or 'X' in the expected frame are passed to the comparison as a
-                // special character, so those positions can be left unspecified. A null reply is
-                // never compared and raises no error.
-                if (rxFrame != null && !CStringTools.EqualsWithChar(expectedFrame.ToString(), rxFrame.ToString(), "xX", true))
+                // special character, so those positions can be left unspecified. A null reply
+                // raises the same error as a mismatch.
+                if (rxFrame == null || !CStringTools.EqualsWithChar(expectedFrame.ToString(), rxFrame.ToString(), "xX", true))
                 {
                     throw new CMPException(EErrorCode.DataRead, "");
                 }
