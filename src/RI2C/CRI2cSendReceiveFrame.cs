@@ -282,8 +282,8 @@ namespace LanraRa.RI2C
                 }
 
                 // 'x' or 'X' in the expected frame are handed to the comparison as special
-                // characters. A null reply skips the check entirely.
-                if (rxFrame != null && !CStringTools.EqualsWithChar(expectedFrame.ToString(), rxFrame.ToString(), "xX", true))
+                // characters. A null reply fails the check.
+                if (rxFrame == null || !CStringTools.EqualsWithChar(expectedFrame.ToString(), rxFrame.ToString(), "xX", true))
                 {
                     throw new CMPException(EErrorCode.DataRead, "");
                 }
