@@ -331,10 +331,9 @@ namespace LanraRa.ScriptCommand.Bases
 
             var propertiesCollection = new PropertyDescriptorCollection(properties.ToArray());
 
-            // The cast only holds because locked mode wraps every entry; when Editable is true the
-            // collection holds the plain descriptors and this loop would throw an
-            // InvalidCastException on the first one.
-            foreach (CUpdatablePropertyDescriptor pd in propertiesCollection)
+            // Locked mode wraps every entry while editable mode keeps the plain descriptors, so
+            // the loop reads them through the base descriptor type.
+            foreach (PropertyDescriptor pd in propertiesCollection)
             {
                 Attribute attribute = pd.Attributes[typeof(PropertyOrderAttribute)];
                 if (attribute != null)
