@@ -474,7 +474,7 @@ namespace LanraRa.ScriptCommand.Measurement
             // Trigger code and character count share one word; the count is ORed into the trigger
             // value. This assumes the trigger's bits do not overlap the 1–512 count range.
             uint startTrigger = MeasureTrigger.Value;
-            if (StartingChar != 0)
+            if (StartingChar != 0 && IsEnabledStartingChar())
             {
                 // A count of 0 leaves the trigger value unchanged.
                 startTrigger |= (uint)StartingChar;
