@@ -95,10 +95,11 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
 		/// </summary>
 		public override IScriptCommand CloneWithSameArgs()
 		{
-			// Adrx is not copied, so a clone always starts with adjustment off.
+			// Copies the channel and the Adrx setting.
 			return new SelectExternalReception
 			{
-				SeparatedRx = SeparatedRx
+				SeparatedRx = SeparatedRx,
+				Adrx = Adrx
 			};
 		}
 
