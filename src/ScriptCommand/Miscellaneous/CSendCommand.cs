@@ -44,8 +44,7 @@ namespace LanraRa.ScriptCommand.Miscellaneous
             get { return _hexFrame; }
             set
             {
-                // The new value is compared with _outHexFrame, not with _hexFrame.
-                if (value == null || string.Equals(value, _outHexFrame, StringComparison.OrdinalIgnoreCase))
+                if (value == null)
                     return;
 
                 _hexFrame = value;
