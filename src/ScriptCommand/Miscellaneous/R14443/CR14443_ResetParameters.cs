@@ -37,11 +37,9 @@ namespace LanraRa.ScriptCommand.Miscellaneous.R14443
 		{
 			get
 			{
-				// The card type list is only offered while a coupler is connected; with none,
-				// GetProperties fails on a null list.
-				if ( CScriptPlugin.Coupler != null )
-					return _factory.ListClCardType;
-				return null;
+				// The card type list comes from the factory and is offered whether or not a
+				// coupler is connected.
+				return _factory.ListClCardType;
 			}
 		}
 
@@ -154,9 +152,8 @@ namespace LanraRa.ScriptCommand.Miscellaneous.R14443
 			}
 
             var protInterfaceA = coupler.GetProtocolInterface(EProtocolInterface.EnumInterfaceProtocol_R14443_TypeA) as IR14443_TypeA;
-            var protInterfaceB = coupler.GetProtocolInterface(EProtocolInterface.EnumInterfaceProtocol_R14443_TypeB) as IR14443_TypeB;
 
-            return (protInterfaceA != null) || (protInterfaceB != null);
+            return protInterfaceA != null;
 
 		}
 
@@ -245,8 +242,8 @@ namespace LanraRa.ScriptCommand.Miscellaneous.R14443
 		{
 			base.ExecuteNative(coupler, args, parent);
 
-			// Type A interface is used for every card type, including B and 15693; the cast throws
-			// if the coupler lacks it.
+			// Type A interface is used for every card type, including B and 15693; Exists offers
+			// the command only when the coupler has it.
 			var protInterface = (IR14443_TypeA)coupler.GetProtocolInterface(EProtocolInterface.EnumInterfaceProtocol_R14443_TypeA);
 
             int protocalErrorManagementValue = 0;
