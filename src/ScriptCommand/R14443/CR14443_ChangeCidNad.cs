@@ -192,10 +192,9 @@ namespace LanraRa.ScriptCommand.R14443
         {
             // A null coupler hides the command instead of throwing.
             if (coupler == null) return false;
-            // Availability is decided by Type B support, while execution uses the Type A
-            // interface.
-            IR14443_TypeB radioB = coupler.GetProtocolInterface(EProtocolInterface.RF_14443_B) as IR14443_TypeB;
-            return !(radioB == null);
+            // Availability is decided by Type A support, which execution uses.
+            IR14443_TypeA radioA = coupler.GetProtocolInterface(EProtocolInterface.RF_14443_A) as IR14443_TypeA;
+            return !(radioA == null);
         }
 
         /// <summary>
@@ -217,8 +216,7 @@ namespace LanraRa.ScriptCommand.R14443
             // The reader interface takes integer flags, so true maps to 1 and false maps to 0.
             int cid = Cid ? 1 : 0;
             int nad = Nad ? 1 : 0;
-            // A direct cast is used, so a coupler without an RF_14443_A interface fails here with
-            // an invalid cast or a null reference.
+            // A direct cast: Exists offers the command only with the RF_14443_A interface.
             IR14443_TypeA radio = (IR14443_TypeA)coupler.GetProtocolInterface(EProtocolInterface.RF_14443_A);
             radio.CidSupport = cid;
             radio.NadSupport = nad;
