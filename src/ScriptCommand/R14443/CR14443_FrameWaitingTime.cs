@@ -146,11 +146,10 @@ namespace LanraRa.ScriptCommand.R14443
             }
 
             IR14443_TypeA protoTypeA = coupler.GetProtocolInterface(EProtocolInterface.ProtocolR14443TypeA) as IR14443_TypeA;
-            IR14443_TypeB protoTypeB = coupler.GetProtocolInterface(EProtocolInterface.ProtocolR14443TypeB) as IR14443_TypeB;
 
-            // The command is offered if either Type A or Type B is present, yet ExecuteNative only
+            // The command is offered only if Type A is present, since ExecuteNative only
             // uses Type A.
-            return protoTypeA != null || protoTypeB != null;
+            return protoTypeA != null;
         }
 
         /// <summary>
@@ -198,8 +197,7 @@ namespace LanraRa.ScriptCommand.R14443
         public override void ExecuteNative(ICoupler coupler, ScriptCommandArgs args, LanraRa.ScriptCommand.Interfaces.INativeCommandParent parent)
         {
             base.ExecuteNative(coupler, args, parent);
-            // A direct cast, so a missing Type A interface throws an InvalidCastException or
-            // NullReferenceException at execution time.
+            // A direct cast: Exists offers the command only with the Type A interface.
             IR14443_TypeA protoTypeA = (IR14443_TypeA)coupler.GetProtocolInterface(EProtocolInterface.ProtocolR14443TypeA);
             
             // The ETU count goes to the device unchanged; the default set below is 10 ETU.
