@@ -254,8 +254,8 @@ namespace LanraRa.ScriptCommand.R14443
         public override bool Exists(ICoupler coupler)
         {
             if (coupler == null) return false;
-            IR14443_TypeB radioB = coupler.GetProtocolInterface(EProtocolInterface.RF_14443_B) as IR14443_TypeB;
-            return !(radioB == null);
+            IR14443_TypeA radioA = coupler.GetProtocolInterface(EProtocolInterface.RF_14443_A) as IR14443_TypeA;
+            return !(radioA == null);
         }
 
         /// <summary>
