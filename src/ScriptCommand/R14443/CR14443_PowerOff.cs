@@ -190,11 +190,12 @@ namespace LanraRa.ScriptCommand.R14443
         /// <returns></returns>
         public override IScriptCommand CloneWithSameArgs()
         {
-            // Tempo is not passed to the clone, so the copy starts with DefaultTempo (20 ms).
+            // Tempo is passed to the clone, so the copy keeps the same delay.
             var scriptCommand = new CR14443_PowerOff
                          {
                              Name = Name,
                              ExpectedReturnCode = ExpectedReturnCode,
+                             Tempo = Tempo,
                          };
 
             return scriptCommand;
