@@ -46,15 +46,15 @@ namespace LanraRa.ScriptCommand.R14443.FeliCa
             _idm = feliCaCommand.Idm;
             CustomId = feliCaCommand.CustomId;
             ExpectedStatusBytes = feliCaCommand.ExpectedStatusBytes;
-            // An empty source list is not copied, so the clone's list stays null rather than
-            // empty.
-            if (feliCaCommand.ServiceCodeList != null && feliCaCommand.ServiceCodeList.Count > 0)
+            // An empty source list is copied as an empty list, so the clone's list is not null
+            // when the source's list is set.
+            if (feliCaCommand.ServiceCodeList != null)
             {
                 ServiceCodeList =
                     new System.Collections.ObjectModel.ObservableCollection<FeliCaBlockHexaValue>(
                         feliCaCommand.ServiceCodeList.Select(b => b.Clone()));
             }
-            if (feliCaCommand.BlockListElements != null && feliCaCommand.BlockListElements.Count > 0)
+            if (feliCaCommand.BlockListElements != null)
             {
                 BlockListElements =
                     new System.Collections.ObjectModel.ObservableCollection<FeliCaBlockElement>(
