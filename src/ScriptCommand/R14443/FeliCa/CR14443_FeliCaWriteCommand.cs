@@ -36,8 +36,8 @@ namespace LanraRa.ScriptCommand.R14443.FeliCa
         }
 
         /// <summary>
-        /// Private so that copies are made only through CloneWithSameArgs. BlockDataList stays null
-        /// when the source list is empty.
+        /// Private so that copies are made only through CloneWithSameArgs. BlockDataList is an empty
+        /// list when the source list is empty.
         /// </summary>
         private CR14443_FeliCaWriteCommand(CR14443_FeliCaWriteCommand feliCaWriteCommand) : base(feliCaWriteCommand)
         {
@@ -46,6 +46,10 @@ namespace LanraRa.ScriptCommand.R14443.FeliCa
                 BlockDataList =
                     new ObservableCollection<FeliCaBlockHexaValue>(
                         feliCaWriteCommand.BlockDataList.Select(b => b.Clone()));
+            }
+            else
+            {
+                BlockDataList = new ObservableCollection<FeliCaBlockHexaValue>();
             }
             
         }
