@@ -64,9 +64,8 @@ namespace LanraRa.ScriptCommand.R14443.Mifare
                 return false;
             }
 
-            // Offered when a 14443 Type A interface exists, but ExecuteNative asks for the MIFARE
-            // Classic interface, which Exists does not check.
-            var iintf = coupler.GetProtocolInterface(EProtocolInterface.RF_14443_A) as IR14443_TypeA;
+            // Offered when the MIFARE Classic interface used by ExecuteNative exists.
+            var iintf = coupler.GetProtocolInterface(EProtocolInterface.RF_MIFARE_CLASSIC) as IRMifare;
 
 
             return iintf != null;
