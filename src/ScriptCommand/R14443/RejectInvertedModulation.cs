@@ -19,7 +19,7 @@ namespace LanraRa.ScriptCommand.R14443
     {
         public RejectInvertedModulation()
         {
-            RejectNegativeLma = true;
+            RejectNegativeLma = false;
         }
 
 
