@@ -37,9 +37,9 @@ namespace LanraRa.ScriptCommand.R14443.TypeA
 
     public override IScriptCommand CloneWithSameArgs()
     {
-      // The copy is created as CR14443_SParameters, and its frame, sizes and expected return code
+      // The copy is created as CR14443_A_SParameters, and its frame, sizes and expected return code
       // are copied one by one. Commented is not copied here.
-      CR14443_SParameters clone = new CR14443_SParameters();
+      CR14443_SParameters clone = new CR14443_A_SParameters();
       clone.Name = this.Name;
       clone.HexFrame = this.HexFrame;
       clone.Size = this.Size;
