@@ -18,15 +18,15 @@ namespace LanraRa.ScriptCommand.R14443.TypeB
 
         public override LanraRa.ScriptCommand.Interfaces.IScriptCommand CloneWithSameArgs()
         {
-            // The clone is the base CR14443_SParameters type, so copies lose the Type B command
+            // The clone is a CR14443_B_SParameters, so copies keep the Type B command
             // type and name.
-            var temp = new CR14443_SParameters() { Name = Name, HexFrame = HexFrame, Size = Size, OutHexFrame = OutHexFrame, OutSize = OutSize, ExpectedReturnCode = ExpectedReturnCode };
+            var temp = new CR14443_B_SParameters() { Name = Name, HexFrame = HexFrame, Size = Size, OutHexFrame = OutHexFrame, OutSize = OutSize, ExpectedReturnCode = ExpectedReturnCode };
             return temp;
         }
 
         public override LanraRa.ScriptCommand.Interfaces.IScriptCommand CloneWithoutType()
         {
-            // Same as CloneWithSameArgs, but also copies the Commented state.
+            // Copies the same arguments as CloneWithSameArgs into the base type, and also the Commented state.
             var temp = new CR14443_SParameters() { Name = Name, HexFrame = HexFrame, Size = Size, OutHexFrame = OutHexFrame, OutSize = OutSize, ExpectedReturnCode = ExpectedReturnCode, Commented = Commented };
             return temp;
         }
