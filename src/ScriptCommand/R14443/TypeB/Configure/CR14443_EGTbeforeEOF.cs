@@ -45,8 +45,8 @@ namespace LanraRa.ScriptCommand.R14443.TypeB.Configure
                 return;
             }
 
-            // Copying the value before the flag matters: while the target's flag is still at its
-            // default true, the setter stores 0 instead of the source value.
+            // The value is stored whatever the flag, so the order of these copies does not
+            // matter.
             EGTbeforeEOF = toCLone.EGTbeforeEOF;
             EGTbeforeEOFdisable = toCLone.EGTbeforeEOFdisable;
         }
@@ -109,11 +109,10 @@ namespace LanraRa.ScriptCommand.R14443.TypeB.Configure
 
             set
             {
-                // While disabled, any new value is stored as 0, so clearing the flag afterwards
-                // does not bring back the earlier number.
+                // The value is stored even while disabled; 0 is sent instead only at execution.
                 if (_egtbeforeeof != value)
                 {
-                    _egtbeforeeof = EGTbeforeEOFdisable ? 0 : value;
+                    _egtbeforeeof = value;
                 }
                 // Raised even when the value is unchanged, unlike the flag setter below.
                 OnUserInterfaceDescriptionChanged(System.EventArgs.Empty);
