@@ -95,15 +95,15 @@ namespace LanraRa.ScriptCommand.R15693
 
             // ReSharper disable PossibleNullReferenceException
             CreateDataRateList();
-            // The selection is saved before the choices are replaced and written back afterwards
-            // so the list change does not lose it.
+            // The selection is saved before the choices are replaced and written back afterwards,
+            // except a fast rate under two subcarriers, which gives way to the first allowed rate.
             var oldDataRate = DataRateRx;
             // Keys are display names that depend on the subcarrier, so two rates with the same
             // name for one subcarrier would make ToDictionary throw.
             _dataRateField.PossibleValues = _dataRates.ToDictionary(
                 t => t.Name(SubCarrier),
                 t => (object)t);
-            DataRateRx = oldDataRate;
+            DataRateRx = _dataRates.Contains(oldDataRate) || SubCarrier == EClVccSubCarrier.eONE_SUBCARRIER ? oldDataRate : _dataRates[0];
             _dataRateField.DefaultValue = DataRateRx.Name(SubCarrier);
             _dataRateField.UpdateValue();
             // ReSharper restore PossibleNullReferenceException
