@@ -272,8 +272,8 @@ namespace LanraRa.ScriptCommand.R15693
                 // becomes "00AABB" when compared.
                 if (!CrcIncluded)  count -= 4;
                 // When the answer is no longer than the CRC, count is zero or negative and the
-                // comparison is skipped, so the command passes.
-                if (count > 0 && !CStringTools.EqualsWithChar(_expectedData, lastAnswer.Substring(0, count), "xX", true)) throw new CMPException(MPModel.Enums.EErrorCode.ResponseIsNotConform, "", "", null); 
+                // answer cannot match the expected data, so the command fails.
+                if (count <= 0 || !CStringTools.EqualsWithChar(_expectedData, lastAnswer.Substring(0, count), "xX", true)) throw new CMPException(MPModel.Enums.EErrorCode.ResponseIsNotConform, "", "", null); 
             }
         }
 
