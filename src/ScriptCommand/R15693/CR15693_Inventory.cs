@@ -135,6 +135,7 @@ namespace LanraRa.ScriptCommand.R15693
                 if (_maskLen != value)
                 {
                     _maskLen = value;
+                    UpdateMaskLen();
                     OnUserInterfaceDescriptionChanged(EventArgs.Empty);
                 }
             }
@@ -344,9 +345,8 @@ namespace LanraRa.ScriptCommand.R15693
             if (_maskValueField == null)
                 return;
 
-            // Only disables the mask value field; nothing in this method enables it again.
-            if(MaskLen == 0)
-                _maskValueField.Enable = false;
+            // Disables the mask value field while MaskLen is zero and enables it otherwise.
+            _maskValueField.Enable = MaskLen != 0;
         }
 
         private void UpdateAfi()
