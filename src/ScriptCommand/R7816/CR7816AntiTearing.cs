@@ -294,8 +294,8 @@ namespace LanraRa.ScriptCommand.R7816
             else
             {
                 // A delay stored in ns but run on a coupler without ns support is sent here as
-                // that many clock cycles.
-                p1.AntiTearing((int)_clockCount);
+                // that many clock cycles, capped at MaxClkCount.
+                p1.AntiTearing((int)Math.Min(_clockCount, MaxClkCount));
             }
         }
         #endregion 
