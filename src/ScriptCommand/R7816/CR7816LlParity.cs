@@ -75,8 +75,8 @@ namespace LanraRa.ScriptCommand.R7816
         {
             get
             {
-                // With no reader connected this returns null, and GetProperties would then fail on
-                // its foreach.
+                // With no reader connected this returns null, and GetProperties then lists no
+                // parity mode.
                 if (CScriptPlugin.Coupler != null)
                 {
                     // The reader names listed here get the full parity list; every other reader
@@ -134,7 +134,7 @@ namespace LanraRa.ScriptCommand.R7816
             };
             // Each label becomes a combo entry with its enum value, so two entries with the same
             // label would make Add throw.
-            foreach (CParity parityItem in ParityList)
+            foreach (CParity parityItem in ParityList ?? new CParity[0])
             {
                 fieldParity.PossibleValues.Add(parityItem.Label, parityItem.Parity);
             }
