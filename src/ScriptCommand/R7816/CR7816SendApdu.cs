@@ -473,8 +473,7 @@ namespace LanraRa.ScriptCommand.R7816
         /// <returns>The clone with all the arguments copy.</returns>
         public override IScriptCommand CloneWithSameArgs()
         {
-            // ForceExtended and SizeDataOut are not set directly. The HexDataOut setter works out
-            // SizeDataOut again, and ForceExtended stays at its default.
+            // SizeDataOut is not set directly. The HexDataOut setter works out SizeDataOut again.
             var cloneCommand = new CR7816SendApdu
             {
                 Name = Name,
@@ -485,6 +484,7 @@ namespace LanraRa.ScriptCommand.R7816
                 ApduLibrary = _apduLibrary,
                 NoLc = NoLc,
                 NoLe = NoLe,
+                ForceExtended = ForceExtended,
                 ProtocolName = _protocolName
             };
 
