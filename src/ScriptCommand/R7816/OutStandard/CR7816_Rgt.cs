@@ -120,9 +120,9 @@ namespace LanraRa.ScriptCommand.R7816.OutStandard
 
     public override IScriptCommand CloneWithSameArgs()
     {
-      // Subclasses inherit this method, so cloning an RGT1 or RGT2 command creates a plain
-      // CR7816_Rgt.
-      IScriptCommand cmd = new CR7816_Rgt();
+      // Subclasses inherit this method, so the clone is created from the runtime type
+      // (CR7816_Rgt, CR7816_Rgt1 or CR7816_Rgt2).
+      IScriptCommand cmd = (IScriptCommand)Activator.CreateInstance(GetType());
 
       cmd.Name = Name;
       cmd.ExpectedReturnCode = ExpectedReturnCode;
