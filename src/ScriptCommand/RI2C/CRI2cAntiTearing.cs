@@ -5,6 +5,7 @@ using LanraRa.BusinessObjects;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
+using MPSDK.Tools;
 
 namespace LanraRa.ScriptCommand.RI2C
 {
@@ -85,11 +86,11 @@ namespace LanraRa.ScriptCommand.RI2C
             get
             {
                 // Nanosecond delays need a coupler named "TC3". Its daughter board driver version
-                // must be "1.13" or later, compared as an ordinal string, or there must be no
+                // must be "1.13" or later, compared part by part numerically, or there must be no
                 // daughter board at all.
                 if (CScriptPlugin.Coupler != null && CScriptPlugin.Coupler.Name == "TC3")
                 {
-                    return CScriptPlugin.Coupler.DaughterBoard != null ? string.Compare(CScriptPlugin.Coupler.DaughterBoard.Version.DriverVersion, "1.13", StringComparison.Ordinal) >= 0 : true;
+                    return CScriptPlugin.Coupler.DaughterBoard != null ? CVersionComparer.CompareCouplerDriverVersion(CScriptPlugin.Coupler.DaughterBoard.Version.DriverVersion, "1.13") >= 0 : true;
                 }
                 return false;
             }
