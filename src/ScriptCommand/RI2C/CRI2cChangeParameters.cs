@@ -39,8 +39,8 @@ namespace LanraRa.ScriptCommand.RI2C
         protected int m_numValue = 7;
 
         /// <summary>
-        /// This flag is false while fields are built from a file, so loading a script keeps its
-        /// stored NumValue instead of taking the per-type defaults.
+        /// This flag is false while fields are built, so a shown command keeps its NumValue
+        /// instead of taking the per-type defaults.
         /// </summary>
         private bool _canUpdate;
         private NumericUpDownField _numValueField;
@@ -195,9 +195,8 @@ namespace LanraRa.ScriptCommand.RI2C
         /// <returns>The properties of this instance.</returns>
         public override IEnumerable<PropertyField> GetProperties()
         {
-            // When the command was opened from a file, defaults are held back while the fields are
-            // rebuilt, so saved values survive.
-            _canUpdate = !base.OpenedFromFile;
+            // Defaults are held back while the fields are built, so the current NumValue survives.
+            _canUpdate = false;
 
             var properties = new List<PropertyField>();
 
