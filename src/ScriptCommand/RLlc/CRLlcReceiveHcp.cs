@@ -409,7 +409,8 @@ namespace LanraRa.ScriptCommand.RLlc
                                 ExpectedReturnCode = ExpectedReturnCode,
                                 Frame = m_frame,
                                 ProtocolName = _protocolName,
-                                EnableExpectedData = m_EnableExpectedData
+                                EnableExpectedData = m_EnableExpectedData,
+                                Protocol = _protocol
                          };
 
             return result;
