@@ -252,9 +252,10 @@ namespace LanraRa.ScriptCommand.RLlc
                     if (_hcp.Type == CHcp.EType.RESPONSE) _type = CHcp.EType.RESPONSE.ToString();
 
                     _ins = CHexTools.ByteToHex(_hcp.Ins);
-                    // A frame with no message leaves _hexMsg at its earlier value.
-                    if (_hcp.Message != null)
-                        _hexMsg = CHexTools.ConvertBytesToHexString(_hcp.Message);
+                    // A frame with no message clears _hexMsg.
+                    _hexMsg = _hcp.Message != null
+                        ? CHexTools.ConvertBytesToHexString(_hcp.Message)
+                        : null;
 
                     OnUserInterfaceDescriptionChanged(System.EventArgs.Empty);
                 }
