@@ -41,6 +41,15 @@ namespace LanraRa.ScriptCommand.RNFC
       }
 
       /// <summary>
+      /// Bridges the hex text box and the integer Rc property.
+      /// </summary>
+      private string HexRc
+      {
+         get { return Rc.ToString("X2"); }
+         set { Rc = Byte.Parse(value, NumberStyles.HexNumber, CultureInfo.InvariantCulture); }
+      }
+
+      /// <summary>
       /// Gets or sets the system code
       /// </summary>
       [XmlElement]
@@ -160,7 +169,7 @@ namespace LanraRa.ScriptCommand.RNFC
 
                new StringTextBoxPropertyField("Request Code", 
                     "Request",
-                    Property.GetProperty(t => t.Rc), 
+                    Property.GetProperty(t => t.HexRc), 
                     FieldType.HexaStringTextBox, 
                     2, 
                     0, 
