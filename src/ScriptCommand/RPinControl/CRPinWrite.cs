@@ -178,11 +178,11 @@ namespace LanraRa.ScriptCommand.RPinControl
 
         private void UpdateControls()
         {
+            InitializeAvailablePinStates();
+
             // The field exists only after GetProperties has run. Before that there is no combo box
             // to refresh.
             if (_pinStateField == null) return;
-
-            InitializeAvailablePinStates();
 
             _pinStateField.PossibleValues = _pinStates;
         }
@@ -196,6 +196,7 @@ namespace LanraRa.ScriptCommand.RPinControl
                     _pin = this._pin,
                     _pinState = this._pinState
                 };
+            scriptCommand.InitializeAvailablePinStates();
             return scriptCommand;
         }
 
