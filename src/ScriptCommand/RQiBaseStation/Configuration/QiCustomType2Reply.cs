@@ -244,9 +244,8 @@ namespace LanraRa.ScriptCommand.RQiBaseStation.Configuration
                     lRequest = "073027";
                     break;
                 case EQiType2RequestType.Custom:
-                    // A Custom request with no text entered is null here, and the Length check
-                    // below would then throw.
-                    lRequest = _customRequest;
+                    // A Custom request with no text entered is treated as an empty request.
+                    lRequest = _customRequest ?? string.Empty;
                     break;
             }
             // Hex strings must hold whole bytes, so a trailing odd nibble is dropped, e.g. "07313"
@@ -259,15 +258,16 @@ namespace LanraRa.ScriptCommand.RQiBaseStation.Configuration
             switch (_replyType)
             {
                 case EQiType2ReplacementReply.Custom:
-                    // Same whole-byte trimming for the custom reply; _customReply must not be null
-                    // when the reply type is Custom.
-                    if ((_customReply.Length % 2) > 0)
+                    // Same whole-byte trimming for the custom reply; no text entered is treated
+                    // as an empty reply.
+                    String lReply = _customReply ?? string.Empty;
+                    if ((lReply.Length % 2) > 0)
                     {
-                        lProtocol.SetCustomReplyType2(lRequest, _customReply.Substring(0, _customReply.Length - 1));
+                        lProtocol.SetCustomReplyType2(lRequest, lReply.Substring(0, lReply.Length - 1));
                     }
                     else
                     {
-                        lProtocol.SetCustomReplyType2(lRequest, _customReply);
+                        lProtocol.SetCustomReplyType2(lRequest, lReply);
                     }
                     break;
                 default:
