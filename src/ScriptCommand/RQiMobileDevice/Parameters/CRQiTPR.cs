@@ -206,10 +206,13 @@ namespace LanraRa.ScriptCommand.RQiMobileDevice.Parameters
             get { return _tpr; }
             set
             {
-                // In custom mode a TPR change is ignored completely, and _tpr keeps its old value.
+                // In custom mode a TPR change is only stored in _tpr, and its values are not applied.
                 // This stops a preset from overwriting hand-entered values.
                 if (_customTpr)
+                {
+                    _tpr = value;
                     return;
+                }
 
                 // _tpr must be stored before the preset is applied. UpdateCustomValues writes the
                 // fields directly and fires no change events, so each field below has to be
