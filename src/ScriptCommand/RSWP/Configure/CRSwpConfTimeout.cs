@@ -232,8 +232,8 @@ namespace LanraRa.ScriptCommand.RSWP.Configure
             base.ExecuteNative(coupler, args, parent);
 
             IRSwp swp = (IRSwp)coupler.GetProtocolInterface(EProtocolInterface.SWP);
-            // Only the count is sent; m_unit is not passed to the interface here.
-            swp.Timeout = m_time;
+            // The count is sent in milliseconds, converted from seconds when m_unit is SECONDS.
+            swp.Timeout = m_unit == EUnit.SECONDS ? m_time * 1000 : m_time;
         }
         #endregion
 
