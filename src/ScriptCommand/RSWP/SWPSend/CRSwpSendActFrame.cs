@@ -258,9 +258,9 @@ namespace LanraRa.ScriptCommand.RSWP.SWPSend
 
 	    public override IScriptCommand CloneWithSameArgs()
 	    {
-            // PowerMode is not copied, so the clone's power-mode selection starts out null. Type
+            // PowerMode is copied so the clone keeps its power-mode selection. Type
             // is assigned last, and its setter has no field to update yet.
-            var newCommand = new CRSwpSendActFrame { Name = Name, ExpectedReturnCode = ExpectedReturnCode, ActData = _actData, ActInfo = _actInfo, Fr = _fr, Type = _type};           
+            var newCommand = new CRSwpSendActFrame { Name = Name, ExpectedReturnCode = ExpectedReturnCode, ActData = _actData, ActInfo = _actInfo, Fr = _fr, PowerMode = _powerMode, Type = _type};           
             
             return newCommand;
 	    }
