@@ -183,9 +183,9 @@ namespace LanraRa.ScriptCommand.RSpi
 
         public override IEnumerable<PropertyField> GetProperties()
         {
-            // A command opened from a file keeps its saved NumValue during this first build. Only
-            // later type changes apply the defaults.
-            _canUpdate = !OpenedFromFile;
+            // The command keeps its current NumValue while the fields are built. Only later type
+            // changes apply the defaults.
+            _canUpdate = false;
             var properties = new List<PropertyField>();
             var dropDownPlayModes = new ComboBoxPropertyField("Parameter Type", SpiParameter.Name(ParameterType),
                PropertyHelper<SpiChangeParameter>.GetProperty(t => t.ParameterType),
