@@ -254,9 +254,9 @@ namespace LanraRa.ScriptCommand.RSpi
                 }
 
                 
-                // Differences in the reply fail the command with DataNotEqual; a null reply only
-                // logs "No frame received".
-                if (receivedFrame != null && !expectedFrame.ToString().EqualsWithChar(receivedFrame.ToString(), "xX", true))
+                // Differences in the reply, or a missing reply, fail the command with
+                // DataNotEqual.
+                if (receivedFrame == null || !expectedFrame.ToString().EqualsWithChar(receivedFrame.ToString(), "xX", true))
                 {
                     throw new CMPException(EErrorCode.DataNotEqual);
                 }
