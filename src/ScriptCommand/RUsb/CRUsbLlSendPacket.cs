@@ -297,8 +297,8 @@ namespace LanraRa.ScriptCommand.RUsb
             _inPacketField = new StringTextBoxPropertyField("Packet", "Send a USB packet over a specific endpoint.", PropertyHelper<CRUsbLlSendPacket>.GetProperty(t => t.InPacket), FieldType.HexaStringTextBoxWithByteCount, int.MaxValue, 0, this);
             if (!_inPacketField.Enable)
             {
-                // The field's initial Enable value decides whether the stored packet is cleared;
-                // this runs before UpdateControls changes it.
+                // The field's initial Enable value is checked here; UpdateControls clears the
+                // packet of a disabled field again once it updates Enable.
                 InPacket = string.Empty;
             }
 
@@ -326,6 +326,14 @@ namespace LanraRa.ScriptCommand.RUsb
             // data, so only the outgoing packet applies.
             _inPacketField.Enable = !_pid.Equals(EUsbPid.IN);
             _outPacketField.Enable = _pid.Equals(EUsbPid.IN);
+            if (!_inPacketField.Enable)
+            {
+                InPacket = string.Empty;
+            }
+            if (!_outPacketField.Enable)
+            {
+                OutPacket = string.Empty;
+            }
         }
 
         /// <summary>
