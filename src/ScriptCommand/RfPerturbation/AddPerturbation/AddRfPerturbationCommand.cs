@@ -33,8 +33,8 @@ namespace LanraRa.ScriptCommand.RfPerturbation.AddPerturbation
         protected readonly string BaseDefaultName = "RF Perturbations".Trim();
         /// <summary>
         /// Static, so triggers filled in by Exists on one coupler are shared by every instance. It
-        /// stays null until Exists has seen a coupler exposing RF triggers, and GetBaseProperties
-        /// calls ToDictionary on it.
+        /// stays null until Exists has seen a coupler exposing RF triggers; until then
+        /// GetBaseProperties offers only the selected trigger.
         /// </summary>
         private static List<ERfMeasureTrigger> _availableTriggers;
         /// <summary>
@@ -399,7 +399,7 @@ namespace LanraRa.ScriptCommand.RfPerturbation.AddPerturbation
             //Trigger
             _triggerStartField = new ComboBoxPropertyField("Trigger start: ", "", PropertyHelper<AddRfPerturbationCommand>.GetProperty(t => t.SelectedTrigger), this)
             {
-                PossibleValues = AvailableTriggers.ToDictionary(t => EnumTypeConverter.GetDisplayName(t), t => (object)t),
+                PossibleValues = (AvailableTriggers ?? new List<ERfMeasureTrigger> { SelectedTrigger }).ToDictionary(t => EnumTypeConverter.GetDisplayName(t), t => (object)t),
                 DefaultValue = SelectedTrigger
             };
             // Called again now that _triggerStartField exists; the earlier call from the
