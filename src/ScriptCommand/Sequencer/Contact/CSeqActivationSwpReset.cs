@@ -202,9 +202,9 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
         public override IScriptCommand CloneWithSameArgs()
         {
             var clone = new CSeqActivationSwpReset();
-            // Copies the reset parameters; the clone's unit stays at the constructor default until
-            // Unit is read again.
+            // Copies the reset parameters, then re-derives the clone's unit from the copied enum.
             clone.ActivationSwpReset.Copy(ActivationSwpReset);
+            clone._unit = _factory.GetSeqUnitsTons((int)clone.ActivationSwpReset.ResetUnit);
             return clone;
         }
 
