@@ -329,7 +329,7 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
         public override IEnumerable<PropertyField> GetProperties()
         {
             Dictionary<string, object> pinsPossibleValues = new Dictionary<string, object>();
-            if (_burstInterface != null && _burstInterface.CurrentPinAvailable != null)
+            if (MeasureBurst != null && _burstInterface != null && _burstInterface.CurrentPinAvailable != null)
             {
                 // ToDictionary throws if two pins share a display name.
                 pinsPossibleValues = _burstInterface.CurrentPinAvailable.Select(t => t.Pin).ToDictionary(t => t.GetDisplayName(), t => (object)t);
@@ -503,9 +503,14 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
         public override IScriptCommand CloneWithSameArgs()
         {
             CSeqMeasureBurst cseqBurst = new CSeqMeasureBurst();
-            // Only the burst object state is copied; the wrapper's own backing fields of the clone
-            // keep their defaults.
+            // The burst object state and the wrapper's own backing fields are both copied.
             cseqBurst.MeasureBurst.Copy(MeasureBurst);
+            cseqBurst._currentPin = _currentPin;
+            cseqBurst._period = _period;
+            cseqBurst._range = _range;
+            cseqBurst._sampleCount = _sampleCount;
+            cseqBurst._voltagePin = _voltagePin;
+            cseqBurst._enableAdvancedConfig = _enableAdvancedConfig;
 
             return cseqBurst;
         }
