@@ -187,6 +187,7 @@ namespace LanraRa.ScriptCommand.Sequencer.Contact
             if (command._parityIn == null)
             {
                 command._parityIn = new CParameterParityIn();
+                command._parityIn.PropertyChanged += command.parameter_PropertyChanged;
             }
             // Reading ParityIn on the source forces its lazy creation before the copy.
             command._parityIn.Copy(ParityIn);
