@@ -331,6 +331,7 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
                     // Truncation happens only when automatic counting is on, because
                     // AutomaticNbBitsRecalculation returns true otherwise.
                     ResetCommand.Command = ResetCommand.Command.Substring(0, maxCharacters);
+                    AutomaticNbBitsRecalculation();
                 }
             }
             if (_hexaFrameField != null)
