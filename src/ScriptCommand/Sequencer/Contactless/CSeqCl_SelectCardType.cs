@@ -65,8 +65,8 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
         [XmlElement]
         public CClCardTypeValue ClCardType
         {
-            // The getter also resyncs _clCardType with the selected CardType; a null from Find
-            // sets it to null, and the next read then takes the first listed type.
+            // The getter also resyncs _clCardType with the selected CardType; when Find returns
+            // null, the previous value is kept.
             get
             {
                 if (_clCardType == null)
@@ -78,7 +78,7 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
                 }
                 else
                 {
-                    _clCardType = _cardType.ListCardType.Find(t => t.CardType == _cardType.CardType);
+                    _clCardType = _cardType.ListCardType.Find(t => t.CardType == _cardType.CardType) ?? _clCardType;
                 }
                 return _clCardType;
             }
