@@ -243,8 +243,8 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
         }
 
         /// <summary>
-        /// Builds the trigger combo box and the delay field. AvailableTriggers must already be set
-        /// by Exists, because ToDictionary on a null list throws.
+        /// Builds the trigger combo box and the delay field. Until Exists has set AvailableTriggers,
+        /// only the selected trigger is offered.
         /// </summary>
         public override IEnumerable<PropertyField> GetProperties()
         {
@@ -255,7 +255,7 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
                                       PropertyHelper<SeqCl_StartRfMeasure>.GetProperty(t => t.SelectedTrigger),
                                       this)
                                       {
-                                          PossibleValues = AvailableTriggers.ToDictionary(t => RfMeasureTrigger.GetName(t), t => (object) t),
+                                          PossibleValues = (AvailableTriggers ?? new List<ERfMeasureTrigger> { SelectedTrigger }).ToDictionary(t => RfMeasureTrigger.GetName(t), t => (object) t),
                                           DefaultValue = SelectedTrigger,
                                       };
 
