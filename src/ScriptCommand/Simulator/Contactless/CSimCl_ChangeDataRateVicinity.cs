@@ -135,7 +135,8 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
             CreateDataRateList();
 
             // The rate is saved before PossibleValues is replaced, because the field may push a
-            // different value back through the bound DataRate property. It is then restored.
+            // different value back through the bound DataRate property. It is then restored, unless
+            // two subcarriers leave it out of the new list; the Low rate is then used.
             var backupDateRate = DataRateVicinity.DataRate;
 
             // The keys depend on the subcarrier, so the same rate shows a different name after the
@@ -143,7 +144,9 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
             _dataRateField.PossibleValues =
                 _dataRates.ToDictionary(t => VicinityRx.Name(t, DataRateVicinity.Subcarrier), t => (object)t);
 
-            DataRateVicinity.DataRate = backupDateRate;
+            DataRateVicinity.DataRate = _dataRates.Contains(backupDateRate) || SubCarrier == EClVccSubCarrier.ClVccOneSubcarrier
+                ? backupDateRate
+                : EClVccDataRateRx.ClVccDataRateRxLow;
             _dataRateField.DefaultValue = VicinityRx.Name(DataRateVicinity.DataRate, DataRateVicinity.Subcarrier);
             // Refreshes the displayed selection after the list and the default have been replaced.
             _dataRateField.UpdateValue();
