@@ -39,13 +39,14 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
         public MPSDK.Protocol.Simulator.Contactless.Action.DoNegativeModulation NegativeModulation
         {
             get { return _negativeModulation; }
-            // Only Time is copied. IsActivated is XmlIgnore on this command and is not copied
-            // here, so a clone or reload keeps the new action's own activation state.
+            // Time and the activation state are copied into this command's own action, so a
+            // clone or reload keeps the source activation state.
             set
             {
                 if (_negativeModulation != null && value != null)
                 {
                     _negativeModulation.Time = value.Time;
+                    IsActivated = value.IsActivated;
                 }
             }
         }
