@@ -138,7 +138,7 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
                 PropertyHelper<SimCl_SelectVoltmeterRange>.GetProperty(t => t.SelectedRange),
                 this)
             {
-                PossibleValues = _availableRanges.ToDictionary(t => VoltRangeHelper.GetName(t), t => (object) t),
+                PossibleValues = (_availableRanges ?? new List<EVoltRange> { SelectedRange }).ToDictionary(t => VoltRangeHelper.GetName(t), t => (object) t),
                 DefaultValue   = SelectedRange
             };
 
