@@ -730,6 +730,7 @@ namespace LanraRa
                     {
                         CFileTools.TraceError(ex);
                         MessageBoxTools.ShowModal(ex.Message, LanraRa.Resources.ScriptStringResources.SaveFileErrorCaption, EModalMessageBoxButton.Ok, MessageBoxImage.Error);
+                        return;
                     }
 
 					obj.Content.FileSaved = true;
