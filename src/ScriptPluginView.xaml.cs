@@ -208,6 +208,9 @@ namespace LanraRa
         {
             File.Delete(_layoutConfig);
             LoadLayout(_defaultLayoutConfig);
+            _scriptWrapper.Clear();
+            _titles.Clear();
+            _currentScript = null;
             InvalidateVisual();
             if (_scriptviewmodel != null)
             {
@@ -310,8 +313,8 @@ namespace LanraRa
 
             var documentPane = ScriptPanel;
             // The pane is looked up by name because a loaded layout replaces the pane objects
-            // created from the XAML; First throws if no pane has this name.
-            var panel = DockManager.Layout.Descendents().OfType<LayoutDocumentPane>().First(lc => lc.PaneName.Equals("ScriptPanel"));
+            // created from the XAML; the XAML pane is kept if no pane has this name.
+            var panel = DockManager.Layout.Descendents().OfType<LayoutDocumentPane>().FirstOrDefault(lc => "ScriptPanel".Equals(lc.PaneName));
             if (panel != null)
             {
                 documentPane = panel;
@@ -373,8 +376,7 @@ namespace LanraRa
                 ((MainViewModel)DataContext).CreateScriptAction();
             }
 
-            // Returning false lets the dock close go on, even though the document was already
-            // closed above.
+            // Returning false means the document was closed above.
             return false;
         }
 
@@ -386,7 +388,10 @@ namespace LanraRa
                 return;
             }
 
-            e.Cancel = AskForClosing(scriptview);
+            // AskForClosing either closes the document itself or refuses the close, so the dock
+            // manager must not close it again.
+            AskForClosing(scriptview);
+            e.Cancel = true;
         }
 
         private void CloseCurrentScriptAction(CloseCurrentScript obj)
