@@ -47,8 +47,8 @@ namespace LanraRa.Utils.ModulationStrategy
             var ret = new List<WaveformCharacteristics>
                       {
                           new WaveformCharacteristics {Name = "t1", Unit = "ns", Value = mod.T1},
-                          new WaveformCharacteristics {Name = "t2", Unit = "ns", Value = mod.T5},
-                          new WaveformCharacteristics {Name = "t3", Unit = "ns", Value = mod.T6},
+                          new WaveformCharacteristics {Name = "t5", Unit = "ns", Value = mod.T5},
+                          new WaveformCharacteristics {Name = "t6", Unit = "ns", Value = mod.T6},
                           new WaveformCharacteristics {Name = "Ringing Duration", Unit = "%", Value = double.NaN},
                           new WaveformCharacteristics {Name = "Overshoot", Unit = "ns", Value = mod.OvershootAfterFallingEdge},
                           new WaveformCharacteristics {Name = "Overshoot Duration", Unit = "ns", Value = double.NaN},
