@@ -137,7 +137,7 @@ namespace LanraRa.Utils.ModulationStrategy
 
             ret.Add("T4: " + Math.Round(mod.T4 * 1000000, 3) + " µs");
 
-            ret.Add("Overshoot: " + Math.Round(mod.OvershootAfterFallingEdge * 1000000, 3) + " %");
+            ret.Add("Overshoot: " + Math.Round(mod.OvershootAfterFallingEdge, 3) + " %");
 
             return ret;
             
