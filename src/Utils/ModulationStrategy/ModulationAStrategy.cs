@@ -132,9 +132,9 @@ namespace LanraRa.Utils.ModulationStrategy
 
             ret.Add("T4: " + Math.Round(mod.T4 * 1000000, 3) + " µs");
 
-            ret.Add("Ringing Level: " + Math.Round(mod.RingingLevel * 1000000, 3) + " %");
+            ret.Add("Ringing Level: " + Math.Round(mod.RingingLevel, 3) + " %");
 
-            ret.Add("Overshoot: " + Math.Round(mod.OvershootAfterFallingEdge * 1000000, 3) + " %");
+            ret.Add("Overshoot: " + Math.Round(mod.OvershootAfterFallingEdge, 3) + " %");
 
             return ret;
 		}
