@@ -113,9 +113,9 @@ namespace LanraRa.Utils.ModulationStrategy
 
 			return new List<string> 
 		    {
-		        "V1: " + Math.Round(mod.V1 * 1000, 4) + " ns.", 
-		        "Tf: " + Math.Round(mod.Tf * 1000000, 4) + " ns.", 
-		        "Tr: " + Math.Round(mod.Tr * 1000000, 4) + " ns.",
+		        "V1: " + Math.Round(mod.V1 * 1000, 4) + " mV.", 
+		        "Tf: " + Math.Round(mod.Tf * 1000000, 4) + " µs.", 
+		        "Tr: " + Math.Round(mod.Tr * 1000000, 4) + " µs.",
 		    };
 		}
 	}
