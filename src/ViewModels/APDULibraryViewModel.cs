@@ -240,7 +240,7 @@ namespace LanraRa.ViewModels
             _availableApdus = new ObservableCollection<string>(from data in _library.ApduList select data.Name);
             _apduDictionary = _library.ApduList.ToDictionary(data => data.Name);
 
-            RaisePropertyChanged("AvailableApdus");
+            RaisePropertyChanged("AvailableCommandsList");
             RaisePropertyChanged("SelectedCommand");
         }
 
