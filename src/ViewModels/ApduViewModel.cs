@@ -91,6 +91,10 @@ namespace LanraRa.ViewModels
                 {
                     _dataIn = CHexTools.ConvertBytesToHexString(_apdu.Apdu.Command);
                 }
+                else
+                {
+                    _dataIn = null;
+                }
                 UpdateAllFields();
             }
         }
@@ -340,6 +344,10 @@ namespace LanraRa.ViewModels
                 {
                     _dataIn = CHexTools.ConvertBytesToHexString(_apdu.Apdu.Command);
                 }
+                else
+                {
+                    _dataIn = null;
+                }
                 // Uses uppercase hex, so after a frame edit "0a" shows as "0A".
                 _cla = _apdu.Apdu.Cla.ToString("X2");
                 _ins = _apdu.Apdu.Ins.ToString("X2");
@@ -373,13 +381,21 @@ namespace LanraRa.ViewModels
 
         public void SetApdu(MPSDK.SmartCard.P7816_4.CCApdu apduCommand)
         {
-            // Replaces the command object; the frame and data text are rebuilt, but the Cla, INS,
-            // P1 and P2 texts are not, so they keep their previous values.
+            // Replaces the command object; the frame, data, Cla, INS, P1 and P2 texts are rebuilt
+            // from it.
             _apdu.Apdu = apduCommand;
             _frame = CHexTools.ConvertBytesToHexString(_apdu.Apdu.Frame);
+            _cla = CHexTools.ByteToHex(_apdu.Apdu.Cla);
+            _ins = CHexTools.ByteToHex(_apdu.Apdu.Ins);
+            _p1 = CHexTools.ByteToHex(_apdu.Apdu.P1);
+            _p2 = CHexTools.ByteToHex(_apdu.Apdu.P2);
             if (_apdu.Apdu.Command != null)
             {
                 _dataIn = CHexTools.ConvertBytesToHexString(_apdu.Apdu.Command);
+            }
+            else
+            {
+                _dataIn = null;
             }
             UpdateAllFields();
         }
