@@ -28,8 +28,10 @@ namespace LanraRa.ViewModels
                 {
                     _backingField = field;
                     field.ValueListUpdated += field_ValueListUpdated;
-                    // Starts on the first key, overwriting whatever the object held.
-                    PropertyValue = _backingField.PossibleValues.First().Key;
+                    // Starts on the key of the stored value, or on the first key when none holds it.
+                    var stored = field.PropertyInfo.GetValue(field.PropertyObject, null);
+                    PropertyValue = _backingField.PossibleValues.FirstOrDefault(pair => Equals(pair.Value, stored)).Key
+                                    ?? _backingField.PossibleValues.First().Key;
                     return;
                 }
             }
