@@ -146,21 +146,27 @@ namespace LanraRa.ViewModels
         public void RecalculateCidFsd()
         {
             _recalculateRats = false;
-            if (_sendFrameViewModel.Frame != null)
+            try
             {
-                if (_sendFrameViewModel.Frame.Length > 2)
+                if (_sendFrameViewModel.Frame != null)
                 {
-                    // The third hex digit is read as the FSD code and the fourth as the CID;
-                    // shorter frames leave those fields unchanged. A non-hex character there makes
-                    // Convert throw.
-                    _fsdViewModel.PropertyValue = ((EMaxiFrameSize) Convert.ToInt32(_sendFrameViewModel.Frame[2].ToString(CultureInfo.InvariantCulture), 16)).GetDisplayName();
-                }
-                if (_sendFrameViewModel.Frame.Length > 3)
-                {
-                    _cidViewModel.PropertyValue = Convert.ToInt32(_sendFrameViewModel.Frame[3].ToString(CultureInfo.InvariantCulture), 16);
+                    if (_sendFrameViewModel.Frame.Length > 2)
+                    {
+                        // The third hex digit is read as the FSD code and the fourth as the CID;
+                        // shorter frames leave those fields unchanged. A non-hex character there makes
+                        // Convert throw.
+                        _fsdViewModel.PropertyValue = ((EMaxiFrameSize) Convert.ToInt32(_sendFrameViewModel.Frame[2].ToString(CultureInfo.InvariantCulture), 16)).GetDisplayName();
+                    }
+                    if (_sendFrameViewModel.Frame.Length > 3)
+                    {
+                        _cidViewModel.PropertyValue = Convert.ToInt32(_sendFrameViewModel.Frame[3].ToString(CultureInfo.InvariantCulture), 16);
+                    }
                 }
             }
-            _recalculateRats = true;
+            finally
+            {
+                _recalculateRats = true;
+            }
             RaisePropertyChanged("Parameters");
         }
 
