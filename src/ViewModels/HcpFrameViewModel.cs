@@ -184,10 +184,20 @@ namespace LanraRa.ViewModels
         private void ReloadAction()
         {
             var contents = CHcpLibrary.CreateHcpLibrary(_fileName);
-            // Unlike the library panel, no list is kept here, so only the library reference
-            // changes.
+            // Unlike the library panel, no list is kept here, so the library reference changes
+            // and the nested panel is rebuilt on it.
             if (contents != null)
+            {
                 _library = contents;
+                if (_hcpViewModel != null)
+                {
+                    var entireFrameEnable = _hcpViewModel.EntireFrameEnable;
+                    _hcpViewModel.ParameterSelected -= _hcpViewModel_ParameterSelected;
+                    HcpViewModel = new HcpPropertyViewModel(_hcp, _library, true);
+                    _hcpViewModel.EntireFrameEnable = entireFrameEnable;
+                    _hcpViewModel.ParameterSelected += _hcpViewModel_ParameterSelected;
+                }
+            }
             else
                 _rollback = true;
             return;
