@@ -100,7 +100,7 @@ namespace LanraRa.ViewModels
                 // library changed.
                 if (!_hcpDictionary.ContainsKey(value))
                 {
-                    _selectedHcp = new CHcp();
+                    _selectedHcp = new CHcp { Name = value };
                     _hcpDictionary.Add(value, _selectedHcp);
                     _library.HcpList.Add(_selectedHcp);
                     AvailableCommandsList.Add(value);
@@ -186,7 +186,7 @@ namespace LanraRa.ViewModels
             // library.
             _availableHcpList = new ObservableCollection<string>(from data in _library.HcpList select data.Name);
             _hcpDictionary = _library.HcpList.ToDictionary(data => data.Name);
-            RaisePropertyChanged("AvailableApdus");
+            RaisePropertyChanged("AvailableCommandsList");
             RaisePropertyChanged("SelectedAPDU");
         }
 
