@@ -121,8 +121,8 @@ namespace LanraRa.ViewModels
         }
 
         /// <summary>
-        /// Message is not in the UpdateAllFields list, so this setter raises MessageSize but never
-        /// raises Message itself.
+        /// Message is in the UpdateAllFields list, so this setter raises both Message and
+        /// MessageSize.
         /// </summary>
         public string Message
         {
@@ -160,6 +160,7 @@ namespace LanraRa.ViewModels
             RaisePropertyChanged("pID");
             RaisePropertyChanged("SelectedType");
             RaisePropertyChanged("Instruction");
+            RaisePropertyChanged("Message");
             RaisePropertyChanged("MessageSize");
         }
 
