@@ -131,9 +131,8 @@ namespace LanraRa.ViewModels
                     RaisePropertyChanged("Unit");
                     break;
                 case "PossibleUnitValues":
-                    // Here the whole collection from the field is stored, not just its keys as in
-                    // the constructor.
-                    _possibleUnitValues = _field.PossibleUnitValues;
+                    // Only the unit names are stored, as in the constructor.
+                    _possibleUnitValues = (new ArrayList(_field.PossibleUnitValues.Keys));
                     RaisePropertyChanged("PossibleUnitValues");
                     break;
                 case "Step":
