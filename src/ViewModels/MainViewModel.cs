@@ -321,6 +321,10 @@ namespace LanraRa.ViewModels
         /// </summary>
         private void SaveScriptAction()
         {
+            if (CurrentScriptViewModel == null)
+            {
+                return;
+            }
             // Files that already have the .MPScr extension (case-insensitive) ask for a file name
             // again; any other existing name is saved without asking.
             MessengerInstance.Send(
@@ -332,6 +336,10 @@ namespace LanraRa.ViewModels
 
         private void SaveScriptAsAction()
         {
+            if (CurrentScriptViewModel == null)
+            {
+                return;
+            }
             MessengerInstance.Send(new SaveCurrentScriptMessage(CurrentScriptViewModel, "ok") { AskFileName = true });
             // Called right after sending the message, so it relies on the save having been handled
             // synchronously by the receiver.
