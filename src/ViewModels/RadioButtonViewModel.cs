@@ -52,18 +52,22 @@ namespace LanraRa.ViewModels
         }
 
         /// <summary>
-        /// Updates the existing buttons by position. This assumes the new mapping has no more
-        /// entries than PossibleValues, and that every mapped value is a bool.
+        /// Rebuilds the buttons from the new mapping. A button is checked only when its mapped
+        /// value equals the current property value.
         /// </summary>
         private void RadioButtonViewModel_ValueMappingChanged(object sender, EventArgs e)
         {
-            int i = 0;
+            object value = _field.PropertyInfo.GetValue(_field.PropertyObject, null);
+            var states = new List<RadioButtonState>();
             foreach (var mapping in _field.ValueMapping)
             {
-                PossibleValues[i].Content = mapping.Key;
-                PossibleValues[i].ButtonChecked = (bool)mapping.Value;
-                i++;
+                states.Add(new RadioButtonState
+                {
+                    Content = mapping.Key,
+                    ButtonChecked = mapping.Value.Equals(value)
+                });
             }
+            PossibleValues = states;
             RaisePropertyChanged("PossibleValues");
         }
 
