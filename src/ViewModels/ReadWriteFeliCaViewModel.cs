@@ -77,9 +77,11 @@ namespace LanraRa.ViewModels
 
             // Building the list (other views cannot bind a class property, so we must bind a structure)
             ServiceCodeList = feliCaCommand.ServiceCodeList;
-            // Handlers are attached only to items added from here on; items already in the
-            // command's list get no ValueChanged handler, so editing them does not re-run the
-            // length check.
+            foreach (var serviceCode in ServiceCodeList)
+                if (serviceCode != null)
+                    serviceCode.ValueChanged += ServiceCode_ValueChanged;
+            // Items already in the command's list are wired above; items added from here on
+            // get their ValueChanged handler through the collection handler.
             ServiceCodeList.CollectionChanged += ServiceCodeList_CollectionChanged;
             // An empty list is never shown: one default entry is added and selected, and because
             // the handler is already attached it gets a ValueChanged handler.
@@ -90,7 +92,7 @@ namespace LanraRa.ViewModels
             RemoveBlockElementCommand = new RelayCommand<FeliCaBlockElement>(RemoveBlockElement);
 
             BlockListElements = feliCaCommand.BlockListElements;
-            // Same rule as the service codes: only blocks added after this line get
+            // Only blocks added after this line get
             // BlockElement_ValueChanged.
             BlockListElements.CollectionChanged += BlockListElements_CollectionChanged;
             // An empty block list gets one default element so the editor always starts with a
