@@ -22,7 +22,7 @@ namespace LanraRa.ViewModels
         #region Members
 
         private readonly IScriptCommand _command;
-        private readonly IEnumerable<IParameterViewModel> _propertyViewModels;
+        private IEnumerable<IParameterViewModel> _propertyViewModels;
         private bool _propertyViewModelsInitialized;
         private int _line;
         private string _parameterDescription;
@@ -91,9 +91,13 @@ namespace LanraRa.ViewModels
             get { return _command; }
         }
 
+        /// <summary>
+        /// The first read builds the parameter view models into a list that is kept, so every
+        /// later read returns the same instances.
+        /// </summary>
         public IEnumerable<IParameterViewModel> PropertyViewModels
         {
-            get { return _propertyViewModels; }
+            get { return _propertyViewModels as List<IParameterViewModel> ?? (_propertyViewModels = _propertyViewModels.ToList()); }
         }
 
         /// <summary>
