@@ -38,7 +38,7 @@ namespace LanraRa.ViewModels
             _command = command;
             _view = new SendFrameAsFrameProperty();
             _showButtons = true;
-            _frameLengthName = "Bits Number";
+            _frameLengthName = "Length (Bytes)";
         }
 
         public string FrameLengthName
@@ -222,7 +222,7 @@ namespace LanraRa.ViewModels
                 {
                     // Setting Frame rather than the command keeps the length and error bindings up
                     // to date.
-                    Frame = (Frame.Substring(0, Frame.Length - 4));
+                    Frame = (Frame.Substring(0, Math.Max(0, Frame.Length - 4)));
                     _command.CurrentCRC = CRCType.None;
                 }
 
