@@ -31,10 +31,10 @@ namespace LanraRa.ViewModels
                                         {"Supported", CReset.EEc.Ec}
                                     };
         /// <summary>
-        /// The label starts as the enum name, which is not a key in _ecValues; the getter only
-        /// resets blank values, so ControlSelectedEc would find no match until a real label is set.
+        /// Starts on the key whose value is the command's Ec byte, so opening the panel keeps a saved
+        /// choice; a byte that no key holds starts as its hex text and is left as it is.
         /// </summary>
-        private string _ecSelected = CReset.EEc.Ns.ToString();
+        private string _ecSelected;
         private bool _isWsiEnable;
         private bool _isEcEnable;
 
@@ -43,6 +43,7 @@ namespace LanraRa.ViewModels
         {
             _view = new SendUFrameProperty();
             _uFrameCommand = uFrameCommand;
+            _ecSelected = _ecValues.FirstOrDefault(t => (byte)t.Value == _uFrameCommand.EC).Key ?? Ec;
         }
         public string Type
         {
