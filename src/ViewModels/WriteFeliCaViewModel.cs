@@ -33,6 +33,12 @@ namespace LanraRa.ViewModels
             // gets its ValueChanged subscription.
             BlockDataList.CollectionChanged += BlockDataList_CollectionChanged;
 
+            // Blocks already in the list also get their ValueChanged subscription.
+            foreach (var block in BlockDataList.Where(b => b != null))
+            {
+                block.ValueChanged += BlockData_ValueChanged;
+            }
+
             // A write command always starts with at least one block.
             if (BlockDataList.Count == 0)
             {
