@@ -105,9 +105,9 @@ namespace LanraRa.Views
         /// <param name="e">The arguments for the mouse button event.</param>
         private void OnScriptListDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // CurrentScript is not null-checked here, unlike the Loaded handler. While the script
+            // CurrentScript may be missing here, as in the Loaded handler. While the script
             // runs, the properties panel is not brought forward.
-            if (CurrentScript.IsRunning) return;
+            if (CurrentScript != null && CurrentScript.IsRunning) return;
 
             // Focus on the properties anchorable when the user double clicks on the script list
             Messenger.Default.Send(new FocusLayoutAnchorable {LayoutId = "Properties"});
@@ -120,7 +120,7 @@ namespace LanraRa.Views
         /// <param name="e">The event args</param>
         private void ScriptList_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if (CurrentScript.IsRunning) return;
+            if (CurrentScript != null && CurrentScript.IsRunning) return;
 
             // Focus on the properties anchorable when the user clicks on the script list
             Messenger.Default.Send(new FocusLayoutAnchorable {LayoutId = "Properties"});
