@@ -76,8 +76,8 @@ namespace LanraRa.Views.Tools
             // Next(240) returns 0 to 239, so adding 15 gives 15 to 254, which always fits in a
             // byte.
             colors[0] = (byte)(Random.Next(240) + 15);
-            colors[1] = (byte)(Random.Next(0) + 15);
-            colors[2] = (byte)(Random.Next(0) + 15);
+            colors[1] = (byte)(Random.Next(240) + 15);
+            colors[2] = (byte)(Random.Next(240) + 15);
             // Alpha 200 of 255 is about 78% opaque.
             var result = new Color { A = 200, R = colors[0], B = colors[1], G = colors[2] };
 
