@@ -6,6 +6,8 @@ namespace LanraRa.Views
 {
     public partial class WavesformProperty : UserControl
     {
+        private readonly Dictionary<TextBox, string> lastAcceptedText = new Dictionary<TextBox, string>();
+
            public WavesformProperty()
         {
                InitializeComponent();
@@ -21,10 +23,23 @@ namespace LanraRa.Views
             List<int> points = StringToListOfPoint(tb.Text);
             if (points.Count > 1499)
             { 
-                // Undoes the edit by cutting the text added by the first change off the end, which
-                // assumes the typing happened at the end. Values over 1,499 count as too many, so
+                // Undoes the edit by restoring the last accepted text, or by removing the text added
+                // by the first change where it was inserted. Values over 1,499 count as too many, so
                 // 1,500 stays the limit.
-                tb.Text = tb.Text.Substring(0, tb.Text.Length - e.Changes.ElementAt(0).AddedLength);
+                string previous;
+                if (lastAcceptedText.TryGetValue(tb, out previous))
+                {
+                    tb.Text = previous;
+                }
+                else
+                {
+                    TextChange change = e.Changes.ElementAt(0);
+                    tb.Text = tb.Text.Remove(change.Offset, change.AddedLength);
+                }
+            }
+            else
+            {
+                lastAcceptedText[tb] = tb.Text;
             }
             // Caret goes back to the end after any edit.
             tb.Select(tb.Text.Length, 0);
