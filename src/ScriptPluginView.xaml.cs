@@ -169,13 +169,13 @@ namespace LanraRa
 
         public LayoutAnchorable FindLayoutAnchorable(string contentId)
         {
-            // Single throws when no anchorable has this id or when several share it, so callers
-            // get an exception rather than null in those cases.
+            // A loaded layout may lack the anchorable, which gives null; several sharing the id
+            // still throw.
             if (DockManager != null)
                 return
                     DockManager.Layout.Descendents()
                                       .OfType<LayoutAnchorable>()
-                                      .Single(a => a.ContentId == contentId);
+                                      .SingleOrDefault(a => a.ContentId == contentId);
             return null;
         }
 
