@@ -81,6 +81,19 @@ namespace LanraRa.Tests
         }
 
         [Fact]
+        public void AbortWithoutRecoveryWhilePausedEndsTheRun()
+        {
+            PauseAfterTheFirstCommand();
+            _controller.ExecuteScript(new List<IScriptCommand> { Apdu("B0"), Apdu("B2") }, 0);
+            Assert.True(_stepDone.WaitOne(5000));
+
+            _controller.Abort(true);
+
+            Assert.True(_controller.ExecutionFinishReset.WaitOne(5000));
+            Assert.Equal(new[] { "SendFrame(00B0000000)" }, Frames());
+        }
+
+        [Fact]
         public void BreakpointStopsBeforeItsCommandAndARunFromItGoesOn()
         {
             var script = new List<IScriptCommand> { Apdu("B0"), Apdu("B2"), Apdu("B4") };
