@@ -4,6 +4,7 @@ using GalaSoft.MvvmLight.Messaging;
 using LanraRa.ScriptCommand;
 using LanraRa.ScriptCommand.Miscellaneous;
 using LanraRa.ScriptCommand.Miscellaneous.R14443;
+using LanraRa.ScriptCommand.R14443;
 using MPModel.Messages.Scope;
 using MPSDK.Config;
 using MPSDK.Coupler;
@@ -72,6 +73,19 @@ namespace LanraRa.Tests
 
             Assert.False(result.Failed, result.Result);
             Assert.Equal(77, coupler.GetConfigInterface(EConfigInterface.TYPE_A_CONFIG_FWT).GetPhysicalParameter(EPhysicalParameter.TYPE_A).ActualValue);
+        }
+
+        [Fact]
+        public void FrameEqualToTheExpectedAnswerIsSent()
+        {
+            var coupler = new CCoupler("TC3", EProtocolInterface.R14443_TypeA);
+            Instrument.Connect(coupler);
+            var exchange = new CR14443_ExchangeCommand { OutHexFrame = "5000", OutSize = 16, HexFrame = "5000" };
+
+            var result = Instrument.Run(exchange, coupler, out _);
+
+            Assert.False(result.Failed, result.Result);
+            Assert.Equal("ExchangeCommand(16, 5000)", coupler.Journal.Last().ToString());
         }
 
         [Fact]
