@@ -358,10 +358,9 @@ namespace LanraRa.ScriptCommand.R14443
             {
                 return false;
             }
-            // The command is accepted if either Type A or Type B is supported.
+            // The command is accepted if Type A, which execution uses, is supported.
             IR14443_TypeA protocolA = coupler.GetProtocolInterface(EProtocolInterface.R14443TypeA) as IR14443_TypeA;
-            IR14443_TypeB protocolB = coupler.GetProtocolInterface(EProtocolInterface.R14443TypeB) as IR14443_TypeB;
-            bool result = null != protocolA || null != protocolB;
+            bool result = null != protocolA;
             if (result)
             {
                 // This is a side effect of the availability check: the allowed rate lists used by
