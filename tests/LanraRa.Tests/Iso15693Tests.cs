@@ -138,5 +138,15 @@ namespace LanraRa.Tests
             Assert.Equal("<---0078F0", withoutCrc);
             Assert.Contains("ResponseIsNotConform", wrong.Result);
         }
+
+        [Fact]
+        public void ExpectedDataFailsWhenTheLastAnswerHoldsOnlyItsCrc()
+        {
+            var coupler = Reader();
+
+            var result = Instrument.Run(new CR15693_GetLastAnswer { ExpectedData = "00" }, coupler, out _);
+
+            Assert.Contains("ResponseIsNotConform", result.Result);
+        }
     }
 }

@@ -6,6 +6,7 @@ using LanraRa.ScriptCommand.R14443;
 using LanraRa.ScriptCommand.R14443.EmvCo;
 using LanraRa.ScriptCommand.R14443.TypeA;
 using LanraRa.ScriptCommand.R14443.TypeB;
+using LanraRa.ScriptCommand.R14443.TypeB.Configure;
 using MPModel.Conversions;
 using MPSDK.Coupler;
 using MPSDK.Coupler.CouplerType;
@@ -158,6 +159,18 @@ namespace LanraRa.Tests
             Assert.Contains("not valid for the MP500 TCL3 coupler", typeB.Result);
             Assert.Contains("not valid", antiTearing.Result);
             Assert.Empty(Calls(coupler));
+        }
+
+        [Fact]
+        public void CommandsRunOnTypeAAreRefusedByATypeBOnlyReader()
+        {
+            var coupler = Reader(EProtocolInterface.R14443_TypeB);
+
+            var frameWaitingTime = Instrument.Run(new CR14443_FrameWaitingTime(), coupler, out _);
+            var cidNad = Instrument.Run(new CR14443_ChangeCidNad(), coupler, out _);
+
+            Assert.Contains("not valid for the MP500 TCL3 coupler", frameWaitingTime.Result);
+            Assert.Contains("not valid for the MP500 TCL3 coupler", cidNad.Result);
         }
 
         [Fact]
@@ -326,6 +339,17 @@ namespace LanraRa.Tests
             Assert.Equal("10", request.Afi);
             Assert.Equal(EClDataRateTx.EClTx848kbps, dataRate.DataRateTx);
             Assert.Equal(MPSDK.SmartCard.P14443_3.EMaxiFrameSize.size64, rats.FsdValue);
+        }
+
+        [Fact]
+        public void ReloadedEgtBeforeEofSendsItsGuardTime()
+        {
+            var coupler = Reader();
+            var egt = RoundTrip(new CR14443_EGTbeforeEOF { EGTbeforeEOFdisable = false, EGTbeforeEOF = 500 });
+
+            Instrument.Run(egt, coupler, out _);
+
+            Assert.Equal(new object[] { 500 }, Arguments(coupler, "EgtBeforeEof").Single());
         }
 
         private static T RoundTrip<T>(T command)
