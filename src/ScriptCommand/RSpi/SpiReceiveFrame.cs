@@ -179,8 +179,9 @@ namespace LanraRa.ScriptCommand.RSpi
                 }
 
                 
-                // A null received frame is only reported in Result and never fails the command.
-                if (receivedFrame != null && !expectedFrame.ToString().EqualsWithChar(receivedFrame.ToString(), "xX", true))
+                // Differences in the reply, or a missing reply, fail the command with
+                // DataNotEqual.
+                if (receivedFrame == null || !expectedFrame.ToString().EqualsWithChar(receivedFrame.ToString(), "xX", true))
                 {
                     throw new CMPException(EErrorCode.DataNotEqual);
                 }
