@@ -216,10 +216,9 @@ namespace LanraRa.ScriptCommand.RLlc
                 Result.AppendLine("No frame received");
             }
 
-            // The comparison runs only when an expected frame is set and a frame arrived; "x" or
-            // "X" in the expected text is passed as the wildcard characters, and a missing frame
-            // is only logged.
-            if (!string.IsNullOrWhiteSpace(OutParameter) && frame != null && !CStringTools.EqualsWithChar(OutHexFrame, frame.ToString(), "xX", true))
+            // The comparison runs only when an expected frame is set; "x" or "X" in the expected
+            // text is passed as the wildcard characters, and a missing frame fails it too.
+            if (!string.IsNullOrWhiteSpace(OutParameter) && (frame == null || !CStringTools.EqualsWithChar(OutHexFrame, frame.ToString(), "xX", true)))
             {
                 throw new CMPException(EErrorCode.COMPARE_ERROR);
             }
