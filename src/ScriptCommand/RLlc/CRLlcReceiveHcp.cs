@@ -440,11 +440,11 @@ namespace LanraRa.ScriptCommand.RLlc
                 Result.AppendLine("No frame received");
             }
 
-            // Comparison needs expected data enabled, a non-blank frame and a frame that arrived;
-            // otherwise the frame is only logged.
-            if (!string.IsNullOrWhiteSpace(m_frame) && frame != null && m_EnableExpectedData)
+            // Comparison needs expected data enabled and a non-blank frame; otherwise the frame is
+            // only logged. A frame that did not arrive fails the comparison.
+            if (!string.IsNullOrWhiteSpace(m_frame) && m_EnableExpectedData)
             {
-                if (!CStringTools.EqualsWithChar(m_frame, frame.ToString(), "xX", true))
+                if (frame == null || !CStringTools.EqualsWithChar(m_frame, frame.ToString(), "xX", true))
                 {
                     throw new CMPException(EErrorCode.COMPARE_ERROR);
                 }
