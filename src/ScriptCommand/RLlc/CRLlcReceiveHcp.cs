@@ -255,11 +255,10 @@ namespace LanraRa.ScriptCommand.RLlc
 
                     _ins = CHexTools.ByteToHex(m_hcp.Ins);
 
-                    // Message
-                    if (m_hcp.Message != null)
-                    {
-                        _hexMsg = CHexTools.ConvertBytesToHexString(m_hcp.Message);
-                    }
+                    // Message; a frame with no message clears it.
+                    _hexMsg = m_hcp.Message != null
+                        ? CHexTools.ConvertBytesToHexString(m_hcp.Message)
+                        : null;
 
                     #endregion
 
