@@ -10,6 +10,7 @@ using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
+using MPSDK.Tools;
 
 namespace LanraRa.ScriptCommand.R7816
 {
@@ -122,10 +123,8 @@ namespace LanraRa.ScriptCommand.R7816
                 {
                     if (CScriptPlugin.Coupler.DaughterBoard == null)
                         return true;
-                    // This is an ordinal string comparison, not a numeric one. It works for
-                    // versions with the same number of digits per field, but "1.9" would sort
-                    // after "1.13".
-                    if (String.Compare(CScriptPlugin.Coupler.DaughterBoard.Version.DriverVersion, "1.13", StringComparison.Ordinal) >= 0)
+                    // The versions are compared number by number, so "1.9" comes before "1.13".
+                    if (CVersionComparer.CompareCouplerDriverVersion(CScriptPlugin.Coupler.DaughterBoard.Version.DriverVersion, "1.13") >= 0)
                         return true;
                     return false;
                 }
