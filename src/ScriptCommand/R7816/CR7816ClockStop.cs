@@ -7,6 +7,7 @@ using LanraRa.ScriptCommand.Bases;
 using LanraRa.ScriptCommand.PropertyParameters;
 using MPSDK;
 using MPSDK.Protocol;
+using MPSDK.Tools;
 using LanraRa.ScriptCommand.Interfaces;
 using System;
 
@@ -57,15 +58,14 @@ namespace LanraRa.ScriptCommand.R7816
                 {
                     if (CScriptPlugin.Coupler.DaughterBoard == null)
                         return true;
-                    // This is an ordinal string comparison, so versions with a different number of
-                    // digits per field compare as text, not as numbers.
-                    return String.Compare(CScriptPlugin.Coupler.DaughterBoard.Version.DriverVersion, "1.12", StringComparison.Ordinal) >= 0;
+                    // The versions are compared number by number, so "1.9" comes before "1.12".
+                    return CVersionComparer.CompareCouplerDriverVersion(CScriptPlugin.Coupler.DaughterBoard.Version.DriverVersion, "1.12") >= 0;
                 }
                 if (CScriptPlugin.Coupler != null && CScriptPlugin.Coupler.Name == "MP65")
                 {
                     if (CScriptPlugin.Coupler.DaughterBoard == null)
                         return true;
-                    return String.Compare(CScriptPlugin.Coupler.DaughterBoard.Version.DriverVersion, "1.09", StringComparison.Ordinal) >= 0;
+                    return CVersionComparer.CompareCouplerDriverVersion(CScriptPlugin.Coupler.DaughterBoard.Version.DriverVersion, "1.09") >= 0;
                 }
                 return false;
             }
