@@ -64,6 +64,18 @@ namespace LanraRa.Tests
         }
 
         [Fact]
+        public void ExpectedFrameThatNeverArrivesFailsTheStep()
+        {
+            var coupler = Master();
+
+            var received = Instrument.Run(new CRI2cReceiveFrame { Address = 0x50, HexFrame = "0A0B" }, coupler, out _);
+
+            Assert.True(received.Failed);
+            Assert.Contains("No frame received", received.Result);
+            Assert.Contains("DataRead", received.Result);
+        }
+
+        [Fact]
         public void ExchangeChecksTheReplyAgainstTheExpectedFrame()
         {
             var coupler = Master();

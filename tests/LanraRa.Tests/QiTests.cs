@@ -211,6 +211,18 @@ namespace LanraRa.Tests
         }
 
         [Fact]
+        public void CustomType2ReplyWithNoTextEnteredIsSentEmpty()
+        {
+            var transmitter = Emulator(EProtocolInterface.RQiBaseStation);
+            var reply = new QiCustomType2Reply { RequestType = BSdk.EQiType2RequestType.Custom, ReplyType = BSdk.EQiType2ReplacementReply.Custom };
+
+            var result = Instrument.Run(reply, transmitter, out _);
+
+            Assert.False(result.Failed, result.Result);
+            Assert.Equal(new[] { "SetCustomReplyType2(, )" }, Calls(transmitter));
+        }
+
+        [Fact]
         public void UnforcedFieldsSendTheirDefaults()
         {
             var transmitter = Emulator(EProtocolInterface.RQiBaseStation);

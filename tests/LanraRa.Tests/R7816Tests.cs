@@ -124,6 +124,19 @@ namespace LanraRa.Tests
         }
 
         [Fact]
+        public void CopiedReturnGuardTimeKeepsItsKind()
+        {
+            var coupler = Reader();
+
+            Instrument.Run(new CR7816_Rgt1 { Param = 5000 }.Copy(), coupler, out _);
+            Instrument.Run(new CR7816_Rgt2 { Param = 6000 }.Copy(), coupler, out _);
+
+            var calls = coupler.Journal.Where(c => c.Member == "ChangeProtocolParameters").Select(c => c.Arguments).ToList();
+            Assert.Equal(new object[] { (uint)MPSDK.Protocol.R7816.R7816ParameterName.R7816_RGT1, 5000u }, calls[0]);
+            Assert.Equal(new object[] { (uint)MPSDK.Protocol.R7816.R7816ParameterName.R7816_RGT2, 6000u }, calls[1]);
+        }
+
+        [Fact]
         public void RawFrameIsSentAfterTheLineIsLocked()
         {
             var coupler = Reader();
