@@ -403,7 +403,7 @@ namespace LanraRa.ScriptCommand.Measurement
             // with StartingChar 3 gives 0x1003. This only works if the two fields do not share
             // bits.
             uint typeTrigger = MeasureTrigger.Value;
-            if (StartingChar != 0)
+            if (StartingChar != 0 && IsEnabledStartingChar())
                 typeTrigger = typeTrigger | (uint)StartingChar;
 
             ILowFreqMeasureVoltage voltageMeasure = (ILowFreqMeasureVoltage)coupler.GetScopeInterface(EScopeInterface.LowFreq_MeasureVoltage);
