@@ -139,7 +139,7 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
                 this)
             {
                 PossibleValues =
-                    _availableRanges.ToDictionary(t => VoltRangeHelper.GetName(t), t => (object)t),
+                    (_availableRanges ?? new List<EVoltRange> { SelectedRange }).ToDictionary(t => VoltRangeHelper.GetName(t), t => (object)t),
                 DefaultValue = SelectedRange,
             };
             
