@@ -22,8 +22,8 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
 	{
 		/// <summary>
 		/// Shared by every instance and filled only by Exists, so the range list reflects the last
-		/// contactless coupler that passed the check; GetProperties relies on Exists having run
-		/// first.
+		/// contactless coupler that passed the check; before that GetProperties offers only the
+		/// selected range.
 		/// </summary>
 		private static List<EVoltRange> _availableRanges;
 		private ComboBoxPropertyField _rangeField;
@@ -179,7 +179,7 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
 													Properties.Resources.SELECTVOLTRANGE_TOOLTIP,
 													PropertyHelper<SelectVoltRange>.GetProperty(t => t.SelectedRange), this)
 													{ 
-														PossibleValues = _availableRanges.ToDictionary(t => VoltRangeHelper.GetName(t), t => (object)t),
+														PossibleValues = (_availableRanges ?? new List<EVoltRange> { SelectedRange }).ToDictionary(t => VoltRangeHelper.GetName(t), t => (object)t),
 														DefaultValue = SelectedRange
 													};
 
