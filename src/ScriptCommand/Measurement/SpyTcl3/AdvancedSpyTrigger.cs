@@ -239,15 +239,15 @@ namespace LanraRa.ScriptCommand.Measurement.SpyTcl3
         }
 
         /// <summary>
-        /// AvailableTriggers must already be filled by Exists. Otherwise ToDictionary throws on
-        /// null. Two triggers with the same display name would also make ToDictionary throw.
+        /// Until Exists has filled AvailableTriggers, only the selected trigger is offered. Two
+        /// triggers with the same display name would make ToDictionary throw.
         /// </summary>
         public override IEnumerable<PropertyField> GetProperties()
         {
             _triggerStartField = new ComboBoxPropertyField("Trigger start: ", "",
                                                            PropertyHelper<AdvancedSpyTrigger>.GetProperty(t => t.SelectedTrigger), this)
                                      {
-                                         PossibleValues = AvailableTriggers.ToDictionary(t => RfMeasureTrigger.GetName(t), t => (object)t),
+                                         PossibleValues = (AvailableTriggers ?? new List<ERfMeasureTrigger> { SelectedTrigger }).ToDictionary(t => RfMeasureTrigger.GetName(t), t => (object)t),
                                          DefaultValue = SelectedTrigger
                                      };
 
