@@ -124,7 +124,7 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
             if (exist)
             {
                 // The trigger list and delay bounds are filled only as a side effect of a
-                // successful check, so GetProperties depends on Exists having returned true first.
+                // successful check; until then GetProperties offers only the selected trigger.
                 SetAvailableTriggers(coupler);
             }
 
@@ -253,7 +253,7 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
 		        PropertyHelper<SimCl_StartRfMeasure>.GetProperty(t => t.SelectedTrigger),
 		        this)
 		    {
-		        PossibleValues = AvailableTriggers.ToDictionary(t => RfMeasureTrigger.GetName(t), t => (object) t),
+		        PossibleValues = (AvailableTriggers ?? new List<ERfMeasureTrigger> { SelectedTrigger }).ToDictionary(t => RfMeasureTrigger.GetName(t), t => (object) t),
 		        DefaultValue = SelectedTrigger
 		    };
 
