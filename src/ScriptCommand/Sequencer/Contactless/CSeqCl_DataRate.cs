@@ -23,8 +23,8 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
 		private readonly CClDataRate _dataRate;
 
 		/// <summary>
-		/// Static lists filled by Exists; GetProperties reads them, so Exists must have succeeded
-		/// on some instance first, or ToDictionary throws on a null list.
+		/// Static lists filled by Exists; until Exists has succeeded on some instance,
+		/// GetProperties offers only the rates set.
 		/// </summary>
 		private static List<EClDataRateRx> _allowedValuesRx;
 		private static List<EClDataRateTx> _allowedValuesTx;
@@ -73,13 +73,13 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
 			// throws.
 			var pcdField = new ComboBoxPropertyField("PCD to PICC", "Represents the value of the data rate to use from PCD to PICC (kbits/s)." + Environment.NewLine + "Note :" + Environment.NewLine + "If the embedded license is available, higher data rate for transmission are available : 1695, 3390 or 6780 kbits/s. These data rates require a higher bandwidth, therefore an antenna with a very low quality factor.", PropertyHelper<CSeqCl_DataRate>.GetProperty(t => t.DataRate.Pcd.DataRate), this, DataRate.Pcd)
 			{
-				PossibleValues = _allowedValuesTx.ToDictionary(t => EnumTypeConverter.GetDisplayName(t), t => (object)t),
+				PossibleValues = (_allowedValuesTx ?? new List<EClDataRateTx> { DataRate.Pcd.DataRate }).ToDictionary(t => EnumTypeConverter.GetDisplayName(t), t => (object)t),
 				DefaultValue = DataRate.Pcd.DataRate
 			};
 
 			var piccField = new ComboBoxPropertyField("PICC to PCD", "Represents the value of the data rate to use from PICC to PCD (kbits/s).", PropertyHelper<CSeqCl_DataRate>.GetProperty(t => t.DataRate.Picc.DataRate), this, DataRate.Picc)
 			{
-				PossibleValues = _allowedValuesRx.ToDictionary(t => EnumTypeConverter.GetDisplayName(t), t => (object)t),
+				PossibleValues = (_allowedValuesRx ?? new List<EClDataRateRx> { DataRate.Picc.DataRate }).ToDictionary(t => EnumTypeConverter.GetDisplayName(t), t => (object)t),
 				DefaultValue = DataRate.Picc
 			};
 
