@@ -91,9 +91,8 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
         }
 
         /// <summary>
-        /// Needs Exists to have run first. Otherwise the static allowed lists are null and
-        /// ToDictionary throws. Two allowed entries with the same display name would also throw on
-        /// a duplicate key.
+        /// Until Exists has filled the static allowed lists, only the rates set are offered. Two
+        /// allowed entries with the same display name would throw on a duplicate key.
         /// </summary>
         public override IEnumerable<PropertyField> GetProperties()
         {
@@ -106,7 +105,7 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
                 this,
                 DataRate.Pcd)
             {
-                PossibleValues = _allowedValuesTx.ToDictionary(t => t.DataRate.GetDisplayName(), t => (object)t.DataRate),
+                PossibleValues = (_allowedValuesTx ?? new List<CClDataRateTx> { DataRate.Pcd }).ToDictionary(t => t.DataRate.GetDisplayName(), t => (object)t.DataRate),
                 DefaultValue = DataRate.Pcd.DataRate
             };
 
@@ -117,7 +116,7 @@ namespace LanraRa.ScriptCommand.Simulator.Contactless
                 this,
                 DataRate.Picc)
             {
-                PossibleValues = _allowedValuesRx.ToDictionary(t => t.DataRate.GetDisplayName(), t => (object)t.DataRate),
+                PossibleValues = (_allowedValuesRx ?? new List<CClDataRateRx> { DataRate.Picc }).ToDictionary(t => t.DataRate.GetDisplayName(), t => (object)t.DataRate),
                 DefaultValue = DataRate.Picc.DataRate
             };
 
