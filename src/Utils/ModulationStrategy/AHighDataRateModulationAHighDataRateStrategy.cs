@@ -27,11 +27,10 @@ namespace LanraRa.Utils.ModulationStrategy
             // NaN marks figures this modulation does not measure, so they appear in the list
             // without a value.
             var ringing = new ItemViewModel { Title = "Ringing Duration", Value = double.NaN, MinimumValue = 0d, Unit = "%", ValueFormatString = "N2" };
-            // Overshoot and undershoot use the same 1e6 scale as the timings and are shown with
-            // two decimals.
-            var overshoot = new ItemViewModel { Title = "Overshoot", Value = mod.OvershootAfterFallingEdge * 1e6, Unit = "ns", ValueFormatString = "N2" };
+            // Overshoot and undershoot are percentages of the step, shown with two decimals.
+            var overshoot = new ItemViewModel { Title = "Overshoot", Value = mod.OvershootAfterFallingEdge, Unit = "%", ValueFormatString = "N2" };
             var overshootDuration = new ItemViewModel { Title = "Overshoot Duration", Value = double.NaN, MinimumValue = 0d, Unit = "ns", ValueFormatString = "N0" };
-            var undershoot = new ItemViewModel { Title = "Undershoot", Value = mod.UndershootAfterRisingEdge * 1e6, Unit = "ns", ValueFormatString = "N2" };
+            var undershoot = new ItemViewModel { Title = "Undershoot", Value = mod.UndershootAfterRisingEdge, Unit = "%", ValueFormatString = "N2" };
             var undershootDuration = new ItemViewModel { Title = "Undershoot Duration", Value = double.NaN, Unit = "ns", ValueFormatString = "N0" };
 
 
