@@ -49,6 +49,18 @@ namespace LanraRa.Tests
         }
 
         [Fact]
+        public void StartingCharacterLeftFromACharacterTriggerIsNotAddedToAnother()
+        {
+            var coupler = new CCoupler("TC3", EScopeInterface.CurrentMeasure);
+            var start = new CCurrentMeasureStart { MeasureTrigger = CMeasureTrigger.BEGINNING_CHAR_ICC, StartingChar = 3 };
+            start.MeasureTrigger = CMeasureTrigger.IMMEDIATE;
+
+            Instrument.Run(start, coupler, out _);
+
+            Assert.Equal(0x1000u, coupler.Journal.First(c => c.Member == "StartMeasure").Arguments[2]);
+        }
+
+        [Fact]
         public void CurrentIsMeasuredOnOnePin()
         {
             var coupler = new CCoupler("TC3", EScopeInterface.CurrentMeasure);
