@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using LanraRa.ScriptCommand.Interfaces;
 using LanraRa.ScriptCommand.Simulator.Contactless;
 using LanraRa.ScriptCommand.Simulator.Contactless.DCLB;
@@ -46,6 +48,24 @@ namespace LanraRa.Tests
             Assert.StartsWith("ExecuteSimulator(1, 2000, CClTR0 Time=1280; CClExchange", calls[4]);
             Assert.Equal("CloseSimulatorAndChannel(1)", calls[5]);
             Assert.Null(CPersistentContext.NativeSimulatorId);
+        }
+
+        [Fact]
+        public void SavedNegativeModulationKeepsItsActivationWhenLoaded()
+        {
+            var coupler = Simulator(ESimAction.Open, ESimAction.DoNegativeModulation);
+            var saved = new SimClDoNegativeModulation { IsActivated = true };
+            saved.NegativeModulation.Time = 500;
+            var serializer = new XmlSerializer(typeof(SimClDoNegativeModulation));
+            var text = new StringWriter();
+            serializer.Serialize(text, saved);
+            var loaded = (SimClDoNegativeModulation)serializer.Deserialize(new StringReader(text.ToString()));
+
+            Instrument.Run(new CSimCl_OpenSimulator(), coupler, out _);
+            var result = Instrument.Run(loaded, coupler, out _);
+
+            Assert.False(result.Failed, result.Result);
+            Assert.Contains(coupler.Journal, c => c.ToString() == "AddToSimulator(1, DoNegativeModulation IsActivated=True Time=500)");
         }
 
         [Fact]
