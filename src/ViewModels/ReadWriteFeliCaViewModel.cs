@@ -92,8 +92,11 @@ namespace LanraRa.ViewModels
             RemoveBlockElementCommand = new RelayCommand<FeliCaBlockElement>(RemoveBlockElement);
 
             BlockListElements = feliCaCommand.BlockListElements;
-            // Only blocks added after this line get
-            // BlockElement_ValueChanged.
+            foreach (var blockElement in BlockListElements)
+                if (blockElement != null)
+                    blockElement.ValueChanged += BlockElement_ValueChanged;
+            // As for the service codes, blocks added from here on get their handler through the
+            // collection handler.
             BlockListElements.CollectionChanged += BlockListElements_CollectionChanged;
             // An empty block list gets one default element so the editor always starts with a
             // selectable row.
