@@ -187,7 +187,7 @@ namespace LanraRa.ViewModels
             _availableHcpList = new ObservableCollection<string>(from data in _library.HcpList select data.Name);
             _hcpDictionary = _library.HcpList.ToDictionary(data => data.Name);
             RaisePropertyChanged("AvailableCommandsList");
-            RaisePropertyChanged("SelectedAPDU");
+            RaisePropertyChanged("SelectedCommand");
         }
 
         private void ReloadAction()
