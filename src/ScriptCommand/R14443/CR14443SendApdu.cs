@@ -561,7 +561,6 @@ namespace LanraRa.ScriptCommand.R14443
         public override IScriptCommand CloneWithSameArgs()
         {
             // Frame is copied as one value, which carries CLA, INS, P1, P2, data and Le together.
-            // ForceExtended is not part of this list.
             var cloneCommand = new CR14443SendApdu
             {
                 Name = Name,
@@ -572,6 +571,7 @@ namespace LanraRa.ScriptCommand.R14443
                 ApduLibrary = _apduLibrary,
                 NoLc = NoLc,
                 NoLe = NoLe,
+                ForceExtended = ForceExtended,
                 ProtocolName = _protocolName
             };
 
