@@ -288,7 +288,7 @@ namespace LanraRa.ScriptCommand.R14443
             var cbReturnUnit = new ComboBoxPropertyField("Measurement unit", "Indicates the unit of the result.\r\nThe availables units depend on the coupler connected", PropertyHelper<CR14443_PiccResponseTime>.GetProperty(t => t.ReturnUnit)
                                                     , this)
             {
-                PossibleValues = AvailableUnits.ToDictionary(t => EnumTypeConverter.GetDisplayName(t),
+                PossibleValues = (AvailableUnits ?? new List<EClUnit> { ReturnUnit }).ToDictionary(t => EnumTypeConverter.GetDisplayName(t),
                                                              t => (object)t),
                 DefaultValue = ReturnUnit.ToString()
             };

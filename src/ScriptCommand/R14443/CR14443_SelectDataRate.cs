@@ -329,9 +329,9 @@ namespace LanraRa.ScriptCommand.R14443
                                               PropertyHelper<CR14443_SelectDataRate>.GetProperty(t => t.DataRateTx),
                                               this)
                     {
-                        // The choices come from the list filled in Exists. ToDictionary throws if
-                        // that list is null, or if two rates share a display name.
-                        PossibleValues = AllowedValuesTx.ToDictionary(t => t.GetDisplayName(), t => (object)t),
+                        // The choices come from the list filled in Exists; until then only the rate
+                        // set is offered. ToDictionary throws if two rates share a display name.
+                        PossibleValues = (AllowedValuesTx ?? new List<EClDataRateTx> { DataRateTx }).ToDictionary(t => t.GetDisplayName(), t => (object)t),
                         DefaultValue = DataRateTx.GetDisplayName(),
                     },
                     new ComboBoxPropertyField("PICC to PCD",
@@ -339,7 +339,7 @@ namespace LanraRa.ScriptCommand.R14443
                                               PropertyHelper<CR14443_SelectDataRate>.GetProperty(t => t.DataRateRx),
                                               this)
                     {
-                        PossibleValues = AllowedValuesRx.ToDictionary(t => t.GetDisplayName(), t => (object)t),
+                        PossibleValues = (AllowedValuesRx ?? new List<EClDataRateRx> { DataRateRx }).ToDictionary(t => t.GetDisplayName(), t => (object)t),
                         DefaultValue = DataRateRx.GetDisplayName(),
                     },
 
