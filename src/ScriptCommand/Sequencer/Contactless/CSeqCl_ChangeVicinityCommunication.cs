@@ -145,10 +145,11 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
 			if (_dataRateField == null) return;
 			CreateDataRateList();
 			// Saved before PossibleValues is replaced, then written back, so replacing the list
-			// does not lose the selected rate.
+			// does not lose the selected rate, except a fast rate that the subcarrier change left
+			// out of the list, which gives way to the first allowed rate.
 			var dataRate = ChangeVicinityCommunication.DataRateRx;
 			_dataRateField.PossibleValues = _dataRates.ToDictionary(t => VicinityRx.Name(t, ChangeVicinityCommunication.SubCarrier), t => (object)t);
-			ChangeVicinityCommunication.DataRateRx = dataRate;
+			ChangeVicinityCommunication.DataRateRx = _dataRates.Contains(dataRate) || ChangeVicinityCommunication.SubCarrier == EClVccSubCarrier.ClVicFourOverOne ? dataRate : _dataRates[0];
 			// Names depend on the subcarrier, so the displayed default is recomputed from the
 			// current rate and subcarrier.
 			_dataRateField.DefaultValue = VicinityRx.Name(ChangeVicinityCommunication.DataRateRx, ChangeVicinityCommunication.SubCarrier);
