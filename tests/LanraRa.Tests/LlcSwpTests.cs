@@ -235,7 +235,7 @@ namespace LanraRa.Tests
             Assert.False(accepted.Failed, accepted.Result);
             Assert.Contains("01-02", accepted.Result);
             Assert.Contains("ToolsDefineStatus", refused.Result);
-            Assert.False(none.Failed);
+            Assert.Contains("ToolsDefineStatus", none.Result);
             Assert.Contains("No frame received", none.Result);
         }
 

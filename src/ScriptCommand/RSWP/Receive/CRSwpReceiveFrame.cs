@@ -134,8 +134,8 @@ namespace LanraRa.ScriptCommand.RSWP.Receive {
 
             IRSwp swpProtocol = (IRSwp) coupler.GetProtocolInterface(EProtocolInterface.Swp);
 
-            // A null return means no frame arrived. That case is reported in Result and never
-            // throws.
+            // A null return means no frame arrived. That case is reported in Result, and fails the
+            // check when a frame is expected.
             CFrame rspFrame = swpProtocol.ReceiveFrame();
 
             if (rspFrame != null)
@@ -144,8 +144,8 @@ namespace LanraRa.ScriptCommand.RSWP.Receive {
                 Result.AppendLine( "No frame received" );
 
             //We don't send any additional frame so the only check is the frame expected if there is one => we don't used the framesent decorator class
-            if (!String.IsNullOrWhiteSpace(OutParameter) && rspFrame!=null && 
-                !CStringTools.EqualsWithChar(OutHexFrame, rspFrame.ToString(), "xX", true)) 
+            if (!String.IsNullOrWhiteSpace(OutParameter) && (rspFrame == null || 
+                !CStringTools.EqualsWithChar(OutHexFrame, rspFrame.ToString(), "xX", true))) 
             {
                 // This failure marks the step as not matching the expected result. It is separate
                 // from the return-code check.
