@@ -82,10 +82,13 @@ namespace LanraRa.Tests
             var withoutKey = Instrument.Run(new CR14443_Mifare_AuthenticationSequence { Mode = CClMifareKey.KEY_A, Key = 3, Address = "07" }, coupler, out _);
             var noSecondLevel = Instrument.Run(new CR14443_Mifare_AntiCollisionCl2(), coupler, out _);
             var typeAOnly = new CCoupler("TCL2", EProtocolInterface.R14443_TypeA);
+            var noCard = Instrument.Run(new CR14443_Mifare_CompleteAnticollision(), Reader(string.Empty), out _);
 
             Assert.True(withoutKey.Failed);
             Assert.Contains("No key loaded in slot 03", withoutKey.Result);
             Assert.Contains("No answer at cascade level 2", noSecondLevel.Result);
+            Assert.True(noCard.Failed);
+            Assert.Contains("No answer at cascade level 1", noCard.Result);
             Assert.Contains("not valid for the TCL2 coupler", Instrument.Run(new CR14443_Mifare_ReadBlock(), typeAOnly, out _).Result);
         }
 

@@ -1,3 +1,4 @@
+using System;
 using MPSDK;
 using MPSDK.Protocol;
 using MPSDK.Protocol.RMifare;
@@ -116,9 +117,11 @@ namespace LanraRa.ScriptCommand.R14443.Mifare
             base.ExecuteNative(coupler, args, parent);
             var iIntf = (IRMifare)coupler.GetProtocolInterface(EProtocolInterface.RF_MIFARE_CLASSIC);
 
-            // Index 0 of the result array is not checked here, unlike the per-level commands; [1]
-            // is the UID and [2] the SAK.
+            // "00000001" in [0] is the only success code, as in the per-level commands; any other
+            // code throws with the interface's last error text. [1] is the UID and [2] the SAK.
             string[] iResult = iIntf.MifareCompleteAnticollision();
+            if (iResult[0] != "00000001")
+                throw new Exception(iIntf.MifareGetLastErrorCode());
             Result.AppendLine(string.Format(" UID: {0}", iResult[1]));
             Result.AppendLine(string.Format(" SAK: {0}", iResult[2]));
 

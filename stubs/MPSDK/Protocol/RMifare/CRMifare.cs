@@ -68,6 +68,8 @@ namespace MPSDK.Protocol.RMifare
         public string[] MifareCompleteAnticollision()
         {
             _coupler.Record("MifareCompleteAnticollision");
+            if (CascadeLevel(1)[0] != Ok)
+                return new[] { Failed, string.Empty, string.Empty };
             return new[] { Ok, Uid, Sak };
         }
 
