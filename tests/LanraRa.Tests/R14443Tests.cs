@@ -208,6 +208,25 @@ namespace LanraRa.Tests
         }
 
         [Fact]
+        public void SParametersFramingOptionCountsInTheBlockLengthsAndIsReadBack()
+        {
+            var coupler = Reader();
+            var sParameters = new CR14443_SParameters();
+            sParameters.GetProperties().ToList();
+            sParameters.SelectParameter = "Bit rates activation";
+            sParameters.SelectFrameOption = "Start bit and stop bit suppression";
+            var typed = new CR14443_SParameters();
+            typed.GetProperties().ToList();
+
+            Instrument.Run(sParameters, coupler, out _);
+            typed.HexFrame = "A0021";
+            typed.HexFrame = sParameters.HexFrame;
+
+            Assert.Matches("^SendSBlockParameters\\(A00DA30B8302[0-9A-F]{4}8402[0-9A-F]{4}850101\\)$", Calls(coupler).Last());
+            Assert.Equal("Start bit and stop bit suppression", typed.SelectFrameOption);
+        }
+
+        [Fact]
         public void TestFeaturesReachTheInstrument()
         {
             var coupler = Reader();

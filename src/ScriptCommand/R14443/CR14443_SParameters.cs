@@ -295,9 +295,9 @@ namespace LanraRa.ScriptCommand.R14443
 
             if (_selectParameter == BitRateActivate)
             {
-                // Length bytes grow by two when the three-byte 85 tag is added: A0 0A A3 08 holds
-                // two four-byte rate tags, A0 0C A3 0A adds 85 01 xx.
-                string frame = _selectFrameOption == NoFrame ? "A00AA308" : "A00CA30A";
+                // Length bytes grow by three when the three-byte 85 tag is added: A0 0A A3 08 holds
+                // two four-byte rate tags, A0 0D A3 0B adds 85 01 xx.
+                string frame = _selectFrameOption == NoFrame ? "A00AA308" : "A00DA30B";
 
                 // bit rate PCD
                 frame += "8302" + BitRateValue(_selectDataRatePcd);
@@ -326,7 +326,7 @@ namespace LanraRa.ScriptCommand.R14443
         {
             // Needs at least the tag byte at hex positions 4-5; shorter frames leave every
             // selection as it was.
-            if (_hexFrame.Length <= 4)
+            if (_hexFrame.Length < 6)
             {
                 return;
             }
@@ -375,9 +375,9 @@ namespace LanraRa.ScriptCommand.R14443
                     _selectDataRatePicc = ValueToDataRate(_hexFrame.Substring(20, 4));
                 }
 
-                // Hex position 3 is the low nibble of the length byte; C (length 0C) marks the
+                // Hex position 3 is the low nibble of the length byte; D (length 0D) marks the
                 // longer frame with a framing tag, as built in UpdateFrame.
-                if (_hexFrame.Substring(3, 1) == "C")
+                if (_hexFrame.Substring(3, 1) == "D")
                 {
                     if (_hexFrame.Length >= 30 && _hexFrame.Substring(24, 2) == "85")
                     {
