@@ -47,9 +47,12 @@ namespace LanraRa.Tests
             var polling = new CR14443_FelicaPollingCommand { SystemCode = "12FF", TimeSlot = "F" };
 
             var result = Instrument.Run(polling, coupler, out var log);
+            var noSlotChosen = Instrument.Run(new CR14443_FelicaPollingCommand(), coupler, out _);
 
             Assert.False(result.Failed, result.Result);
-            Assert.Equal("FelicaPollingCommand(12FF, 1, 15)", coupler.Journal.Last().ToString());
+            Assert.False(noSlotChosen.Failed, noSlotChosen.Result);
+            Assert.Equal(new[] { "FelicaPollingCommand(12FF, 1, 15)", "FelicaPollingCommand(FFFF, 1, 0)" },
+                coupler.Journal.Where(c => c.Member == "FelicaPollingCommand").Select(c => c.ToString()));
             Assert.Contains("--->FeliCa Polling Command", log);
             Assert.Contains("<--- Nb bytes: 19", result.Result);
             Assert.Contains("<--- Polling Response: 01" + Idm + Pmm + "12FC", result.Result);

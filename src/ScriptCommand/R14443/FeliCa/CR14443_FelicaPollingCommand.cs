@@ -26,9 +26,9 @@ namespace LanraRa.ScriptCommand.R14443.FeliCa
         /// </summary>
         string _systemCode = "FFFF";
         /// <summary>
-        /// No default time slot is set, so TimeSlot is null until one is chosen or loaded.
+        /// The first count the editor offers, so a new command polls before one is chosen.
         /// </summary>
-        string _timeSlot;
+        string _timeSlot = "0";
         /// <summary>
         /// The keys are the shown labels and the values the hex digits stored in TimeSlot; each
         /// allowed count is a power of two minus one.
@@ -228,7 +228,7 @@ namespace LanraRa.ScriptCommand.R14443.FeliCa
             base.ExecuteNative(coupler, args, parent);
             var iCoupler = (IRFeliCa)coupler.GetProtocolInterface(EProtocolInterface.RFeliCa);
             // The system code is passed as a string. TimeSlot is read as hex, so F gives 15; a
-            // null or non-hex TimeSlot throws here.
+            // non-hex TimeSlot throws here.
             var rResult = iCoupler.FelicaPollingCommand(SystemCode, "1", int.Parse(TimeSlot, NumberStyles.HexNumber, CultureInfo.InvariantCulture));
 
             // Index 0 of the answer holds the byte count and index 1 the polling response.
