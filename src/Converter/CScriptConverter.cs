@@ -1011,7 +1011,7 @@ namespace LanraRa.Converter
             if (File.Exists(filenameRead))
             {
                 var settingsReader = new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Fragment };
-                using (var fileStreamRead = File.Open(filenameRead, FileMode.Open))
+                using (var fileStreamRead = File.OpenRead(filenameRead))
                 {
                     var xmlReader = XmlReader.Create(fileStreamRead, settingsReader);
                     
@@ -1127,7 +1127,7 @@ namespace LanraRa.Converter
         private bool IsContactlessSequencer(string filename)
         {
             var settingsReader = new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Fragment };
-            using (var fileStreamRead = File.Open(filename, FileMode.Open))
+            using (var fileStreamRead = File.OpenRead(filename))
             {
                 var xmlReader = XmlReader.Create(fileStreamRead, settingsReader);
                 if (xmlReader.ReadToFollowing(MpscopeSequencerOrders) && xmlReader.ReadToDescendant(MpscopeSequencerSequ))
