@@ -61,6 +61,20 @@ namespace LanraRa.Tests
         }
 
         [Fact]
+        public void FieldStrengthChosenInTheEditorIsHeldToTheReadersMaximum()
+        {
+            var coupler = Reader(ESeqAction.RadioFrequencyFieldControl);
+            coupler.RfGenerationFeatureSupported.MaximumRfFieldValuePercentSupported = 50;
+            var powerOn = new CSeqCl_PowerOn();
+            powerOn.GetProperties().ToList();
+            powerOn.Mode = ERfFieldMode.Perthousand;
+
+            RunAll(coupler, new CSeqCl_OpenSequence(), powerOn);
+
+            Assert.Contains("AddToSequence(1, CClRfField ParameterValue=50)", coupler.Journal.Select(c => c.ToString()));
+        }
+
+        [Fact]
         public void VicinityModePickedInTheEditorIsAddedToTheSequence()
         {
             var coupler = new CouplerContactless("TCL3", EProtocolInterface.ContactlessSequencer, EProtocolInterface.R15693);

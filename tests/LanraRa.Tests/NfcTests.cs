@@ -74,9 +74,16 @@ namespace LanraRa.Tests
             var coupler = Reader();
             coupler.GetConfigInterface(EConfigInterface.CONFIG_ID_FU).GetPhysicalParameter(EPhysicalParameter.PHYSICAL_PARAM_NFC_MODE).ActualValue = (int)NfcMode.Active;
 
-            Run(new CRNFC_CollisionAvoidance { Mode = CRNFC_CollisionAvoidance.ERfFieldMode.Percent, RfFieldValue = 80 }, coupler);
+            coupler.RfGenerationFeatureSupported.MaximumRfFieldValuePercentSupported = 90;
+            var fromEditor = new CRNFC_CollisionAvoidance();
+            fromEditor.GetProperties().ToList();
+            fromEditor.Mode = CRNFC_CollisionAvoidance.ERfFieldMode.Percent;
 
-            Assert.Equal(new[] { "PerformRfCollisionAvoidance(1, 80)", "AdjustRxChannel()" }, Calls(coupler, "PerformRfCollisionAvoidance", "AdjustRxChannel"));
+            Run(new CRNFC_CollisionAvoidance { Mode = CRNFC_CollisionAvoidance.ERfFieldMode.Percent, RfFieldValue = 80 }, coupler);
+            Run(fromEditor, coupler);
+
+            Assert.Equal(new[] { "PerformRfCollisionAvoidance(1, 80)", "AdjustRxChannel()", "PerformRfCollisionAvoidance(1, 90)", "AdjustRxChannel()" },
+                Calls(coupler, "PerformRfCollisionAvoidance", "AdjustRxChannel"));
         }
 
         [Fact]

@@ -73,15 +73,21 @@ namespace LanraRa.Tests
             var coupler = Reader();
             coupler.RfGenerationFeatureSupported.MaximumRfFieldValuePercentSupported = 100;
             coupler.RfGenerationFeatureSupported.AccurateResetSupported = true;
+            coupler.RfGenerationFeatureSupported.RfFieldPowerMvSupported = true;
+            coupler.RfGenerationFeatureSupported.MaximumRfFieldValueMvSupported = 5000;
             CPersistentContext.NativeEmvAid = "A0000000041010";
+            var inMillivolts = new CR14443_PowerOn();
+            inMillivolts.GetProperties().ToList();
+            inMillivolts.Mode = CR14443_PowerOn.ERfFieldMode.Mv;
 
             Instrument.Run(new CR14443_PowerOn { Mode = CR14443_PowerOn.ERfFieldMode.Perthousand, RfFieldValue = 800 }, coupler, out var log);
             Instrument.Run(new CR14443_PowerOn(), coupler, out _);
             Instrument.Run(new CR14443_PowerOff(), coupler, out _);
             Instrument.Run(new RfFieldReset { ResetDuration = 5000, MinGuardTime = 300 }, coupler, out _);
+            Instrument.Run(inMillivolts, coupler, out _);
 
             Assert.Contains("RF Field applied = 800 ‰", log);
-            Assert.Equal(new[] { "SetFieldStrength(4, 800)", "SetPowerOn()", "SetPowerOff()", "TestRfResetCmd(1000, 5000, 300, 0 bits)" }, Calls(coupler));
+            Assert.Equal(new[] { "SetFieldStrength(4, 800)", "SetPowerOn()", "SetPowerOff()", "TestRfResetCmd(1000, 5000, 300, 0 bits)", "SetFieldStrength(7, 5000)" }, Calls(coupler));
             Assert.Equal(string.Empty, CPersistentContext.NativeEmvAid);
         }
 

@@ -451,7 +451,7 @@ namespace LanraRa.ScriptCommand.R14443
 
         /// <summary>
         /// Runs on each mode change. It updates the fields already built and resets RfFieldValue to
-        /// the mode default: 0, 100 %, 1000 ‰ or 10000 mV.
+        /// the mode default: 0, 100 %, 1000 ‰ or 10000 mV, held to the mode's maximum.
         /// </summary>
         private void ChangeFields()
         {
@@ -462,7 +462,6 @@ namespace LanraRa.ScriptCommand.R14443
 
             if (_valueField != null)
             {
-                _valueField.MaxValue = GetMaximum();
                 _valueField.Unit = GetUnit();
                 _valueField.Enable = (Mode != ERfFieldMode.Config);
                 switch (Mode)
@@ -482,6 +481,7 @@ namespace LanraRa.ScriptCommand.R14443
                         RfFieldValue = 1000;
                         break;
                 }
+                _valueField.MaxValue = GetMaximum();
                 // The field shows the new value only after this call.
                 _valueField.UpdateValue();
             }

@@ -496,9 +496,8 @@ namespace LanraRa.ScriptCommand.RNFC
 
             if (_valueField != null)
             {
-                // MaxValue is set before the value is reset below. UpdateValue then pushes the new
-                // value into the control.
-                _valueField.MaxValue = GetMaximum();
+                // MaxValue is set after the value is reset below, which holds the value to it.
+                // UpdateValue then pushes the new value into the control.
                 _valueField.Unit = GetUnit();
                 _valueField.Enable = Mode != ERfFieldMode.Config;
 
@@ -507,8 +506,7 @@ namespace LanraRa.ScriptCommand.RNFC
                     case ERfFieldMode.Config:
                         {
                             // The defaults are 0 for Config, 100 for Percent and 1000 for per
-                            // mille, which means full strength in the scaled modes. These defaults
-                            // are not clamped to MaxValue here.
+                            // mille, which means full strength in the scaled modes.
                             RfFieldValue = 0;
                             break;
                         }
@@ -523,6 +521,7 @@ namespace LanraRa.ScriptCommand.RNFC
                             break;
                         }
                 }
+                _valueField.MaxValue = GetMaximum();
                 _valueField.UpdateValue();
             }
         }

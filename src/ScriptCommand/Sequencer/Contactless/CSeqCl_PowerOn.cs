@@ -515,7 +515,8 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
 
         /// <summary>
         /// Keeps the already built property fields in step with a new mode and loads that mode's
-        /// default value: 0 for Config, 10000 mV, 100 %, otherwise 1000 ‰.
+        /// default value, held to the mode's maximum: 0 for Config, 10000 mV, 100 %, otherwise
+        /// 1000 ‰.
         /// </summary>
         private void ChangeFields()
         {
@@ -526,7 +527,6 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
 
             if (_valueField != null)
             {
-                _valueField.MaxValue = GetMaximum();
                 _valueField.Unit = GetUnit();
                 _valueField.Enable = Mode != ERfFieldMode.Config;
                 switch (Mode)
@@ -547,6 +547,7 @@ namespace LanraRa.ScriptCommand.Sequencer.Contactless
                         RfFieldValue = 1000;
                         break;
                 }
+                _valueField.MaxValue = GetMaximum();
                 // Pushes the new RfFieldValue into the displayed field after the defaults are set.
                 _valueField.UpdateValue();
             }
