@@ -123,16 +123,12 @@ namespace LanraRa.ViewModels
 
         public int S2ActFrpTimeoutMax => int.MaxValue;
 
-        /// <summary>
-        /// This property reads and writes ResTime, the same value as S2ActResTimeout. Changing one
-        /// also changes the other, although only this property's name is raised here.
-        /// </summary>
         public int S2ActFrpTimeout
         {
-            get { return _lLcCommand.ResTime; }
+            get { return _lLcCommand.FrpTime; }
             set
             {
-                _lLcCommand.ResTime = value;
+                _lLcCommand.FrpTime = value;
                 RaisePropertyChanged("S2ActFrpTimeout");
             }
         }
