@@ -99,11 +99,21 @@ namespace LanraRa.Tests
             Instrument.Run(new CR14443_A_Halt(), coupler, out _);
             Instrument.Run(new CR14443_A_Halt(), coupler, out _);
             Instrument.Run(new CR14443_Deselect(), coupler, out _);
+            // A forced selection, as an NFC target configuration asks, is kept for the next typed command.
+            CPersistentContext.ForceClType = true;
+            Instrument.Run(new CR14443_ChangeCidNad(), coupler, out _);
+            Instrument.Run(new CR14443_PICCMax(), coupler, out _);
+            Instrument.Run(new CR14443_A_Halt(), coupler, out _);
+            Instrument.Run(new CR14443_B_FrameTypeBTiming(), coupler, out _);
             Instrument.Run(new CR14443_B_Halt(), coupler, out _);
 
-            Assert.Equal(new[] { "SelectCardType", "HaltA", "HaltA", "DeselectSequence", "SelectCardType", "HaltB" },
-                coupler.Journal.Select(c => c.Member).Where(c => c != "Timeout" && c != "ProtocolErrorManagement"));
-            Assert.Equal(new[] { new object[] { EClCardType.TYPE_A }, new object[] { EClCardType.TYPE_B } }, Arguments(coupler, "SelectCardType"));
+            Assert.Equal(new[]
+            {
+                "SelectCardType", "HaltA", "HaltA", "DeselectSequence", "CidSupport", "NadSupport", "ChangePiccMaxSize",
+                "SelectCardType", "HaltA", "SelectCardType", "FrameTypeBTiming", "HaltB"
+            }, coupler.Journal.Select(c => c.Member).Where(c => c != "Timeout" && c != "ProtocolErrorManagement"));
+            Assert.Equal(new[] { new object[] { EClCardType.TYPE_A }, new object[] { EClCardType.TYPE_A }, new object[] { EClCardType.TYPE_B } },
+                Arguments(coupler, "SelectCardType"));
         }
 
         [Fact]

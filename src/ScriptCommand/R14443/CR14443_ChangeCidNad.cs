@@ -102,7 +102,7 @@ namespace LanraRa.ScriptCommand.R14443
         {
             get
             {
-                return EScriptCommandType.ScriptContactCommand;
+                return EScriptCommandType.ScriptContactLessCommand;
 
             }
         }

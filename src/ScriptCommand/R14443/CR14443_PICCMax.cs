@@ -95,7 +95,7 @@ namespace LanraRa.ScriptCommand.R14443
         {
             get
             {
-                return EScriptCommandType.ScriptContactCommand;
+                return EScriptCommandType.ScriptContactLessCommand;
 
             }
         }

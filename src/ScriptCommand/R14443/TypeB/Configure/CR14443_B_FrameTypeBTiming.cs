@@ -536,7 +536,7 @@ namespace LanraRa.ScriptCommand.R14443.TypeB.Configure
         {
             get
             {
-                return EScriptCommandType.ScriptContactCommand;
+                return EScriptCommandType.ScriptContactLessTypeBCommand;
             }
         }
 
