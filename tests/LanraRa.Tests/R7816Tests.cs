@@ -103,7 +103,7 @@ namespace LanraRa.Tests
             Instrument.Run(new CR7816LlEtuWidth { EtuWidth = 512 }, coupler, out _);
             Instrument.Run(new CR7816T1Ifsc { IFSC = 0x40 }, coupler, out _);
             Instrument.Run(new CR7816LlWWT { WWT = 2000 }, coupler, out _);
-            Instrument.Run(new CR7816LlWWT { InfiniteTimeout = true }, coupler, out _);
+            Instrument.Run(new CR7816LlWWT { InfiniteTimeout = true }.Copy(), coupler, out _);
 
             var settings = coupler.Journal.Where(c => c.Member != "Timeout").Select(c => c.ToString()).ToList();
             Assert.Equal(new[] { "EtuWidth(512)", "IFSC(64)", "WorkWaitingTime(2000)", "WorkWaitingTime(4294967295)" }, settings);

@@ -163,12 +163,12 @@ namespace LanraRa.ScriptCommand.R7816
 
         public override IScriptCommand CloneWithSameArgs()
         {
-            // The clone copies WWT only; InfiniteTimeout keeps its default of false.
             var cloneCommand = new CR7816LlWWT
                                    {
                                        Name = Name,
                                        ExpectedReturnCode = ExpectedReturnCode,
                                        WWT = _WWT,
+                                       InfiniteTimeout = _infiniteTimeout,
                                    };
 
             return cloneCommand;
