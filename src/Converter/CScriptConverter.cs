@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using Alphaleonis.Win32.Filesystem;
 using System.Xml;
+using System.Xml.Linq;
 using MPModel.Tools;
 using MPModel.Tools.Wpf;
 using System.Globalization;
@@ -416,6 +417,11 @@ namespace LanraRa.Converter
 
             if (!string.IsNullOrEmpty(newCmdAttribute))
             {
+                // The command is written apart and copied to the script once whole, so a line
+                // that fails midway leaves no element open around the next ones.
+                var script = writer;
+                var command = new XDocument();
+                writer = command.CreateWriter();
                 try
                 {
                     writer.WriteStartElement(CommandElement);
@@ -476,6 +482,8 @@ namespace LanraRa.Converter
                     // These two closes pair with the command-name element and the Command element.
                     writer.WriteEndElement();
                     writer.WriteEndElement();
+                    writer.Close();
+                    command.Root.WriteTo(script);
                     isOk = isOk;
                 }
                 catch(InvalidOperationException)
@@ -1682,6 +1690,11 @@ namespace LanraRa.Converter
 
             if (newCmdAttribute != null)
             {
+                // The command is written apart and copied to the script once whole, so a line
+                // that fails midway leaves no element open around the next ones.
+                var script = writer;
+                var command = new XDocument();
+                writer = command.CreateWriter();
                 try
                 {
                     writer.WriteStartElement(CommandElement);
@@ -1741,6 +1754,8 @@ namespace LanraRa.Converter
                         writer.WriteEndElement();
                     writer.WriteEndElement();
                     writer.WriteEndElement();
+                    writer.Close();
+                    command.Root.WriteTo(script);
                     isOk = isOk;
                 }
                 catch (InvalidOperationException)

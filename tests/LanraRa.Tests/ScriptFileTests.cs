@@ -165,6 +165,7 @@ namespace LanraRa.Tests
             Instrument.Connect(new CCoupler("TC3", EProtocolInterface.R7816, EProtocolInterface.R14443_TypeA, EProtocolInterface.R14443_TypeB));
             const string stim = "<MPSCOPE><LINE_ORDERS>" +
                                 "<LINE CMD=\"Apdu\" HEADER=\"00A40400h\" LC=\"02h\" LCDATA=\"3F00h\" SW=\"9000h\" RETCODE=\"0\"/>" +
+                                "<LINE CMD=\"PPS\" T=\"x\" F=\"372\" D=\"1\"/>" +
                                 "<LINE CMD=\"RCMD\" REMOTECMD=\"RESET CPL\" CPL=\"7\" REPREMOTE=\"0 RESET 7\"/>" +
                                 "<LINE CMD=\"ExchangeCommand\" COMMAND=\"5000\" LNG=\"4\"/>" +
                                 "<LINE CMD=\"RequestB\" SLOT=\"4\"/>" +
@@ -179,6 +180,7 @@ namespace LanraRa.Tests
             Assert.Equal(MPSDK.SmartCard.P14443_3.TypeB.ESlotNumber.N_4, ((CR14443_B_Request)opened[3]).SlotNumberValue);
             Assert.Contains("Warning : unknown command \"Teleport\" while loading file", CScriptConverter.GetLog());
             Assert.Contains("Unknown parameter \"CPL\" in command \"RCMD\"", CScriptConverter.GetLog());
+            Assert.Contains("Input string was not in a correct format", CScriptConverter.GetLog());
         }
 
         [Fact]
@@ -189,7 +191,7 @@ namespace LanraRa.Tests
                 ((CContactSequencer)coupler.GetProtocolInterface(EProtocolInterface.Sequencer)).AvailableCommands.Add(action);
             Instrument.Connect(coupler);
             const string seq = "<MPSCOPE><SEQU_ORDERS>" +
-                               "<SEQU VALUE=\"ACTIVATION COLD 500 2\"/><SEQU VALUE=\"PARAMETER VCC 3000\"/>" +
+                               "<SEQU VALUE=\"ACTIVATION COLD 500 2\"/><SEQU VALUE=\"WAIT TIME 100\"/><SEQU VALUE=\"PARAMETER VCC 3000\"/>" +
                                "<SEQU VALUE=\"EXCHG SEND 00A4040000\"/><SEQU VALUE=\"MEASURE BURST\"/>" +
                                "<SEQU VALUE=\"DEACTIVATION 100 200 300\"/><SEQU VALUE=\"TELEPORT 1\"/>" +
                                "</SEQU_ORDERS></MPSCOPE>";
