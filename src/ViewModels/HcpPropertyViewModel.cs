@@ -20,6 +20,7 @@ namespace LanraRa.ViewModels
 
         public HcpPropertyViewModel(ICommonHcp hcp, CHcpLibrary library, bool entireFrameEnable)
         {
+            _view = new HCPProperty();
             _hcp = hcp;
             _library = library;
             // The library entries are listed by name and "Custom" is appended last, so the pick
