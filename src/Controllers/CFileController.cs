@@ -7,6 +7,7 @@ namespace LanraRa.Controllers
     using System.Linq;
     using System.Reflection;
     using System.Xml;
+    using System.Xml.Linq;
     using System.Xml.Serialization;
 
     using LanraRa.BusinessObjects;
@@ -110,20 +111,26 @@ namespace LanraRa.Controllers
                             {
                                 realCommand = command;
                             }
-                            writer.WriteStartElement("Command");
+                            // The Command element is written apart and copied to the file once
+                            // whole, so a command that fails leaves no element open around the next.
+                            var commandXml = new XDocument();
+                            var commandWriter = commandXml.CreateWriter();
+                            commandWriter.WriteStartElement("Command");
                             Type type = realCommand.GetType();
                             // The assembly-qualified name is written here, while the CScriptFile
                             // overload writes only FullName; ReadCommand falls back to a
                             // short-name search when Type.GetType cannot resolve either form.
-                            writer.WriteAttributeString("Type", type.AssemblyQualifiedName);
+                            commandWriter.WriteAttributeString("Type", type.AssemblyQualifiedName);
                             // XmlSerializer instances are cached per type for this save, since
                             // building one per command is costly.
                             if (!dic.ContainsKey(type))
                             {
                                 dic[type] = new XmlSerializer(type);
                             }
-                            dic[type].Serialize(writer, realCommand);
-                            writer.WriteFullEndElement();
+                            dic[type].Serialize(commandWriter, realCommand);
+                            commandWriter.WriteFullEndElement();
+                            commandWriter.Close();
+                            commandXml.Root.WriteTo(writer);
                         }
                         catch (InvalidOperationException e)
                         {
@@ -180,12 +187,16 @@ namespace LanraRa.Controllers
                             {
                                 realCommand = command;
                             }
-                            writer.WriteStartElement("Command");
+                            var commandXml = new XDocument();
+                            var commandWriter = commandXml.CreateWriter();
+                            commandWriter.WriteStartElement("Command");
                             Type type = realCommand.GetType();
-                            writer.WriteAttributeString("Type", type.FullName);
+                            commandWriter.WriteAttributeString("Type", type.FullName);
                             var serializer = new XmlSerializer(type);
-                            serializer.Serialize(writer, realCommand);
-                            writer.WriteFullEndElement();
+                            serializer.Serialize(commandWriter, realCommand);
+                            commandWriter.WriteFullEndElement();
+                            commandWriter.Close();
+                            commandXml.Root.WriteTo(writer);
                         }
                         catch (InvalidOperationException e)
                         {
