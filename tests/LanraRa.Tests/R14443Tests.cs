@@ -233,12 +233,19 @@ namespace LanraRa.Tests
             sParameters.SelectFrameOption = "Start bit and stop bit suppression";
             var typed = new CR14443_SParameters();
             typed.GetProperties().ToList();
+            var request = new CR14443_SParameters();
+            request.GetProperties().ToList();
+            request.SelectDataRatePcd = EClDataRateRx.kDataRateRx_848;
+            request.SelectParameter = "Bit rates request";
 
             Instrument.Run(sParameters, coupler, out _);
             typed.HexFrame = "A0021";
             typed.HexFrame = sParameters.HexFrame;
+            Instrument.Run(request.Copy(), coupler, out _);
 
-            Assert.Matches("^SendSBlockParameters\\(A00DA30B8302[0-9A-F]{4}8402[0-9A-F]{4}850101\\)$", Calls(coupler).Last());
+            var blocks = Calls(coupler).Where(c => c.StartsWith("SendSBlockParameters")).ToList();
+            Assert.Matches("^SendSBlockParameters\\(A00DA30B8302[0-9A-F]{4}8402[0-9A-F]{4}850101\\)$", blocks[0]);
+            Assert.Equal("SendSBlockParameters(A002A100)", blocks[1]);
             Assert.Equal("Start bit and stop bit suppression", typed.SelectFrameOption);
         }
 

@@ -290,7 +290,7 @@ namespace LanraRa.ScriptCommand.R14443
             if (_selectParameter == BitRateRequest)
             {
                 _hexFrame = "A002A100";
-                _framePropertyField.UpdateValue();
+                _framePropertyField?.UpdateValue();
             }
 
             if (_selectParameter == BitRateActivate)
@@ -315,7 +315,7 @@ namespace LanraRa.ScriptCommand.R14443
                 }
 
                 _hexFrame = frame;
-                _framePropertyField.UpdateValue();
+                _framePropertyField?.UpdateValue();
             }
         }
 
