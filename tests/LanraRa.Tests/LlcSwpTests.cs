@@ -91,14 +91,14 @@ namespace LanraRa.Tests
             var sent = Instrument.Run(new CRLlcSendFrame { HexFrame = "0102", OutHexFrame = "00" }, coupler, out _);
             Instrument.Run(new CRLlcSendFrames { Frame1 = "AA", Frame3 = "BBCC" }, coupler, out _);
             var received = Instrument.Run(new CRLlcReceiveFrame { OutHexFrame = "0102", OutSize = 2 }, coupler, out _);
-            Instrument.Run(new CRLlcSendReceive { StringToSend = "0A0B", Delay = 10, ExpectedData = "00" }, coupler, out _);
+            Instrument.Run(new CRLlcSendReceive { StringToSend = "0A0B", Delay = 10, ExpectedData = "00", ProtocolLocked = EChannelIdentifier.Swp, LockStatus = ELockStatus.WaitClock }.Copy(), coupler, out _);
 
             Assert.False(sent.Failed, sent.Result);
             Assert.False(received.Failed, received.Result);
             Assert.Contains("01-02", received.Result);
             var unit = new CContactEFactory().ListEUnitusTons[0].Unit;
             Assert.Equal(new[] { $"SendFrame({shdlc}, 0102)", $"SendFrames({shdlc}, AA BBCC)", $"ShdlcRXTimeout({new CRLlcReceiveFrame().Timeout})", $"ReceiveFrame({shdlc})",
-                                 $"Lock({EChannelIdentifier.Iso7816}, {ELockStatus.Locked}, 10, {unit})", $"SendFrame({shdlc}, 0A0B)" }, Calls(coupler));
+                                 $"Lock({EChannelIdentifier.Swp}, {ELockStatus.WaitClock}, 10, {unit})", $"SendFrame({shdlc}, 0A0B)" }, Calls(coupler));
         }
 
         [Fact]

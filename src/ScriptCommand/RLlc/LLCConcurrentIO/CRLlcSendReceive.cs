@@ -424,6 +424,8 @@ namespace LanraRa.ScriptCommand.RLlc.LLCConcurrentIO
                 NbBytesSend = _nbBytesSend,
                 StringToSend = _stringToSend,
                 Protocol = _protocol,
+                ProtocolLocked = _channelIdentifier,
+                LockStatus = _lockStatus,
                 Unit = _unit,
                 Delay = _delay,
                 ExpectedData = _expectedData
