@@ -231,11 +231,12 @@ namespace LanraRa.Tests
             Instrument.Run(new QiIdentPacket { Manufacturer = "", ForceVersion = false, Major = 3, Minor = 7 }, transmitter, out _);
             Instrument.Run(new QiStopCondition(), transmitter, out _);
             Instrument.Run(new RQiEndPowerTransfer { Delay = 10, Error = 5 }, receiver, out _);
+            Instrument.Run(new RQiEndPowerTransfer { DelayEnabled = true, Delay = 10, Leave = true, ExitDelay = 200, Jump = true }, receiver, out _);
             Instrument.Run(new CRQiCurrentGenerator { Activate = false, Current = 1000 }, receiver, out _);
 
             Assert.Equal(new[] { "IdentManufacturer(0)", "IdentMinorVersion(2)", "IdentMajorVersion(1)", "SuccessChargingTime(0)", "DisableExitPhase", "EndScenario(" + (10 << 16) + ")" },
                 Calls(transmitter));
-            Assert.Equal(new[] { "EndPowerTransferPacket(0, 0, 0, 0, 0, False, False)", "DeactivateCurrentGenerator" },
+            Assert.Equal(new[] { "EndPowerTransferPacket(0, 0, 0, 0, 0, False, False)", "EndPowerTransferPacket(0, 0, 0, 10, 0, True, False)", "DeactivateCurrentGenerator" },
                 Calls(receiver));
         }
     }

@@ -308,12 +308,13 @@ namespace LanraRa.ScriptCommand.RQiMobileDevice.Configuration
             var deviceInterface = (IRQiMobileDevice)coupler.GetProtocolInterface(EProtocolInterface.RQiMobileDevice);
             if (_delayEnabled)
             {
-                // Exit delay is sent as 0 unless Leave is set, so a value kept from an earlier
-                // edit has no effect.
-                var delayExit = _leave ? _delayExit : 0;
+                // Leave counts only without Restart, and the exit delay is sent as 0 unless Leave
+                // counts, so values kept from an earlier edit have no effect.
+                var leave = _leave && !_jump;
+                var delayExit = leave ? _delayExit : 0;
                 // The delay ints are cast to UInt32; the field minimums of 1 and 0 keep them
                 // non-negative.
-                deviceInterface.EndPowerTransferPacket((UInt32) delayExit, 0x0000, 0x00, (UInt32)_delay, _error, _jump, _leave);
+                deviceInterface.EndPowerTransferPacket((UInt32) delayExit, 0x0000, 0x00, (UInt32)_delay, _error, _jump, leave);
             }
             else
                 deviceInterface.EndPowerTransferPacket(0, 0x0000, 0x00, 0, 0, false, false);
