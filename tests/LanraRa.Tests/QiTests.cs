@@ -167,6 +167,9 @@ namespace LanraRa.Tests
             Assert.Contains(log, l => l.Contains("PPR measured: 4 680 mW"));
             Assert.Contains(log, l => l.Contains("Ir measured:1 000 000 µA"));
             Assert.Contains(log, l => l.Contains("PPR measured: 7 200 mW"));
+            // The current generator's editor gives the value in the unit the step shows it in.
+            var currentField = (NumericUpDownField)new CRQiCurrentGenerator().GetProperties().First();
+            Assert.EndsWith(currentField.Unit, new CRQiCurrentGenerator().InParameter);
         }
 
         [Fact]

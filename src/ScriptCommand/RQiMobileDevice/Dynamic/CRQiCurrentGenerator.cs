@@ -114,7 +114,7 @@ namespace LanraRa.ScriptCommand.RQiMobileDevice.Dynamic
 				MaxCurrent,
 				this)
 				{
-					Unit = CMeasureUnitValues.MicroAmpere,
+					Unit = CMeasureUnitValues.MilliAmpere,
 					Enable = _active
 				};
 
