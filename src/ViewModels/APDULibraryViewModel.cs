@@ -36,7 +36,7 @@ namespace LanraRa.ViewModels
         /// Opened on the default library file at construction; ReloadAction replaces it only when
         /// the new file loads, so a failed load keeps the old contents.
         /// </summary>
-        private CApduLibrary _library = CApduLibrary.CreateApduLibrary(CApduLibrary.GetDefaultApduLibraryFilename());
+        private CApduLibrary _library = CApduLibrary.CreateApduLibrary(CApduLibrary.GetDefaultApduLibraryFilename()) ?? new CApduLibrary();
 
         private CExtApdu _selectedApdu = null;
         private readonly ApduProperty _apduView = null;
