@@ -366,16 +366,20 @@ namespace LanraRa.Controllers
 
             string tempFile = string.Empty;
             string oldFileName = string.Empty;
+            bool oldSaved = false;
+            bool oldIsFilenameDefined = false;
 
             try
             {
                 // The current script is first written to a temp file so it can be restored if the
-                // new file fails to load; oldFileName is kept because reloading from the temp file
-                // would otherwise leave the temp path as the file name.
+                // new file fails to load; the file name and saved state are kept because reloading
+                // from the temp file would otherwise leave the temp file's on the script.
                 if (reloadPreviousIfError)
                 {
                     tempFile = TempFileTools.GetTempFileName();
                     oldFileName = file.Filename;
+                    oldSaved = file.Saved;
+                    oldIsFilenameDefined = file.IsFilenameDefined;
                     SaveScriptFile(file, tempFile);
                 }
 
@@ -490,6 +494,8 @@ namespace LanraRa.Controllers
                             // empty catch.
                             LoadScriptFile(file, tempFile, false);
                             file.Filename = oldFileName;
+                            file.Saved = oldSaved;
+                            file.IsFilenameDefined = oldIsFilenameDefined;
                         }
                     }
                 }
