@@ -236,6 +236,7 @@ namespace LanraRa.Tests
             var request = new CR14443_SParameters();
             request.GetProperties().ToList();
             request.SelectDataRatePcd = EClDataRateRx.kDataRateRx_848;
+            request.SelectFrameOption = "SOF and EOF suppression";
             request.SelectParameter = "Bit rates request";
 
             Instrument.Run(sParameters, coupler, out _);

@@ -110,9 +110,13 @@ namespace LanraRa.ScriptCommand.R14443
 
 				_selectParameter = value;
 
-				// Rebuilds the frame before the combo fields are touched; the combo fields must
-				// already exist from GetProperties or these setters throw.
+				// Rebuilds the frame before the combo fields are touched; a fresh copy has no
+				// combo fields yet, so there is nothing more to update.
 				UpdateFrame();
+				if (_paramComboBoxPropertyField == null)
+				{
+					return;
+				}
 
 				// activate choice for bit rates
 				_bitRatePcdComboBoxPropertyField.Enable = _selectParameter == BitRateActivate;
@@ -156,6 +160,12 @@ namespace LanraRa.ScriptCommand.R14443
 				_selectFrameOption = value;
 
 				UpdateFrame();
+
+				// A fresh copy has no editor yet, so there is no description to set.
+				if (_frameOptionComboBoxPropertyField == null)
+				{
+					return;
+				}
 
 				if (_selectFrameOption == FrameB1)
 				{
