@@ -373,7 +373,7 @@ namespace LanraRa.Controllers
             {
                 // The current script is first written to a temp file so it can be restored if the
                 // new file fails to load; the file name and saved state are kept because reloading
-                // from the temp file would otherwise leave the temp file's on the script.
+                // from the temp file would otherwise give the script the temp file's.
                 if (reloadPreviousIfError)
                 {
                     tempFile = TempFileTools.GetTempFileName();
